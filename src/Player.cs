@@ -1,0 +1,26 @@
+using UnityEngine;
+
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
+
+public class Player : MapObject {
+	protected override void Awake ()	{
+		base.Awake ();
+	}
+	
+	protected override void OnMouseDown ()	{
+		base.OnMouseDown ();
+	}
+	
+	protected override void OnMouseDrag ()	{
+		base.OnMouseDrag ();
+	}
+	
+	protected override void OnMouseUp ()	{
+		base.OnMouseUp ();
+		if (this.positions != null) {
+			MapEditorManager.isStartPosition = true;
+		}
+	}
+}

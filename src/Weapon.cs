@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+#if UNITY_EDITOR
+using UnityEditor;
+#endif
+
+public class Weapon : MapObject {
+	public string type;
+	public string realItemArtKey;
+
+	protected override void Awake ()	{
+		base.Awake ();
+	}
+	
+	protected override void OnMouseDown ()	{
+		base.OnMouseDown ();
+	}
+	
+	protected override void OnMouseDrag ()	{
+		base.OnMouseDrag ();
+	}
+	
+	protected override void OnMouseUp ()	{
+		base.OnMouseUp ();
+		if (this.positions != null && !MapEditorManager.weaponList.Contains(this)) {
+			MapEditorManager.weaponList.Add (this);
+		}
+	}
+}

@@ -1,0 +1,152 @@
+// Stand-in for the Unity engine (UnityEngine): sound, animation and particles. Nothing is heard
+// or drawn: a source, an animation or a particle system keeps what is set on it and counts as
+// playing until it is stopped or its clip's length has passed.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+	public class AudioClip : Object
+	{
+		public float length;
+	}
+
+	public static class AudioListener
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		float startedAt = float.NegativeInfinity;
+		bool playing;
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f;
+		public bool loop, mute, playOnAwake = true;
+		/// <summary>The last clip given to PlayOneShot, with its volume.</summary>
+		public AudioClip lastOneShot;
+		public float lastOneShotVolume;
+
+		public bool isPlaying
+		{
+			get { return playing && (loop || clip != null && Time.realtimeSinceStartup - startedAt < clip.length); }
+		}
+		public float time { get { return isPlaying ? Time.realtimeSinceStartup - startedAt : 0f; } set { startedAt = Time.realtimeSinceStartup - value; } }
+		public void Play() { playing = true; startedAt = Time.realtimeSinceStartup; }
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; lastOneShotVolume = volumeScale; }
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length;
+		public WrapMode wrapMode;
+	}
+
+	public class AnimationState
+	{
+		internal float startedAt;
+		internal bool playing;
+		public AnimationClip clip;
+		public string name;
+		public float speed = 1f;
+		public float time;
+		public float normalizedTime;
+		public WrapMode wrapMode;
+		public bool enabled;
+		public float length { get { return clip.length; } }
+	}
+
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+		public string lastPlayed;
+
+		/// <summary>The state of a clip; a clip that no asset holds is a blank one of length 0.</summary>
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!states.TryGetValue(name, out s))
+				{
+					AnimationClip c = clip != null && clip.name == name ? clip : new AnimationClip { name = name };
+					states[name] = s = new AnimationState { clip = c, name = name, wrapMode = c.wrapMode };
+				}
+				return s;
+			}
+		}
+		public void AddClip(AnimationClip c, string name) { states[name] = new AnimationState { clip = c, name = name, wrapMode = c.wrapMode }; }
+		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play(PlayMode mode) { return Play(); }
+		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
+		public bool Play(string name, PlayMode mode)
+		{
+			foreach (AnimationState o in states.Values) o.playing = false;
+			AnimationState s = this[name];
+			s.playing = true; s.startedAt = Time.time; s.time = 0;
+			lastPlayed = name;
+			return true;
+		}
+		public void CrossFade(string name) { Play(name); }
+		public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
+		public void Stop(string name) { this[name].playing = false; }
+		public void Sample() { }
+		public bool IsPlaying(string name)
+		{
+			AnimationState s;
+			return states.TryGetValue(name, out s) && s.playing && (s.wrapMode == WrapMode.Loop || Time.time - s.startedAt < s.length / Mathf.Max(s.speed, 0.0001f));
+		}
+		public bool isPlaying { get { foreach (string n in states.Keys) if (IsPlaying(n)) return true; return false; } }
+	}
+
+	public class RuntimeAnimatorController : Object { }
+
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public float speed = 1f;
+		/// <summary>The state last asked for by Play.</summary>
+		public string currentState;
+		public void Play(string stateName) { currentState = stateName; }
+		public void Play(string stateName, int layer) { currentState = stateName; }
+		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
+		public void SetBool(string name, bool v) { parameters[name] = v; }
+		public void SetInteger(string name, int v) { parameters[name] = v; }
+		public void SetFloat(string name, float v) { parameters[name] = v; }
+		public void SetTrigger(string name) { parameters[name] = true; }
+		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+	}
+
+	public class ParticleSystem : Component
+	{
+		float startedAt = float.NegativeInfinity;
+		bool playing;
+		public float duration;
+		public bool loop;
+		public bool enableEmission = true;
+		public Color startColor = Color.white;
+		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
+		public bool isStopped { get { return !isPlaying; } }
+		public void Play() { playing = true; startedAt = Time.time; }
+		public void Play(bool withChildren) { Play(); }
+		public void Stop() { playing = false; }
+		public void Stop(bool withChildren) { Stop(); }
+		public void Pause() { playing = false; }
+		public void Clear() { }
+		public void Clear(bool withChildren) { }
+		public bool IsAlive() { return isPlaying; }
+		public bool IsAlive(bool withChildren) { return isPlaying; }
+	}
+}

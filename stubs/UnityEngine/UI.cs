@@ -1,0 +1,80 @@
+// Stand-in for the Unity engine's uGUI (UnityEngine.UI, UnityEngine.Events,
+// UnityEngine.EventSystems): graphics keep their text, colour and sprite; a Button's onClick
+// really calls its listeners when the host clicks it.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public class UnityEvent
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+		public void AddListener(UnityAction a) { listeners.Add(a); }
+		public void RemoveListener(UnityAction a) { listeners.Remove(a); }
+		public void RemoveAllListeners() { listeners.Clear(); }
+		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public class UIBehaviour : MonoBehaviour { }
+	public class EventSystem : UIBehaviour
+	{
+		public static EventSystem current;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : EventSystems.UIBehaviour
+	{
+		public Color color = Color.white;
+		public Material material;
+		public bool raycastTarget = true;
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		public void SetNativeSize() { }
+	}
+
+	public class MaskableGraphic : Graphic { }
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public class Text : MaskableGraphic
+	{
+		public string text = string.Empty;
+		public Font font;
+		public int fontSize = 14;
+		public TextAnchor alignment;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public Sprite sprite;
+		public Sprite overrideSprite;
+		public Type type;
+		public float fillAmount = 1f;
+		public bool preserveAspect;
+	}
+
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture;
+		public Rect uvRect = new Rect(0, 0, 1, 1);
+	}
+
+	public class Selectable : EventSystems.UIBehaviour
+	{
+		public bool interactable = true;
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : Events.UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		/// <summary>What a tap on an active, interactable button does.</summary>
+		public void Press() { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
+	}
+}

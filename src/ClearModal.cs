@@ -499,9 +499,9 @@ public class ClearModal : Modal {
                     List<Hashtable> localTextDataList = DataContainer.localTextDataInfoTableList;
                     
                     tip.text = localTextDataList[numberInTable]["tip"].ToString();
-                    // Tip width is estimated per character: 15 units for Korean font, 11
-                    // otherwise; e.g. 20 characters give 300 or 220.
-                    if(GameManager.FONT_TYPE == GameManager.FONT.KOR) {
+                    // Tip width is estimated per character: 15 units for the Korean, Japanese and
+                    // Chinese font, 11 otherwise; e.g. 20 characters give 300 or 220.
+                    if(GameManager.FONT_TYPE == GameManager.FontType.ETC) {
                         tip.rectTransform.sizeDelta = new Vector2(tip.text.Length * 15, tip.rectTransform.sizeDelta.y);
                     }else {
                         tip.rectTransform.sizeDelta = new Vector2(tip.text.Length * 11, tip.rectTransform.sizeDelta.y);

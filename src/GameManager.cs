@@ -111,11 +111,22 @@ public class GameManager
 	}
 
 	/// <summary>
-	/// Builds a bare MonoBehaviour with new to start a coroutine outside any scene object.
+	/// Starts a coroutine outside any scene object, on a host object kept across scene loads.
 	/// </summary>
 	public static Coroutine StartCoroutine(IEnumerator iterator)
 	{
-		MonoBehaviour monoBehaviour = new MonoBehaviour();
-		return monoBehaviour.StartCoroutine(iterator);
+		if(coroutineHost == null)
+		{
+			GameObject hostObject = new GameObject("GameManager(Coroutine)");
+			Object.DontDestroyOnLoad(hostObject);
+			coroutineHost = hostObject.AddComponent<CoroutineHost>();
+		}
+		return coroutineHost.StartCoroutine(iterator);
+	}
+
+	private static CoroutineHost coroutineHost;
+
+	private class CoroutineHost : MonoBehaviour
+	{
 	}
 }

@@ -16,7 +16,7 @@ public class IndependentAnimationPlay {
 		lastTime = 0;
 	}
 	
-	public IEnumerator Play(Animation animation, string clipName, bool useTimeScale, Action onComplete) {
+	public IEnumerator Play(Animation animation, string clipName, bool useTimeScale = false, Action onComplete = null) {
 		// When useTimeScale is true, the clip just plays normally, and onComplete is never called.
 		if(!useTimeScale){
 			AnimationState _currState = animation[clipName];

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 using WELROFEN;
 /// <summary>
-/// Title scene driver: fades the logo in, starts the effects once loadCMS.bFenvoRa turns true,
+/// Title scene driver: fades the logo in, starts the effects once loadCMS.bLoadComplete turns true,
 /// pulses the tap text, and on tap fades to white and loads the "Loading" scene with StageSelect
 /// queued as the next scene.
 /// </summary>
@@ -159,11 +159,11 @@ public class MainMenu : MonoBehaviour {
             }
         }
 
-        // Waits for loadCMS.bFenvoRa; until then the effects, copy and stage select stay in their
-        // scene state and none of the bInit work below runs.
+        // Waits for loadCMS.bLoadComplete; until then the effects, copy and stage select stay in
+        // their scene state and none of the bInit work below runs.
         if (!bInit)
         {
-            if (loadCMS.bFenvoRa)
+            if (loadCMS.bLoadComplete)
             {
                 effect1.gameObject.SetActive(true);
                 effect3.gameObject.SetActive(true);

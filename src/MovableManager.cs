@@ -65,7 +65,7 @@ public class MovableManager : MonoBehaviour {
 				
 				if(transform.position.y == trapManagers [i].transform.position.y) {
 
-					if(trapManagers[i].trapState._type == TrapManager.EnumType.TrapMan || trapManagers[i].trapState._type == TrapManager.EnumType.TrapSet ) {
+					if(trapManagers[i].trapState._type == TrapManager.EnumType.Trap || trapManagers[i].trapState._type == TrapManager.EnumType.TrapSet ) {
 					
 						// Only man or set traps whose on or ready effect is playing mark the tile
 						// red.

@@ -35,6 +35,7 @@ public class PlayerManager : MonoBehaviour
 
 	public PlayerState playerState;
 	public enum EnumDirection {Left, Right, Up, Down}
+	public enum EnumMove {LEFT, RIGHT, UP, DOWN, RESET}
 	public EnumDirection direction;
 	public EnumDirection leftOrRight;
 	public bool isSwamp;

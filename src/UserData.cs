@@ -154,7 +154,7 @@ public class UserData
     /// Writes one row in the column order of UserDataIOManager.keyList, so a field added here must
     /// also be added to BaseUserDataKey.GetKeyList or it is left out of the CSV.
     /// </summary>
-    public static void SaveUserTable(LCCallbackOnFinish successCallback)
+    public static void SaveUserTable(LCCallbackOnFinish successCallback = null)
     {
         UserDataIOManager.BaseUserDataKey basekey = new UserDataIOManager.BaseUserDataKey();
 

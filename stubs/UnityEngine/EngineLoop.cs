@@ -45,7 +45,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray()) Kill(go);
 			objects.Clear(); running.Clear(); pendingDestroy.Clear(); Errors.Clear();
 			pendingScene = null; pendingLoad = null; QuitRequested = false; deferAwake = 0;
-			Time.Reset(); Input.Reset(); Application.loadedLevelName = string.Empty;
+			Time.Reset(); Input.Reset(); Physics2D.touching.Clear(); Application.loadedLevelName = string.Empty;
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }

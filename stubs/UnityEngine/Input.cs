@@ -121,6 +121,21 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return now.down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return now.up.Contains(key); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		public static bool GetKey(string name) { return GetKey(KeyByName(name)); }
+		public static bool GetKeyDown(string name) { return GetKeyDown(KeyByName(name)); }
+		static KeyCode KeyByName(string name)
+		{
+			switch (name)
+			{
+				case "escape": return KeyCode.Escape;
+				case "space": return KeyCode.Space;
+				case "up": return KeyCode.UpArrow;
+				case "down": return KeyCode.DownArrow;
+				case "left": return KeyCode.LeftArrow;
+				case "right": return KeyCode.RightArrow;
+				default: return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+			}
+		}
 		public static bool anyKeyDown { get { return now.down.Count > 0 || now.mouseDown; } }
 
 		public static float GetAxis(string axis)

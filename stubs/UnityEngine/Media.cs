@@ -136,6 +136,7 @@ namespace UnityEngine
 		public float duration;
 		public bool loop;
 		public bool enableEmission = true;
+		public float emissionRate = 10f;
 		public Color startColor = Color.white;
 		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
 		public bool isStopped { get { return !isPlaying; } }

@@ -55,11 +55,22 @@ namespace UnityEngine
 
 	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
+	public enum ForceMode2D { Force, Impulse }
+
+	/// <summary>A body moves by its velocity each frame; a force changes the velocity over one
+	/// physics step. There is no gravity or collision response.</summary>
 	public class Rigidbody2D : Component
 	{
 		public bool isKinematic;
 		public float gravityScale = 1f;
+		public float mass = 1f;
 		public Vector2 velocity;
+		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+		public void AddForce(Vector2 force, ForceMode2D mode)
+		{
+			if (isKinematic) return;
+			velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+		}
 		public Vector2 position { get { return transform.position; } }
 		public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
 	}
@@ -82,7 +93,7 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public const int AllLayers = -1;
-		static HashSet<KeyValuePair<Collider2D, Collider2D>> touching = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+		internal static HashSet<KeyValuePair<Collider2D, Collider2D>> touching = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 
 		static IEnumerable<Collider2D> All()
 		{
@@ -143,6 +154,8 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
+			foreach (Rigidbody2D body in EngineLoop.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()))
+				if (!body.isKinematic && body.velocity != Vector2.zero) body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 			List<Collider2D> all = All().ToList();
 			HashSet<KeyValuePair<Collider2D, Collider2D>> now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 			for (int i = 0; i < all.Count; i++)

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Shader shader;
 		public Texture mainTexture;
+		public Vector2 mainTextureScale = Vector2.one;
 		public Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { color = source.color; shader = source.shader; mainTexture = source.mainTexture; name = source.name; }
@@ -26,13 +27,19 @@ namespace UnityEngine
 	{
 		public int width = 0, height = 0;
 	}
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
 	}
 	public class RenderTexture : Texture
 	{
+		public static RenderTexture active;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 

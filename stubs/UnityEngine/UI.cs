@@ -47,6 +47,8 @@ namespace UnityEngine.UI
 		public Font font;
 		public int fontSize = 14;
 		public TextAnchor alignment;
+		/// <summary>The height the text wants: one line of fontSize per line of text.</summary>
+		public float preferredHeight { get { return text.Split('\n').Length * fontSize * 1.15f; } }
 	}
 
 	public class Image : MaskableGraphic

@@ -81,5 +81,6 @@ namespace UnityEngine
 			}
 		}
 		public void Dispose() { }
+		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 	}
 }

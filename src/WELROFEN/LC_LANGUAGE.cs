@@ -1,0 +1,16 @@
+namespace WELROFEN
+{
+  public enum LC_LANGUAGE
+  {
+    KOREAN,
+    ENGLISH,
+    FRENCH,
+    GERMAN,
+    ITALIAN,
+    PORTUGUESE,
+    RUSSIAN,
+    SPANISH,
+    JAPANESE,
+    CHINESE
+  }
+}

@@ -368,7 +368,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
 					if (!engineType && !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 					if (!engineType && !Serializable(f.FieldType)) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Placeholders;
+
+/// <summary>
+/// The scenes the game loads by name, rebuilt from code: the game's own scripts at each scene's
+/// root, blank placeholders for what the scene would have held, and the links between them that
+/// the scene would have set. Objects the scene would have kept hidden start inactive.
+/// </summary>
+public static partial class Scenes
+{
+	/// <summary>The first scene; the engine starts here, the code never names it.</summary>
+	public const string First = "Boot";
+
+	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+	{
+		{ "Boot", Boot }, { "MainMenu", MainMenu }, { "Loading", Loading }, { "StageSelect", StageSelect },
+	};
+
+	static Scenes()
+	{
+		foreach (string f in new[] { "episodeRock", "episodeUnRock", "episodeUnRockAni", "episodeCutSceneAni", "rockImage", "episodeMax", "episodeValue" })
+			Lengths["EpisodeRockUI." + f] = 4;
+		Lengths["EpisodeInfoUI.episodeMax"] = Lengths["EpisodeInfoUI.episodeValue"] = 10;
+		Lengths["Ready.TextObjects"] = 8;
+		Lengths["InStageMission.missionImageList"] = 6;
+		Lengths["InStageMission.missionImage"] = Lengths["InStageMission.missionValue"] = 3;
+		Lengths["StageSpotData.hiddenImage"] = 2;
+		Lengths["StageSpotData.starsImage"] = 4;
+		Lengths["PopupUI.text"] = 4;
+		Empty.Add("Profile.spot");
+		Empty.Add("Profile.hiddenSpot");
+	}
+
+	/// <summary>Builds the named scene; false for a scene the game does not have.</summary>
+	public static bool Build(string name)
+	{
+		Action build;
+		if (!builders.TryGetValue(name, out build)) return false;
+		build();
+		FillScene();
+		return true;
+	}
+
+	static void Hide(params Component[] parts) { foreach (Component c in parts) c.gameObject.SetActive(false); }
+	static void Hide(params GameObject[] parts) { foreach (GameObject go in parts) go.SetActive(false); }
+
+	static void Boot()
+	{
+		Root("PlayMovie", typeof(PlayMovie));
+		Root("LCPlatform", typeof(LCPlatform));
+	}
+
+	static void MainMenu()
+	{
+		Root("MainMenu", typeof(MainMenu));
+		Root("LoadCMS", typeof(LoadCMS));
+		Root("BGMManager", typeof(BGMManager));
+		MainMenu menu = Get<MainMenu>();
+		LoadCMS cms = Get<LoadCMS>();
+		// The tap text carries the tap animation; both appear once the title has faded in.
+		menu.tap = Child("tap", menu.transform).AddComponent<Text>();
+		menu.tapAnimation = menu.tap.gameObject.AddComponent<Animation>();
+		menu.tapAnimation.clip = new AnimationClip { name = "tap" };
+		Fill(menu, false);
+		Fill(cms, false);
+		Hide(menu.effect1, menu.effect3, menu.effect4, menu.copy, menu.tap, menu.fadeImage);
+		Hide(menu.stageselect, menu.rainEffect, cms.popupNoNetwork, cms.popupUnstableNetwork, cms.popupNoResponseNetwork);
+	}
+
+	static void Loading()
+	{
+		Root("Loading", typeof(Loading)).GetComponent<Loading>().rotate = 10;
+	}
+
+	static void StageSelect()
+	{
+		// The profile marker starts before the manager that sends it walking.
+		Root("Profile", typeof(Profile));
+		Root("StageSelectManager", typeof(StageSelectManager));
+		Root("Map", typeof(MapScroll)).AddComponent<BoxCollider2D>();
+		Root("ScrollBar", typeof(ScrollBar));
+		Root("EpisodeInfoUI", typeof(EpisodeInfoUI));
+		Root("EpisodeRockUI", typeof(EpisodeRockUI));
+		Root("CutScene", typeof(CutScene));
+		Root("Ready", typeof(Ready));
+		Root("StageSelectButtonUI", typeof(StageSelectButtonUI));
+		Root("CollectionUIManager", typeof(CollectionUIManager));
+		Root("CostumeUIManager", typeof(CostumeUIManager));
+		Root("OptionUI", typeof(OptionUI));
+		Root("Credit", typeof(Credit));
+		Root("ReviewUI", typeof(ReviewUI));
+
+		StageSelectManager select = Get<StageSelectManager>();
+		select.Map = Get<MapScroll>().gameObject;
+		select.Map.AddComponent<RectTransform>();
+		select.option = Get<OptionUI>().gameObject;
+		select.reviewPopup = Get<ReviewUI>().gameObject;
+		select.credit = Get<Credit>().gameObject;
+		// A spot starts locked: the code enables and marks the ones the player has reached.
+		StageSpotData spot = Prefab("StageSpot", typeof(RectTransform), typeof(StageSpotData)).GetComponent<StageSpotData>();
+		spot.button.interactable = false;
+		Hide(spot.clearImage);
+		Hide(spot.starsImage);
+		select.stageSpotData = spot;
+		Fill(select, false);
+		Profile profile = Get<Profile>();
+		profile.reviewPopup = select.reviewPopup;
+		profile.collectionPopup = select.collectionPopup;
+		profile.cutScene = Get<CutScene>().gameObject;
+		StageSelectButtonUI buttons = Get<StageSelectButtonUI>();
+		buttons.collection = Get<CollectionUIManager>().gameObject;
+		buttons.option = select.option;
+		Get<ScrollBar>().target = select.Map;
+		Get<CollectionUIManager>().collectionGroupPrefab = Prefab("CollectionGroup", typeof(RectTransform), typeof(CollectionGroup)).GetComponent<CollectionGroup>();
+		Costume costume = Prefab("Costume", typeof(RectTransform), typeof(Costume)).GetComponent<Costume>();
+		EngineLoop.Asset(() => { costume.lockButtonAni.gameObject.AddComponent<RectTransform>(); return costume.selectButtonAni.gameObject.AddComponent<RectTransform>(); });
+		Get<CostumeUIManager>().costumePrefab = costume;
+		Fill(profile, false);
+		Fill(Get<CollectionUIManager>(), false);
+
+		Hide(Get<Ready>(), Get<CutScene>(), Get<ReviewUI>(), Get<CollectionUIManager>(), Get<CostumeUIManager>(), Get<OptionUI>(), Get<Credit>());
+		Hide(select.popup, select.episodeRockPopup, select.rockPopup, select.hiddenRockPopup, select.unRockPopup, select.collectionPopup,
+			select.hiddenNonClearPopup, select.thanksPopup, profile.clickBlocker, Get<CollectionUIManager>().clickBlocker);
+	}
+}

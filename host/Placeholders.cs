@@ -15,6 +15,9 @@ public static class Placeholders
 	/// <summary>Array lengths where the code indexes fixed positions, by "Type.field".</summary>
 	public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
 	public const int DefaultLength = 5;
+	/// <summary>Scripts that stand at the root of some scene: a reference to one is a link within
+	/// its own scene, never a new object.</summary>
+	public static readonly HashSet<Type> SceneScripts = new HashSet<Type>();
 	/// <summary>Fields the scene left empty for the code to set, by "Type.field".</summary>
 	public static readonly HashSet<string> Empty = new HashSet<string>();
 	static readonly List<MonoBehaviour> roots = new List<MonoBehaviour>();
@@ -24,6 +27,7 @@ public static class Placeholders
 	{
 		GameObject go = new GameObject(name);
 		foreach (Type t in scripts) roots.Add((MonoBehaviour)go.AddComponent(t));
+		SceneScripts.UnionWith(scripts);
 		return go;
 	}
 
@@ -95,7 +99,7 @@ public static class Placeholders
 		{
 			if (inPrefab) return null;
 			MonoBehaviour root = roots.FirstOrDefault(r => type.IsInstanceOfType(r));
-			if (root != null) return root;
+			if (root != null || SceneScripts.Contains(type)) return root;
 		}
 		if (type == typeof(GameObject)) return Child(name, parent);
 		if (typeof(Component).IsAssignableFrom(type))

@@ -39,7 +39,7 @@ public static class Program
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
 		{
 			try { if (!Execute(line.Trim())) break; }
-			catch (Exception e) { Console.WriteLine("! " + e.Message); }
+			catch (Exception e) { Console.WriteLine("! " + e); }
 		}
 		return 0;
 	}

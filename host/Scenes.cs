@@ -16,7 +16,7 @@ public static partial class Scenes
 
 	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
 	{
-		{ "Boot", Boot }, { "MainMenu", MainMenu }, { "Loading", Loading }, { "StageSelect", StageSelect },
+		{ "Boot", Boot }, { "MainMenu", MainMenu }, { "Loading", Loading }, { "StageSelect", StageSelect }, { "Stage", Stage },
 	};
 
 	static Scenes()
@@ -30,8 +30,8 @@ public static partial class Scenes
 		Lengths["StageSpotData.hiddenImage"] = 2;
 		Lengths["StageSpotData.starsImage"] = 4;
 		Lengths["PopupUI.text"] = 4;
-		Empty.Add("Profile.spot");
-		Empty.Add("Profile.hiddenSpot");
+		SceneScripts.UnionWith(new[] { typeof(StageSelectManager), typeof(MapScroll), typeof(ScrollBar), typeof(EpisodeInfoUI),
+			typeof(EpisodeRockUI), typeof(Profile), typeof(CutScene), typeof(CollectionUIManager), typeof(CostumeUIManager), typeof(StageSpotData) });
 	}
 
 	/// <summary>Builds the named scene; false for a scene the game does not have.</summary>

@@ -129,6 +129,9 @@ namespace UnityEngine
 		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 	}
 
+	/// <summary>Draws a particle system; Unity adds one with every ParticleSystem.</summary>
+	public class ParticleSystemRenderer : Renderer { }
+
 	public class ParticleSystem : Component
 	{
 		float startedAt = float.NegativeInfinity;

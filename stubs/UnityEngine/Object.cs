@@ -141,6 +141,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type);
 			Attach(c);
 			EngineLoop.Added(c);
+			if (c is ParticleSystem && GetComponent<ParticleSystemRenderer>() == null) AddComponent<ParticleSystemRenderer>();
 			return c;
 		}
 		public Component AddComponent(string className) { return AddComponent(EngineLoop.FindType(className)); }

@@ -93,6 +93,15 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public const int AllLayers = -1;
+		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
+
+		/// <summary>The layer collision matrix of the project's settings: pairs that never meet.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			if (ignore) { ignoredLayerPairs.Add(layer1 * 32 + layer2); ignoredLayerPairs.Add(layer2 * 32 + layer1); }
+			else { ignoredLayerPairs.Remove(layer1 * 32 + layer2); ignoredLayerPairs.Remove(layer2 * 32 + layer1); }
+		}
 		internal static HashSet<KeyValuePair<Collider2D, Collider2D>> touching = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 
 		static IEnumerable<Collider2D> All()
@@ -163,6 +172,7 @@ namespace UnityEngine
 				{
 					Collider2D a = all[i], b = all[j];
 					if (!(a.isTrigger || b.isTrigger)) continue;
+					if (ignoredLayerPairs.Contains(a.gameObject.layer * 32 + b.gameObject.layer)) continue;
 					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					if (ra == null && rb == null || ra == rb) continue;
 					if (Overlap(a, b)) now.Add(new KeyValuePair<Collider2D, Collider2D>(a, b));

@@ -169,12 +169,18 @@ public class CheckPointManager : MonoBehaviour
 
 	/// <summary>
 	/// Snapshots player, camera, keys, doors, zombies, traps, collected items, opened door sets,
-	/// checkpoint areas and missions into CheckPointData. Lists are appended to, and the stored
-	/// lists must already exist, which Start ensures for a changed stage or a reset.
+	/// checkpoint areas and missions into CheckPointData. The door, zombie, trap and area lists
+	/// are read back by index, so each save replaces them; collected items and opened door sets
+	/// are appended to. The stored lists must already exist, which Start ensures for a changed
+	/// stage or a reset.
 	/// </summary>
 	public void SetCheckPoint()
 	{
 		resetCheckPoint = false;
+		CheckPointData.fenceDoorDatas.Clear();
+		CheckPointData.zombieDatas.Clear();
+		CheckPointData.trapDatas.Clear();
+		CheckPointData.checkPointDatas.Clear();
 
 		existCheckPoint = true;
 		CheckPointData.episode = StageManager.instance.stageData._episodeID;

@@ -1482,9 +1482,7 @@ public class StageManager : MonoBehaviour
             this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
             this.tempTkAnimator.Play(obsData._clip);
         }
-        // The single-frame wrap mode is chosen from the trapData field, which holds the trap entry
-        // last parsed in Awake, not from the obstacle's own flag.
-        if (!this.trapData._isAnim)
+        if (!obsData._isAnim)
         {
             this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
         }
@@ -1532,7 +1530,7 @@ public class StageManager : MonoBehaviour
                 this.tempTkAnimator = this.tempGameObject.GetComponentInChildren<tk2dSpriteAnimator>();
                 this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
                 this.tempTkAnimator.Play("null");
-                if (!this.trapData._isAnim)
+                if (!tileData._isAnim)
                 {
                     this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
                 }
@@ -1597,7 +1595,7 @@ public class StageManager : MonoBehaviour
         }
         this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
         this.tempTkAnimator.Play(tileData._clip);
-        if (!this.trapData._isAnim)
+        if (!tileData._isAnim)
         {
             this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
         }
@@ -1865,7 +1863,7 @@ public class StageManager : MonoBehaviour
 				});
                 this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
                 this.tempTkAnimator.Play(dData._clip);
-                if (!this.trapData._isAnim)
+                if (!dData._isAnim)
                 {
                     this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
                 }
@@ -1898,7 +1896,7 @@ public class StageManager : MonoBehaviour
 						});
                         this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
                         this.tempTkAnimator.Play(dData._clip);
-                        if (!this.trapData._isAnim)
+                        if (!dData._isAnim)
                         {
                             this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
                         }
@@ -1948,7 +1946,7 @@ public class StageManager : MonoBehaviour
 				});
                 this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
                 this.tempTkAnimator.Play(dData._clip);
-                if (!this.trapData._isAnim)
+                if (!dData._isAnim)
                 {
                     this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
                 }
@@ -2034,7 +2032,7 @@ public class StageManager : MonoBehaviour
 				});
                 this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
                 this.tempTkAnimator.Play(idata._clip);
-                if (!this.trapData._isAnim)
+                if (!idata._isAnim)
                 {
                     this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
                 }
@@ -2077,7 +2075,7 @@ public class StageManager : MonoBehaviour
 				});
                 this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
                 this.tempTkAnimator.Play(idata._clip);
-                if (!this.trapData._isAnim)
+                if (!idata._isAnim)
                 {
                     this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
                 }
@@ -2109,7 +2107,7 @@ public class StageManager : MonoBehaviour
 			});
         this.tempTkAnimator.Library = TkAnimationManager.instance.GetTk2dSpriteAnimation(this.sb.ToString());
         this.tempTkAnimator.Play(cdata._clip);
-        if (!this.trapData._isAnim)
+        if (!cdata._isAnim)
         {
             this.tempTkAnimator.CurrentClip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Single;
         }

@@ -54,7 +54,7 @@ public abstract class EngineTest : IDisposable
 				foreach (DictionaryEntry e in (IDictionary)p.Value) live[e.Key] = e.Value;
 			}
 		}
-		Debug.Sink = null;
+		Debug.Sink = Environment.GetEnvironmentVariable("GAME_TEST_LOG") != null ? (Action<string>)Console.WriteLine : null;
 		Application.persistentDataPath = keep;
 		Application.dataPath = data;
 	}

@@ -66,6 +66,14 @@ public static partial class Scenes
 		menu.tapAnimation.clip = new AnimationClip { name = "tap" };
 		Fill(menu, false);
 		Fill(cms, false);
+		// The music sources loop; all but the title theme start silent and fade in when asked.
+		BGMManager music = Get<BGMManager>();
+		Fill(music, false);
+		foreach (AudioSource source in new[] { music.themeSource, music.menuSource, music.episodeSource, music.detectSource })
+		{
+			source.loop = true;
+			if (source != music.themeSource) source.volume = 0;
+		}
 		Hide(menu.effect1, menu.effect3, menu.effect4, menu.copy, menu.tap, menu.fadeImage);
 		Hide(menu.stageselect, menu.rainEffect, cms.popupNoNetwork, cms.popupUnstableNetwork, cms.popupNoResponseNetwork);
 	}

@@ -17,6 +17,12 @@ public class PlayTests : EngineTest
 		CheckPointManager.resetCheckPoint = true;
 		CheckPointManager.existCheckPoint = false;
 		EngineLoop.LoadScene("Stage");
+		WaitForFirstTurn();
+	}
+
+	/// <summary>Waits out the stage's opening (closing the tutorial) until the player may move.</summary>
+	public static void WaitForFirstTurn()
+	{
 		EngineLoop.RunFrames(2);
 		Assert.True(RunUntil(Ready, 600));
 	}
@@ -28,22 +34,31 @@ public class PlayTests : EngineTest
 		return TouchManager.isStartGame && PlayerManager.instance != null && PlayerManager.instance.IsPlayerTurn && !StageManager.instance.isShowPopup;
 	}
 
-	/// <summary>Swipes, then waits for the zombies' turn or the end of the stage.</summary>
+	/// <summary>Swipes as a player does, a while after the last one, then waits until the player
+	/// stands still on its turn, or the stage ends.</summary>
 	public static void Move(params string[] dirs)
 	{
 		foreach (string dir in dirs)
 		{
+			EngineLoop.RunFrames(20);
 			Program.Execute("swipe " + dir);
-			RunUntil(() => PlayerManager.instance.IsPlayerTurn || StageManager.instance.clearModal.gameObject.activeSelf, 300);
+			Vector3 last = Vector3.one * -99;
+			RunUntil(() =>
+			{
+				Vector3 now = PlayerManager.instance.transform.position;
+				bool still = now == last;
+				last = now;
+				return still && PlayerManager.instance.IsPlayerTurn || StageManager.instance.clearModal.gameObject.activeSelf;
+			}, 300);
 		}
 	}
 
-	/// <summary>A stage-2 board: its size, start and exit, and its objects' XML; a watcher in
-	/// the corner looking off the board keeps the zombies' turn going.</summary>
-	public static string Board(string size, string start, string end, string body, string checkpoints = "")
+	/// <summary>A board for a stage of episode 1: its size, start and exit, and its objects' XML;
+	/// a watcher in the corner looking off the board keeps the zombies' turn going.</summary>
+	public static string Board(string size, string start, string end, string body, string checkpoints = "", int stage = 2)
 	{
 		if (!body.Contains("<zombieData>")) body += "<zombieData>" + Zombie("0,0", "watcher", "left") + "</zombieData>";
-		return "<stageData><stageID>2</stageID><episodeID>1</episodeID><stageSize>" + size + "</stageSize><checkpoint><position>" + checkpoints +
+		return "<stageData><stageID>" + stage + "</stageID><episodeID>1</episodeID><stageSize>" + size + "</stageSize><checkpoint><position>" + checkpoints +
 			"</position><artKey>" + (checkpoints == "" ? "" : "ep1_object_checkpoint") + "</artKey></checkpoint><startPosition>" + start +
 			"</startPosition><playerArtKey>ep1_people_player</playerArtKey><endPosition>" + end + "</endPosition>" + body + "</stageData>";
 	}

@@ -55,6 +55,29 @@ public static class Placeholders
 		});
 	}
 
+	/// <summary>A prefab of one script on a UI object: setup places what the code expects before the
+	/// rest is filled.</summary>
+	public static T Prefab<T>(string name, Action<T> setup) where T : MonoBehaviour
+	{
+		return EngineLoop.Asset(() =>
+		{
+			T script = new GameObject(name, typeof(RectTransform)).AddComponent<T>();
+			setup(script);
+			Fill(script, true);
+			return script;
+		});
+	}
+
+	/// <summary>A button that plays its own animation, on one child object.</summary>
+	public static Animation AnimatedButton(Component owner, string name, out Button button)
+	{
+		GameObject go = Child(name, owner.transform);
+		button = go.AddComponent<Button>();
+		Animation animation = go.AddComponent<Animation>();
+		animation.clip = new AnimationClip { name = name };
+		return animation;
+	}
+
 	static IEnumerable<FieldInfo> Serialized(Type type)
 	{
 		for (Type t = type; t != typeof(MonoBehaviour) && t != null; t = t.BaseType)

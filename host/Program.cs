@@ -23,6 +23,7 @@ public static class Program
   swipe left|right|up|down   a swipe from the middle of the screen
   click [OBJECT] SCRIPT.METHOD [ARG]  what a wired button does: call a scene script's handler
                         (on the named object); a button that is not interactable refuses
+  press NAME [N]        tap the N-th (from 0) active uGUI button on an object named NAME
   gui LABEL             press the on-screen (IMGUI) button, toggle or grid item with that text
   type N TEXT           type TEXT into the N-th on-screen text field (from 0)
   show [NAME]           the scene's objects (or those whose name contains NAME) and what they show
@@ -76,6 +77,7 @@ public static class Program
 				string[] rest = w.Skip(owner == null ? 1 : 2).ToArray();
 				Console.WriteLine(Click(owner, rest[0], rest.Length > 1 ? string.Join(" ", rest.Skip(1)) : null));
 				break;
+			case "press": Console.WriteLine(Press(w[1], w.Length > 2 ? int.Parse(w[2]) : 0)); break;
 			case "gui": GUI.Press(string.Join(" ", w.Skip(1))); EngineLoop.Frame(); break;
 			case "type": GUI.Type(int.Parse(w[1]), string.Join(" ", w.Skip(2))); EngineLoop.Frame(); break;
 			case "show": Console.Write(Show(w.Length > 1 ? w[1] : null)); break;
@@ -122,6 +124,18 @@ public static class Program
 		method.Invoke(script, values);
 		EngineLoop.Frame();
 		return "clicked " + target;
+	}
+
+	/// <summary>Taps a uGUI button: its onClick listeners run if it is interactable.</summary>
+	public static string Press(string name, int index)
+	{
+		Button button = EngineLoop.SceneObjects.Where(g => g.activeInHierarchy && g.name == name)
+			.Select(g => g.GetComponent<Button>()).Where(b => b != null).ElementAtOrDefault(index);
+		if (button == null) return "no active button " + name;
+		if (!button.interactable) return "not interactable: " + name;
+		button.Press();
+		EngineLoop.Frame();
+		return "pressed " + name;
 	}
 
 	/// <summary>The scene's objects, indented by parent, with what they show.</summary>

@@ -121,15 +121,34 @@ public static partial class Scenes
 		StageSelectButtonUI buttons = Get<StageSelectButtonUI>();
 		buttons.collection = Get<CollectionUIManager>().gameObject;
 		buttons.option = select.option;
+		Fill(buttons, false);
+		// The game-service menu starts folded away, left of the screen.
+		buttons.extendMenu.transform.localPosition = new Vector3(-800, 0, 0);
 		Get<ScrollBar>().target = select.Map;
-		Get<CollectionUIManager>().collectionGroupPrefab = Prefab("CollectionGroup", typeof(RectTransform), typeof(CollectionGroup)).GetComponent<CollectionGroup>();
-		Costume costume = Prefab("Costume", typeof(RectTransform), typeof(Costume)).GetComponent<Costume>();
-		EngineLoop.Asset(() => { costume.lockButtonAni.gameObject.AddComponent<RectTransform>(); return costume.selectButtonAni.gameObject.AddComponent<RectTransform>(); });
-		Get<CostumeUIManager>().costumePrefab = costume;
+		// An episode's group shows its lock button until the code opens it; a costume card shows its
+		// buttons only in the middle.
+		CollectionGroup group = Prefab<CollectionGroup>("CollectionGroup", g =>
+		{
+			g.rockAnimation = AnimatedButton(g, "rockButton", out g.rockButton);
+			g.unRockAnimation = AnimatedButton(g, "unRockButton", out g.unRockButton);
+		});
+		Hide(group.unRockAnimation.gameObject);
+		Hide(group.newImages);
+		Get<CollectionUIManager>().collectionGroupPrefab = group;
+		Get<CostumeUIManager>().costumePrefab = Prefab<Costume>("Costume", c =>
+		{
+			c.lockButtonAni = AnimatedButton(c, "lockButton", out c.lockButton);
+			c.selectButtonAni = AnimatedButton(c, "selectButton", out c.selectButton);
+			Hide(c.lockButtonAni, c.selectButtonAni);
+		});
 		Fill(profile, false);
 		Fill(Get<CollectionUIManager>(), false);
 
 		Hide(Get<Ready>(), Get<CutScene>(), Get<ReviewUI>(), Get<CollectionUIManager>(), Get<CostumeUIManager>(), Get<OptionUI>(), Get<Credit>());
+		Fill(Get<EpisodeRockUI>(), false);
+		Fill(Get<CutScene>(), false);
+		// Shown by the code: the cut scene's Next and Exit buttons, the unlock's backdrop.
+		Hide(Get<EpisodeRockUI>().BG, Get<CutScene>().bextButton, Get<CutScene>().exit);
 		Hide(select.popup, select.episodeRockPopup, select.rockPopup, select.hiddenRockPopup, select.unRockPopup, select.collectionPopup,
 			select.hiddenNonClearPopup, select.thanksPopup, profile.clickBlocker, Get<CollectionUIManager>().clickBlocker);
 	}

@@ -388,6 +388,8 @@ namespace UnityEngine
 		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v == null) return null;
+			// Listeners added by code are not part of an object's copy, as in Unity.
+			if (v is Events.UnityEvent) return Activator.CreateInstance(v.GetType());
 			Object o = v as Object;
 			if (o != null) { Object m; return map.TryGetValue(o, out m) ? m : o; }
 			Array a = v as Array;

@@ -1,0 +1,205 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The stage select's other jobs: episode locks and cut scenes, hidden stages, the
+/// collection, costumes, options, achievements, the review prompt and recording.</summary>
+public class SelectScreenTests : EngineTest
+{
+	const string ClearHeader = "episode_id,stage_id,stage_enable,mission1_clear,mission2_clear,mission3_clear\n";
+	const string UserHeader = "userID,currentEpisode,currentStage,lastEpisode,lastStage,lastStageWithoutHidden,isFirst,enableBGM,enableSFX,enableRecode,enableReviewPopup,playedCutSceneNum,moveSpeed,costumeNum\n";
+
+	public SelectScreenTests() { Application.internetReachability = NetworkReachability.NotReachable; }
+
+	/// <summary>A save that has cleared stages 1 to `last` of episode 1 with `stars` stars each,
+	/// which opened the stage after it.</summary>
+	static void Saved(int last, int stars, bool nextEpisodeOpen = false)
+	{
+		string rows = string.Join("", new[] { 1, 2, 3 }.Select(s => "1," + s + "," + (s <= last + 1).ToString().ToLower() + "," +
+			string.Join(",", Enumerable.Range(0, 3).Select(m => (s <= last && m < stars).ToString().ToLower())) + "\n"));
+		DataIOManager.SaveCSVToStorage("StageClearData", ClearHeader + rows + "1,10000,false,false,false,false\n2,101," +
+			nextEpisodeOpen.ToString().ToLower() + ",false,false,false\n3,201,false,false,false,false\n4,301,false,false,false,false\n");
+		DataIOManager.SaveCSVToStorage("UserData", UserHeader + ",1," + last + ",1," + last + "," + last + ",False,True,True,False,True,0,25,0\n");
+	}
+
+	static bool Open(string stage) { GameObject spot = GameObject.Find(stage); return spot != null && spot.GetComponentInChildren<Button>().interactable; }
+
+	[Fact]
+	public void EnoughStarsOpenTheNextEpisodeAndPlayItsCutScene()
+	{
+		Saved(3, 3);
+		StartTests.ToStageSelect();
+
+		Assert.Equal("true", DataContainer.stageClearDataInfoTableList.First(r => (string)r["stage_id"] == "101")["stage_enable"]);
+		CutScene scene = Object.FindObjectOfType<CutScene>();
+		Assert.NotNull(scene);
+		Assert.Equal("The streets are behind you. The hospital is ahead.", scene.mainText.text);
+		Assert.True(RunUntil(() => scene.bextButton.activeSelf, 300));
+		Program.Click(null, "CutScene.OnNextScene", null);
+		Assert.True(RunUntil(() => !scene.gameObject.activeSelf, 300));
+		Assert.True(RunUntil(() => Open("101"), 600));
+	}
+
+	[Fact]
+	public void TooFewStarsKeepTheNextEpisodeLocked()
+	{
+		Saved(3, 1);
+		StartTests.ToStageSelect();
+		EngineLoop.RunFrames(300);
+
+		Assert.Equal("false", DataContainer.stageClearDataInfoTableList.First(r => (string)r["stage_id"] == "101")["stage_enable"]);
+		Assert.False(Open("101"));
+	}
+
+	[Fact]
+	public void ClearingItsPrerequisiteRevealsTheHiddenStageAsTheProfileWalksOn()
+	{
+		Saved(2, 1);
+		StartTests.ToStageSelect();
+
+		Assert.True(RunUntil(() => Open("3"), 600));
+		Assert.True(Open("10000"));
+		Vector3 spot = GameObject.Find("3").transform.localPosition;
+		Assert.Equal(new Vector3(spot.x - 130, spot.y + 70, spot.z), Object.FindObjectOfType<Profile>().transform.localPosition);
+	}
+
+	[Fact]
+	public void CollectionShowsWhatWasCollectedAndClearsItsNewMark()
+	{
+		DataIOManager.SaveCSVToStorage("UserCollectionData", "episodeID,stageID,isCollection,userHaveCollection,isNewCollection,collectionArtKey\n" +
+			"1,3,true,true,true,ep1_object_collection1\n1,10000,true,false,false,ep1_object_collection2\n");
+		StartTests.ToStageSelect();
+		Assert.True(GameObject.Find("NewCollection").activeSelf);
+
+		Program.Click(null, "StageSelectButtonUI.OnButtonClick", "1");
+		EngineLoop.RunFrames(30);
+
+		CollectionGroup episode1 = Object.FindObjectsOfType<CollectionGroup>().First(g => g.title.text.StartsWith("EP 1"));
+		Assert.True(episode1.collectionImages[0].gameObject.activeSelf);
+		Assert.False(episode1.collectionImages[1].gameObject.activeSelf);
+		Relaunch();
+		DataIOManager.LoadBaseAll();
+		Assert.Equal("false", DataContainer.userCollectionDataInfoTableList[0]["isNewCollection"]);
+	}
+
+	[Fact]
+	public void ACompleteSetOpensItsCostumeWhichIsEquippedSavedAndWorn()
+	{
+		// Episode 1's set is complete; one of episode 2's items is still to find.
+		DataIOManager.SaveCSVToStorage("UserCollectionData", "episodeID,stageID,isCollection,userHaveCollection,isNewCollection,collectionArtKey\n" +
+			"1,3,true,true,false,ep1_object_collection1\n1,10000,true,true,false,ep1_object_collection2\n2,101,true,false,false,ep2_object_collection1\n");
+		StartTests.ToStageSelect();
+		Program.Click(null, "StageSelectButtonUI.OnButtonClick", "1");
+		EngineLoop.RunFrames(30);
+		Assert.Equal("pressed unRockButton", Program.Press("unRockButton", 0));
+		EngineLoop.RunFrames(30);
+
+		Program.Click(null, "CostumeUIManager.OnRight", null);
+		EngineLoop.RunFrames(30);
+		Assert.Equal("pressed lockButton", Program.Press("lockButton", 0));
+		Assert.True(Object.FindObjectOfType<CostumeUIManager>().popupCostumeRock.activeSelf);
+		Program.Click(null, "CostumeUIManager.OnLeft", null);
+		EngineLoop.RunFrames(30);
+		Assert.Equal("pressed selectButton", Program.Press("selectButton", 0));
+		Assert.Equal(1, UserData.costumeNum);
+
+		Relaunch();
+		PlayTests.Enter(1);
+		Assert.Same(CostumeManager.instance.playerTexture[1], CostumeManager.instance.playerMaterial.mainTexture);
+	}
+
+	[Fact]
+	public void OptionsAreSavedAndTakeEffectAfterARestart()
+	{
+		StartTests.ToStageSelect();
+		Program.Click(null, "StageSelectButtonUI.OnButtonClick", "3");
+		EngineLoop.RunFrames(30);
+		Program.Click(null, "OptionUI.OnBGM", null);
+		Program.Click(null, "OptionUI.OnSFX", null);
+		Program.Click(null, "OptionUI.OnMoveSpeed", "False");
+		Assert.False(BGMManager.instance.themeSource.isPlaying);
+
+		EngineLoop.Reset();
+		Relaunch();
+		Program.Boot();
+		Assert.True(Program.Until("MainMenu", 600));
+		Assert.False(UserData.enableBGM || UserData.enableSFX);
+		Assert.False(BGMManager.instance.themeSource.isPlaying);
+		PlayTests.Enter(1);
+		Assert.Equal(4f, TimeScaleManager.instance.scaleValue);
+	}
+
+	[Fact]
+	public void SocialLinksGoToTheirServicesAndPages()
+	{
+		StartTests.ToStageSelect();
+		Program.Click(null, "StageSelectButtonUI.OnButtonClick", "3");
+		EngineLoop.RunFrames(30);
+		foreach (string handler in new[] { "OnTwitter", "OnFacebook", "OnMoreGames", "OnEula", "OnContactUs" })
+			Program.Click(null, "OptionUI." + handler, null);
+
+		Assert.StartsWith("https://twitter.com/intent/tweet?text=I+am+escaping", Application.OpenedURLs[0]);
+		Assert.Equal(new[] { "https://deadeyes.example/eula", "https://support.example/contact" }, Application.OpenedURLs.Skip(1));
+		Assert.Contains("Login publish_actions,public_profile", FB.Requests);
+		Assert.False(FB.IsLoggedIn);
+		Assert.Contains("content more_games_only", Playhaven.Requests);
+	}
+
+	[Fact]
+	public void BoardsOpenOnlyAfterSignInAndClearsReportProgress()
+	{
+		StartTests.ToStageSelect();
+		StageSelectButtonUI buttons = Object.FindObjectOfType<StageSelectButtonUI>();
+		Program.Click(null, "StageSelectButtonUI.OnAchievement", null);
+		Assert.Equal(1, Social.SignInRequests);
+		Assert.Null(buttons.extendMenu.lastPlayed);
+
+		Social.AllowSignIn = true;
+		Program.Click(null, "StageSelectButtonUI.OnAchievement", null);
+		Assert.Equal("GoogleExtendMenuOn", buttons.extendMenu.lastPlayed);
+		Program.Click(null, "StageSelectButtonUI.OnGooglePlay", null);
+		Program.Click(null, "StageSelectButtonUI.OnLeaderBoad", null);
+		Assert.Equal(new[] { "achievements", "leaderboard" }, Social.Shown);
+
+		PlayTests.Enter(1);
+		PlayTests.Move("right", "right", "right", "right");
+		Assert.Contains(new System.Collections.Generic.KeyValuePair<string, double>("Dead_1stage", 100), Social.ReportedProgress);
+		DataIOManager.LoadBaseAll();
+		Assert.Equal("TRUE", DataContainer.achieveDataInfoTableList[0]["Clear"]);
+	}
+
+	[Fact]
+	public void AfterTenPlaysTheReviewPromptAsksOnceForARating()
+	{
+		StartTests.ToStageSelect();
+		GameManager.gamePlayNumber = 10;
+		EngineLoop.LoadScene("StageSelect");
+		EngineLoop.RunFrames(2);
+		ReviewUI review = Object.FindObjectOfType<ReviewUI>();
+		Assert.NotNull(review);
+
+		Program.Click(null, "ReviewUI.OnYes", null);
+
+		Assert.EndsWith("details?id=com.fenvora.deadeyes", Application.OpenedURLs.Last());
+		Relaunch();
+		DataIOManager.LoadBaseAll();
+		Assert.False(UserData.enableReviewPopup);
+	}
+
+	[Fact]
+	public void TheTitleSetsTheDailyReminderAndAStageIsRecordedWhenAsked()
+	{
+		Program.Boot();
+		Assert.True(Program.Until("MainMenu", 600));
+		EngineLoop.RunFrames(2);
+		Assert.Contains("com.fenvora.Library.LCAndroid.setLocalNotification", AndroidJavaObject.Calls);
+
+		UserData.enableRecode = true;
+		UserData.SaveUserTable();
+		PlayTests.Enter(1);
+		Assert.True(Everyplay.IsRecording());
+		Assert.True(Object.FindObjectOfType<RecodeUI>().rec.color.a > 0);
+	}
+}

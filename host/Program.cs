@@ -24,7 +24,8 @@ public static class Program
   click [OBJECT] SCRIPT.METHOD [ARG]  what a wired button does: call a scene script's handler
                         (on the named object); a button that is not interactable refuses
   press NAME [N]        tap the N-th (from 0) active uGUI button on an object named NAME
-  gui LABEL             press the on-screen (IMGUI) button, toggle or grid item with that text
+  gui LABEL             press the on-screen (IMGUI) button, toggle or grid item with that text;
+                        gui @N presses the N-th control that show lists (for buttons without text)
   type N TEXT           type TEXT into the N-th on-screen text field (from 0)
   show [NAME]           the scene's objects (or those whose name contains NAME) and what they show
   scene                 the loaded scene
@@ -34,7 +35,7 @@ public static class Program
 	{
 		string content = args.SkipWhile(a => a != "--content").Skip(1).FirstOrDefault();
 		if (content != null) ContentServer.StartFor(content);
-		Boot();
+		Boot(args.SkipWhile(a => a != "--scene").Skip(1).FirstOrDefault() ?? Scenes.First);
 		Console.WriteLine("scene " + Application.loadedLevelName + "  (type help for commands)");
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -45,11 +46,12 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>What the engine does at launch: join the scenes and load the first one.</summary>
-	public static void Boot()
+	/// <summary>What the engine does at launch: join the scenes and load the first one (or the
+	/// one a developer opens, such as the editor's).</summary>
+	public static void Boot(string scene = Scenes.First)
 	{
 		EngineLoop.SceneBuilder = Scenes.Build;
-		EngineLoop.LoadScene(Scenes.First);
+		EngineLoop.LoadScene(scene);
 	}
 
 	static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -143,7 +145,7 @@ public static class Program
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject go in EngineLoop.SceneObjects.Where(g => g.transform.parent == null)) Describe(go, 0, filter, sb);
-		foreach (GUI.Control c in GUI.Drawn) sb.AppendLine("gui " + c);
+		for (int i = 0; i < GUI.Drawn.Count; i++) sb.AppendLine("gui @" + i + " " + GUI.Drawn[i]);
 		return sb.ToString();
 	}
 

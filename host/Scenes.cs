@@ -17,6 +17,7 @@ public static partial class Scenes
 	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
 	{
 		{ "Boot", Boot }, { "MainMenu", MainMenu }, { "Loading", Loading }, { "StageSelect", StageSelect }, { "Stage", Stage },
+		{ "LevelAndScaleMaker", LevelAndScaleMaker }, { "MapEditor", MapEditor },
 	};
 
 	static Scenes()

@@ -31,7 +31,8 @@ namespace UnityEngine
 		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		static int textFields;
 
-		/// <summary>Press the button, toggle or grid item with this text in the next pass.</summary>
+		/// <summary>Press the button, toggle or grid item with this text in the next pass; "@N"
+		/// presses the N-th control drawn (from 0), for buttons that have no text.</summary>
 		public static void Press(string label) { presses.Add(label); }
 		/// <summary>Type text into the n-th text field (0-based, in drawing order) in the next pass.</summary>
 		public static void Type(int textField, string text) { typed[textField] = text; }
@@ -48,8 +49,9 @@ namespace UnityEngine
 		}
 		static bool Take(string label)
 		{
-			if (!enabled || label == null || !presses.Contains(label)) return false;
-			presses.Remove(label);
+			string at = "@" + (pass.Count - 1);
+			if (!enabled || label == null || !presses.Contains(label) && !presses.Contains(at)) return false;
+			if (!presses.Remove(label)) presses.Remove(at);
 			return true;
 		}
 

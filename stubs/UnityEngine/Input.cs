@@ -74,7 +74,8 @@ namespace UnityEngine
 			At(f + 1).mouse = p; At(f + 1).mouseUp = true;
 		}
 
-		/// <summary>A one-finger swipe from a to b over three frames.</summary>
+		/// <summary>A one-finger swipe (or mouse drag) from a to b: down, moved, held a few frames
+		/// at b, up.</summary>
 		public static void Swipe(Vector2 a, Vector2 b)
 		{
 			int f = queue.Count;
@@ -82,8 +83,13 @@ namespace UnityEngine
 			At(f).mouse = a; At(f).mouseDown = true;
 			At(f + 1).touches.Add(new Touch { position = b, deltaPosition = b - a, phase = TouchPhase.Moved, tapCount = 1 });
 			At(f + 1).mouse = b;
-			At(f + 2).touches.Add(new Touch { position = b, phase = TouchPhase.Ended, tapCount = 1 });
-			At(f + 2).mouse = b; At(f + 2).mouseUp = true;
+			for (int i = 2; i < 5; i++)
+			{
+				At(f + i).touches.Add(new Touch { position = b, phase = TouchPhase.Stationary, tapCount = 1 });
+				At(f + i).mouse = b;
+			}
+			At(f + 5).touches.Add(new Touch { position = b, phase = TouchPhase.Ended, tapCount = 1 });
+			At(f + 5).mouse = b; At(f + 5).mouseUp = true;
 		}
 
 		internal static void Reset()

@@ -73,7 +73,7 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public Vector3[] positions = new Vector3[0];
+		public Vector3[] positions = new Vector3[2];
 		public Color startColor = Color.white, endColor = Color.white;
 		public float startWidth = 1f, endWidth = 1f;
 		public bool useWorldSpace = true;

@@ -124,10 +124,16 @@ public class tk2dCameraSettings
 	public float orthographicPixelsPerMeter = 100f;
 }
 
+/// <summary>Sizes its camera so one world unit spans orthographicPixelsPerMeter pixels.</summary>
 public class tk2dCamera : MonoBehaviour
 {
 	public tk2dCameraSettings CameraSettings = new tk2dCameraSettings();
 	public new Camera camera { get { return GetComponent<Camera>(); } }
+	void Awake() { LateUpdate(); }
+	void LateUpdate()
+	{
+		if (camera != null) camera.orthographicSize = camera.pixelHeight / 2f / CameraSettings.orthographicPixelsPerMeter;
+	}
 }
 
 public class tk2dTextMesh : MonoBehaviour

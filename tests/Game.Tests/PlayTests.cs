@@ -137,7 +137,7 @@ public class PlayTests : EngineTest
 	{
 		Enter(2, Board("6,3", "0,1", "5,1", "<doorData>" +
 			"<door><artKey>ep1_bg_door1</artKey><type>door</type><position>3,1</position><direction>none</direction><turn>none</turn><set>1</set></door>" +
-			"<door><artKey>ep1_object_key1</artKey><type>door_key</type><position>1,2</position><direction>none</direction><turn>none</turn><set>1</set></door></doorData>"));
+			"<door><artKey>ep1_bg_key1</artKey><type>door_key</type><position>1,2</position><direction>none</direction><turn>none</turn><set>1</set></door></doorData>"));
 		Move("right", "right", "right");
 		Assert.Equal(new Vector2(2, 1), At(Player));
 

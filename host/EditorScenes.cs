@@ -1,0 +1,79 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using static Placeholders;
+
+/// <summary>
+/// The developer's editor ("LevelAndScaleMaker", then "MapEditor") and the old prototype stage
+/// ("Stage7"). The editor's sprite collections are blank placeholders named as the code looks
+/// them up, by episode and kind.
+/// </summary>
+public static partial class Scenes
+{
+	static readonly string[] spriteKinds = { "people", "zombie", "bg", "object", "deco" };
+
+	static tk2dSpriteCollection[] Collections(int episode, params string[] kinds)
+	{
+		return kinds.Select(kind => EngineLoop.Asset(() =>
+		{
+			GameObject go = new GameObject("ep" + episode + "_" + kind);
+			tk2dSpriteCollection collection = go.AddComponent<tk2dSpriteCollection>();
+			collection.spriteCollection = go.AddComponent<tk2dSpriteCollectionData>();
+			return collection;
+		})).ToArray();
+	}
+
+	static void LevelAndScaleMaker()
+	{
+		Root("LevelAndScaleMaker", typeof(LevelAndScaleMaker));
+	}
+
+	static void MapEditor()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<tk2dCamera>();
+		camera.transform.position = new Vector3(0, 0, -10);
+		Root("MapEditorManager", typeof(MapEditorManager));
+		Root("TileFactory", typeof(TileFactory));
+		Root("MapObjectContainer", typeof(MapObjectContainer));
+
+		TileFactory tiles = Get<TileFactory>();
+		tiles.tilePrefab = EngineLoop.Asset(() =>
+		{
+			GameObject t = new GameObject("tile");
+			t.AddComponent<tk2dSprite>();
+			Box(t, 0.32f, 0.32f);
+			Tile tile = t.AddComponent<Tile>();
+			tile.border = Part("border", t.transform);
+			return tile;
+		});
+		tiles.tileCollectionList = Enumerable.Range(1, 4).SelectMany(e => Collections(e, "bg", "deco")).ToArray();
+
+		MapObjectContainer container = Get<MapObjectContainer>();
+		container.sprite = EngineLoop.Asset(() =>
+		{
+			GameObject s = new GameObject("sprite");
+			Box(s, 0.32f, 0.32f);
+			s.AddComponent<Rigidbody2D>().isKinematic = true;
+			return s.AddComponent<tk2dSprite>();
+		});
+		container.spriteCollections_ep1 = Collections(1, spriteKinds);
+		container.spriteCollections_ep2 = Collections(2, spriteKinds);
+		container.spriteCollections_ep3 = Collections(3, spriteKinds);
+		container.spriteCollections_ep4 = Collections(4, spriteKinds);
+		Func<string, Zombie> hidden = name => EngineLoop.Asset(() =>
+		{
+			GameObject z = new GameObject(name);
+			z.AddComponent<tk2dSprite>();
+			Box(z, 0.32f, 0.32f);
+			z.AddComponent<tk2dTextMesh>();
+			return z.AddComponent<Zombie>();
+		});
+		container.hiddenZombie = hidden("hiddenZombie");
+		container.hiddenZombieTrigger = hidden("hiddenZombieTrigger");
+		Empty.UnionWith(new[] { "MapObjectContainer.mapObjects", "MapObjectContainer.player", "MapObjectContainer.target", "MapObjectContainer.zombie",
+			"MapObjectContainer.traps", "MapObjectContainer.doorKey", "MapObjectContainer.specialTiles", "MapObjectContainer.weapons", "MapObjectContainer.objectImage" });
+	}
+}

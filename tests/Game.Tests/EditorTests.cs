@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The developer's map editor: a stage is made, saved where the game reads it, loaded
+/// back and played; stage-spot mode saves an episode's spots.</summary>
+public class EditorTests : EngineTest
+{
+	readonly string stageFolder;
+
+	public EditorTests()
+	{
+		stageFolder = Path.Combine(Application.dataPath, "Resources", "StageData");
+		Directory.CreateDirectory(stageFolder);
+		Program.Boot("LevelAndScaleMaker");
+		EngineLoop.RunFrames(2);
+	}
+
+	static void Gui(string label) { GUI.Press(label); EngineLoop.RunFrames(3); }
+
+	static void Type(params string[] fields)
+	{
+		for (int i = 0; i < fields.Length; i++) GUI.Type(i, fields[i]);
+		EngineLoop.RunFrames(2);
+	}
+
+	static Vector2 OnScreen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
+	static Vector3 TileAt(int x, int y) { return MapEditorManager.tileFactory.GetTileFromPosition(x, y).transform.position; }
+
+	/// <summary>Drags a placed piece onto a tile, as the developer does with the mouse.</summary>
+	static void Drag(MapObject piece, int x, int y)
+	{
+		Input.Swipe(OnScreen(piece.transform.position), OnScreen(TileAt(x, y)));
+		EngineLoop.RunFrames(Input.QueuedFrames + 2);
+		Assert.Contains(piece.positions, p => p.X == x && p.Y == y);
+	}
+
+	[Fact]
+	public void AStageIsMadeSavedLoadedBackAndPlayed()
+	{
+		Type("6", "3", "2", "1");
+		Gui("Go to Map Editor");
+		Gui("SETTING"); Gui("Make Start Position"); Drag(MapEditorManager.createdPlayer, 0, 1);
+		Gui("Make End Position"); Drag(MapEditorManager.createdTarget, 5, 1); Gui("SETTING");
+		Gui("ZOMBIE"); Gui("Make Zombie"); Drag(Object.FindObjectsOfType<Zombie>().Last(), 0, 0); Gui("ZOMBIE");
+		Gui("OBSTACLE");
+		Gui("@" + (GUI.Drawn.FindIndex(c => c.label == "Flip") + 1));
+		Gui("@" + (GUI.Drawn.FindIndex(c => c.label == "ep1_bg_box") - 1));
+		Gui("Make MapObject"); Drag(MapEditorManager.justCreatedMapObject, 2, 2); Gui("OBSTACLE");
+		Gui("TRAP"); Gui("Make Trap"); Drag(Object.FindObjectsOfType<Trap>().Last(), 3, 0); Gui("TRAP");
+		Gui("DOOR"); Gui("door"); Gui("Make Door And Key");
+		Drag(Object.FindObjectsOfType<Door>().Last(), 4, 1); Drag(Object.FindObjectsOfType<DoorKey>().Last(), 1, 2); Gui("DOOR");
+		Gui("SAVE");
+
+		string xml = File.ReadAllText(Path.Combine(stageFolder, "StageData_2.xml"));
+		foreach (string part in new[] { "<stageSize>6,3</stageSize>", "<startPosition>0,1</startPosition>", "<endPosition>5,1</endPosition>",
+			"<artKey>ep1_bg_box</artKey>", "<type>trap</type>", "<type>door</type>", "<type>door_key</type>" })
+			Assert.Contains(part, xml);
+
+		Gui("RESET");
+		Assert.Equal("LevelAndScaleMaker", Application.loadedLevelName);
+		GUI.Type(4, "2");
+		Gui("LOAD");
+		EngineLoop.RunFrames(30);
+		Assert.Equal("MapEditor", Application.loadedLevelName);
+		Assert.Equal(new[] { 0, 1 }, new[] { MapEditorManager.createdPlayer.positions[0].X, MapEditorManager.createdPlayer.positions[0].Y });
+		Assert.Single(MapEditorManager.obstacleList);
+
+		Gui("PLAY");
+		Assert.True(Program.Until("Stage", 60));
+		EngineLoop.RunFrames(30);
+		Assert.Equal(new Vector3(0, 1, 15), StageManager.instance.player.transform.position);
+		Assert.Equal(2, StageManager.instance.GetKeyChecks().Count + StageManager.instance.GetZombies().Count);
+	}
+
+	[Fact]
+	public void StageSpotModeSavesTheEpisodesSpots()
+	{
+		Type("8", "8", "0", "2");
+		Gui("Go to Stage Editor");
+		Input.Tap(OnScreen(TileAt(3, 4)));
+		EngineLoop.RunFrames(Input.QueuedFrames + 2);
+		Type("1", "101", "-1");
+		Gui("Make Stage Spot");
+		Gui("SAVE");
+
+		string xml = File.ReadAllText(Path.Combine(stageFolder, "StageSpotData_2.xml"));
+		Assert.Contains("<stageSpotID>1</stageSpotID><stagePosition>3,4</stagePosition>", xml.Replace("\n", "").Replace(" ", ""));
+		Assert.Contains("<stageID>101</stageID>", xml);
+	}
+}

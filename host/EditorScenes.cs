@@ -76,4 +76,37 @@ public static partial class Scenes
 		Empty.UnionWith(new[] { "MapObjectContainer.mapObjects", "MapObjectContainer.player", "MapObjectContainer.target", "MapObjectContainer.zombie",
 			"MapObjectContainer.traps", "MapObjectContainer.doorKey", "MapObjectContainer.specialTiles", "MapObjectContainer.weapons", "MapObjectContainer.objectImage" });
 	}
+
+	/// <summary>The prototype's first scene: its music player, which goes on to "Stage7".</summary>
+	static void Prototype()
+	{
+		Root("SoundMgr", typeof(SoundMgr)).AddComponent<AudioSource>();
+	}
+
+	/// <summary>A prototype stage: the board StageMgr lays out from its design table.</summary>
+	static void PrototypeStage()
+	{
+		// The player wakes first: the stage manager sorts it as it lays out the board.
+		GameObject player = Root("Player", typeof(PlayerMgr));
+		player.AddComponent<AudioSource>();
+		Root("StageMgr", typeof(StageMgr)).AddComponent<AudioSource>();
+		StageMgr stage = Get<StageMgr>();
+		stage.player = player;
+		Part("body", stage.player.transform).AddComponent<SpriteRenderer>().gameObject.AddComponent<Animator>();
+		GameObject conflicts = Root("ConflictMgr", typeof(ConflictMgr));
+		stage.player.GetComponent<PlayerMgr>().conflictMgr = conflicts;
+		stage.girlFriend = Part("GirlFriend", null);
+		Part("body", stage.girlFriend.transform).AddComponent<SpriteRenderer>().gameObject.AddComponent<Animator>();
+		GameObject[] zombies = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			zombies[i] = Part("zombie" + (i + 1), null, 0, 0, "Zombie");
+			zombies[i].AddComponent<ZombieManager>();
+			Part("body", zombies[i].transform).AddComponent<Animator>();
+			Box(Part("Sight(Clone)", zombies[i].transform, 0, -1), 0.8f, 0.8f);
+		}
+		stage.zombie1 = zombies[0];
+		stage.zombie2 = zombies[1];
+		stage.zombie3 = zombies[2];
+	}
 }

@@ -18,6 +18,7 @@ public static partial class Scenes
 	{
 		{ "Boot", Boot }, { "MainMenu", MainMenu }, { "Loading", Loading }, { "StageSelect", StageSelect }, { "Stage", Stage },
 		{ "LevelAndScaleMaker", LevelAndScaleMaker }, { "MapEditor", MapEditor },
+		{ "Prototype", Prototype }, { "Stage7", PrototypeStage }, { "Stage8", PrototypeStage }, { "Stage9", PrototypeStage },
 	};
 
 	static Scenes()

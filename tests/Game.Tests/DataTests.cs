@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Linq;
+using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -121,5 +123,17 @@ public class DataTests : EngineTest
 
 		Assert.Equal(10.5f, (float)value);
 		Assert.Equal(0f, (float)default(LCFloat));
+	}
+
+	[Fact]
+	public void EveryBundledStageBuildsItsBoard()
+	{
+		foreach (int stage in new[] { 1, 2, 3, 10000, 101, 201, 301 })
+		{
+			PlayTests.Enter(stage);
+			Assert.Equal(stage, StageManager.instance.stageData._stageID);
+			Assert.NotEmpty(StageManager.instance.GetZombies());
+			Assert.Empty(EngineLoop.Errors);
+		}
 	}
 }

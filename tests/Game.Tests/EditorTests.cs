@@ -92,3 +92,22 @@ public class EditorTests : EngineTest
 		Assert.Contains("<stageID>101</stageID>", xml);
 	}
 }
+
+/// <summary>The old prototype stage: its board comes from the design table.</summary>
+public class PrototypeTests : EngineTest
+{
+	[Fact]
+	public void Stage7LaysOutItsBoardFromTheDesignTable()
+	{
+		Program.Boot("Prototype");
+		Assert.True(Program.Until("Stage7", 30));
+		EngineLoop.RunFrames(2);
+
+		StageMgr stage = Object.FindObjectOfType<StageMgr>();
+		Assert.Equal(100, PlayerPrefs.GetInt("curStage"));
+		Assert.Equal(new Vector3(-3, 0, 0), stage.player.transform.position);
+		Assert.Equal(new Vector3(3, 0, 0), stage.girlFriend.transform.position);
+		Assert.Equal(new Vector3(-1, -2, 0), stage.zombie2.transform.position);
+		Assert.False(stage.zombie3.activeSelf);
+	}
+}

@@ -134,7 +134,7 @@ namespace UnityEngine
 			return !mb.destroyed && mb.go != null && !mb.go.destroyed && mb.awoken && mb.enabled && mb.go.activeInHierarchy;
 		}
 
-		// ---- coroutines and Invoke ----
+		// ---- coroutines ----
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -163,28 +163,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours()) mb.coroutines.RemoveAll(c => c.isDone);
 		}
 
-		internal sealed class Invocation
-		{
-			public readonly string method;
-			public float at;
-			public readonly float repeat;
-			public Invocation(string method, float at, float repeat) { this.method = method; this.at = at; this.repeat = repeat; }
-		}
-
-		static void RunInvokes()
-		{
-			foreach (MonoBehaviour mb in Behaviours())
-			{
-				if (mb.destroyed || mb.go == null || !mb.go.activeInHierarchy) continue;
-				foreach (Invocation i in mb.invokes.ToArray())
-				{
-					if (Time.time < i.at || !mb.invokes.Contains(i)) continue;
-					if (i.repeat < 0) mb.invokes.Remove(i); else i.at += Math.Max(i.repeat, 0.0001f);
-					Invoke(mb, i.method, null);
-				}
-			}
-		}
-
 		// ---- the frame ----
 
 		/// <summary>Runs one frame of the player loop.</summary>
@@ -201,7 +179,6 @@ namespace UnityEngine
 			Physics2D.Step();
 			Input.RaiseMouseEvents();
 			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.started) Call(mb, "Update", null);
-			RunInvokes();
 			StepCoroutines();
 			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.started) Call(mb, "LateUpdate", null);
 			GUI.BeginPass();
@@ -431,7 +408,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
 		public int priority;
 	}
 
@@ -452,7 +428,6 @@ namespace UnityEngine
 			stack.Push(routine);
 		}
 
-		internal bool Runs(IEnumerator e) { return stack.Contains(e); }
 		internal void Stop() { isDone = true; }
 
 		internal bool Ready()

@@ -36,7 +36,6 @@ namespace UnityEngine
 		public static void Press(string label) { presses.Add(label); }
 		/// <summary>Type text into the n-th text field (0-based, in drawing order) in the next pass.</summary>
 		public static void Type(int textField, string text) { typed[textField] = text; }
-		public static bool Pending { get { return presses.Count > 0 || typed.Count > 0; } }
 
 		internal static void BeginPass() { pass = new List<Control>(); textFields = 0; enabled = true; }
 		internal static void EndPass() { Drawn = pass; }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public float deltaTime;
@@ -122,8 +121,6 @@ namespace UnityEngine
 		}
 		public static Vector3 mousePosition { get { return mousePos; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && now.mouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && now.mouseUp; }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetKeyDown(KeyCode key) { return now.down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return now.up.Contains(key); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -142,7 +139,6 @@ namespace UnityEngine
 				default: return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 			}
 		}
-		public static bool anyKeyDown { get { return now.down.Count > 0 || now.mouseDown; } }
 
 		public static float GetAxis(string axis)
 		{

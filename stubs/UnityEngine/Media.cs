@@ -6,17 +6,10 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	public class AudioClip : Object
 	{
 		public float length;
-	}
-
-	public static class AudioListener
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public class AudioSource : Behaviour
@@ -26,9 +19,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
 		public bool loop, mute, playOnAwake = true;
-		/// <summary>The last clip given to PlayOneShot, with its volume.</summary>
-		public AudioClip lastOneShot;
-		public float lastOneShotVolume;
 
 		public bool isPlaying
 		{
@@ -36,11 +26,9 @@ namespace UnityEngine
 		}
 		public float time { get { return isPlaying ? Time.realtimeSinceStartup - startedAt : 0f; } set { startedAt = Time.realtimeSinceStartup - value; } }
 		public void Play() { playing = true; startedAt = Time.realtimeSinceStartup; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; lastOneShotVolume = volumeScale; }
+		public void PlayOneShot(AudioClip c) { }
 	}
 
 	public class AnimationClip : Object
@@ -67,7 +55,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		public string lastPlayed;
 
@@ -85,11 +72,8 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public void AddClip(AnimationClip c, string name) { states[name] = new AnimationState { clip = c, name = name, wrapMode = c.wrapMode }; }
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
-		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-		public bool Play(string name, PlayMode mode)
+		public bool Play(string name)
 		{
 			foreach (AnimationState o in states.Values) o.playing = false;
 			AnimationState s = this[name];
@@ -97,7 +81,6 @@ namespace UnityEngine
 			lastPlayed = name;
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
 		public void Stop(string name) { this[name].playing = false; }
 		public void Sample() { }
@@ -109,24 +92,16 @@ namespace UnityEngine
 		public bool isPlaying { get { foreach (string n in states.Keys) if (IsPlaying(n)) return true; return false; } }
 	}
 
-	public class RuntimeAnimatorController : Object { }
-
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
 		/// <summary>The state last asked for by Play.</summary>
 		public string currentState;
 		public void Play(string stateName) { currentState = stateName; }
-		public void Play(string stateName, int layer) { currentState = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
 		public void SetBool(string name, bool v) { parameters[name] = v; }
 		public void SetInteger(string name, int v) { parameters[name] = v; }
-		public void SetFloat(string name, float v) { parameters[name] = v; }
 		public void SetTrigger(string name) { parameters[name] = true; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 	}
 
 	/// <summary>Draws a particle system; Unity adds one with every ParticleSystem.</summary>
@@ -138,11 +113,8 @@ namespace UnityEngine
 		bool playing;
 		public float duration;
 		public bool loop;
-		public bool enableEmission = true;
 		public float emissionRate = 10f;
-		public Color startColor = Color.white;
 		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < duration); } }
-		public bool isStopped { get { return !isPlaying; } }
 		public void Play() { playing = true; startedAt = Time.time; }
 		public void Play(bool withChildren) { Play(); }
 		public void Stop() { playing = false; }

@@ -8,8 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Object
 	{
@@ -17,10 +15,8 @@ namespace UnityEngine
 		readonly int instanceId = nextId++;
 		string objectName = string.Empty;
 		internal bool destroyed;
-		public HideFlags hideFlags;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -38,7 +34,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineLoop.ScheduleDestroy(obj, t); }
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
@@ -97,18 +92,12 @@ namespace UnityEngine
 			get { return selfActive && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); }
 		}
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic;
 
 		public void SetActive(bool value)
 		{
 			if (selfActive == value) return;
 			selfActive = value;
 			EngineLoop.Sync(this);
-		}
-		public void SetActiveRecursively(bool value)
-		{
-			SetActive(value);
-			foreach (Transform c in tr.children.ToArray()) c.gameObject.SetActiveRecursively(value);
 		}
 
 		internal void Attach(Component c)
@@ -180,25 +169,12 @@ namespace UnityEngine
 
 		public bool CompareTag(string t) { return tag == t; }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToArray())
-				received |= EngineLoop.Invoke(mb, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -213,8 +189,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return EngineLoop.SceneObjects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
@@ -238,9 +212,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 
 		public Renderer renderer { get { return go.renderer; } }
 		public Collider2D collider2D { get { return go.collider2D; } }
@@ -248,7 +219,6 @@ namespace UnityEngine
 		public Camera camera { get { return go.camera; } }
 		public AudioSource audio { get { return go.audio; } }
 		public Animation animation { get { return go.animation; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 	}
 
 	public class Behaviour : Component
@@ -266,8 +236,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, onEnableCalled;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal readonly List<EngineLoop.Invocation> invokes = new List<EngineLoop.Invocation>();
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -276,22 +244,6 @@ namespace UnityEngine
 			object r = EngineLoop.Call(this, methodName, value);
 			return r is IEnumerator ? EngineLoop.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines) if (c.methodName == methodName) c.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines) if (c.Runs(routine)) c.Stop(); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.Stop(); }
-
-		public void Invoke(string methodName, float time) { invokes.Add(new EngineLoop.Invocation(methodName, Time.time + time, -1)); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			invokes.Add(new EngineLoop.Invocation(methodName, Time.time + time, repeatRate));
-		}
-		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

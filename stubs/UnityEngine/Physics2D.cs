@@ -47,16 +47,6 @@ namespace UnityEngine
 		internal override Vector2 HalfSize { get { return size / 2f; } }
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		internal override Vector2 HalfSize { get { return new Vector2(radius, radius); } }
-	}
-
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
-	public enum ForceMode2D { Force, Impulse }
-
 	/// <summary>A body moves by its velocity each frame; a force changes the velocity over one
 	/// physics step. There is no gravity or collision response.</summary>
 	public class Rigidbody2D : Component
@@ -65,14 +55,8 @@ namespace UnityEngine
 		public float gravityScale = 1f;
 		public float mass = 1f;
 		public Vector2 velocity;
-		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-		public void AddForce(Vector2 force, ForceMode2D mode)
-		{
-			if (isKinematic) return;
-			velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
-		}
+		public void AddForce(Vector2 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
 		public Vector2 position { get { return transform.position; } }
-		public void MovePosition(Vector2 p) { transform.position = new Vector3(p.x, p.y, transform.position.z); }
 	}
 
 	public struct Ray2D
@@ -92,7 +76,6 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public const int AllLayers = -1;
 		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
 
 		/// <summary>The layer collision matrix of the project's settings: pairs that never meet.</summary>
@@ -110,10 +93,7 @@ namespace UnityEngine
 		}
 
 		public static Collider2D[] OverlapPointAll(Vector2 p) { return All().Where(c => c.OverlapPoint(p)).ToArray(); }
-		public static Collider2D OverlapPoint(Vector2 p) { return OverlapPointAll(p).FirstOrDefault(); }
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, Mathf.Infinity, AllLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, AllLayers); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			RaycastHit2D best = new RaycastHit2D();

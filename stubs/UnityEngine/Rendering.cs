@@ -56,11 +56,8 @@ namespace UnityEngine
 		Material mat;
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
 		public Material material { get { if (mat == null) mat = new Material(); return mat; } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { material = value.FirstOrDefault(); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -76,7 +73,6 @@ namespace UnityEngine
 		public Vector3[] positions = new Vector3[2];
 		public Color startColor = Color.white, endColor = Color.white;
 		public float startWidth = 1f, endWidth = 1f;
-		public bool useWorldSpace = true;
 		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 p) { positions[index] = p; }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
@@ -89,11 +85,7 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float depth;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public Color backgroundColor = Color.black;
-		public int cullingMask = -1;
 		public RenderTexture targetTexture;
-		public int renderCount;
 
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -106,7 +98,6 @@ namespace UnityEngine
 		}
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
-		public float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
 		float UnitsPerPixel(float distance)
 		{
@@ -125,6 +116,6 @@ namespace UnityEngine
 			float u = UnitsPerPixel(p.z - c.z);
 			return new Vector3((p.x - c.x) / u + pixelWidth / 2f, (p.y - c.y) / u + pixelHeight / 2f, p.z - c.z);
 		}
-		public void Render() { renderCount++; }
+		public void Render() { }
 	}
 }

@@ -13,10 +13,8 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -24,12 +22,11 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
 		}
-		internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
@@ -51,23 +48,16 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get { return LevelIndex(loadedLevelName); } }
-		public static bool isLoadingLevel { get { return EngineLoop.pendingScene != null; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 
 		/// <summary>Storage for saves; the PERSISTENT_DATA_PATH variable or a caller moves it.</summary>
 		public static string persistentDataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
 			?? Path.Combine(AppContext.BaseDirectory, "persistent");
 		/// <summary>The game's data folder (its Resources are read from here first); DATA_PATH moves it.</summary>
 		public static string dataPath = Environment.GetEnvironmentVariable("DATA_PATH") ?? AppContext.BaseDirectory.TrimEnd('/');
-		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
 
 		internal static int LevelIndex(string name)
 		{
-			if (string.IsNullOrEmpty(name)) return -1;
 			if (!levels.Contains(name)) levels.Add(name);
 			return levels.IndexOf(name);
 		}
@@ -87,10 +77,7 @@ namespace UnityEngine
 	{
 		public static int width = 1280;
 		public static int height = 720;
-		public static int sleepTimeout;
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class SystemInfo
 	{
@@ -102,23 +89,16 @@ namespace UnityEngine
 				return Convert.ToHexString(h).ToLowerInvariant();
 			}
 		}
-		public static string deviceModel { get { return "stand-in device"; } }
 	}
 
 	public static class Debug
 	{
 		/// <summary>Where log lines go: standard output unless the host or a test says otherwise.</summary>
 		public static Action<string> Sink = Console.WriteLine;
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Write(message); }
-		public static void Log(object message, Object context) { Write(message); }
 		public static void LogWarning(object message) { Write(message); }
 		public static void LogError(object message) { Write(message); }
-		public static void LogError(object message, Object context) { Write(message); }
-		public static void LogException(Exception e) { EngineLoop.Report(e); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		static void Write(object message) { if (Sink != null) Sink(message == null ? "Null" : message.ToString()); }
 	}
 
@@ -152,21 +132,8 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value));
 		}
 		public static void SetInt(string key, int v) { Set(key, v.ToString()); }
-		public static void SetFloat(string key, float v) { Set(key, v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string v) { Set(key, v.Replace("\n", " ")); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int def) { int v; string s; return Values.TryGetValue(key, out s) && int.TryParse(s, out v) ? v : def; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float def)
-		{
-			float v; string s;
-			return Values.TryGetValue(key, out s) && float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : def;
-		}
-		public static string GetString(string key) { return GetString(key, string.Empty); }
-		public static string GetString(string key, string def) { string s; return Values.TryGetValue(key, out s) ? s : def; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public static class Resources
@@ -175,7 +142,6 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".txt", ".xml", ".csv", ".bytes", ".json", ".pzd", ".pzx" };
 
 		/// <summary>The host's prefabs and assets that no file holds, by their Resources path.</summary>
-		public static void Register(string path, Object asset) { registered[path] = asset; }
 
 		static string FindFile(string path)
 		{
@@ -230,28 +196,16 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static readonly List<string> PlayedMovies = new List<string>();
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode mode)
 		{
-			PlayedMovies.Add(path);
 			Debug.Log("Handheld.PlayFullScreenMovie " + path);
 			return true;
 		}
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode mode, FullScreenMovieScalingMode scaling)
-		{
-			return PlayFullScreenMovie(path, bgColor, mode);
-		}
 	}
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }

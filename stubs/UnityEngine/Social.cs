@@ -46,7 +46,6 @@ namespace UnityEngine
 		public static readonly List<KeyValuePair<string, long>> ReportedScores = new List<KeyValuePair<string, long>>();
 
 		public static ILocalUser localUser { get { return user; } }
-		public static void SignOut() { user.authenticated = false; }
 		public static void ShowAchievementsUI() { Shown.Add("achievements"); }
 		public static void ShowLeaderboardUI() { Shown.Add("leaderboard"); }
 		public static void ReportProgress(string id, double progress, Action<bool> callback)

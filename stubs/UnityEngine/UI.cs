@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) { listeners.Add(a); }
-		public void RemoveListener(UnityAction a) { listeners.Remove(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 }
@@ -20,10 +18,6 @@ namespace UnityEngine.Events
 namespace UnityEngine.EventSystems
 {
 	public class UIBehaviour : MonoBehaviour { }
-	public class EventSystem : UIBehaviour
-	{
-		public static EventSystem current;
-	}
 }
 
 namespace UnityEngine.UI
@@ -32,21 +26,17 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public void SetNativeSize() { }
 	}
 
 	public class MaskableGraphic : Graphic { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	public class Text : MaskableGraphic
 	{
 		public string text = string.Empty;
 		public Font font;
 		public int fontSize = 14;
-		public TextAnchor alignment;
 		/// <summary>The height the text wants: one line of fontSize per line of text.</summary>
 		public float preferredHeight { get { return text.Split('\n').Length * fontSize * 1.15f; } }
 	}
@@ -57,14 +47,11 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 		public Sprite overrideSprite;
 		public Type type;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
 	}
 
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture;
-		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 
 	public class Selectable : EventSystems.UIBehaviour

@@ -32,12 +32,8 @@ public class tk2dBaseSprite : MonoBehaviour
 	public int spriteId;
 	public Color color = Color.white;
 	public Vector3 scale = Vector3.one;
-	public bool FlipX, FlipY;
+	public bool FlipX;
 	public int SortingOrder;
-	public tk2dSpriteDefinition CurrentSprite
-	{
-		get { return Collection != null && spriteId >= 0 && spriteId < Collection.spriteDefinitions.Length ? Collection.spriteDefinitions[spriteId] : null; }
-	}
 	public void SetSprite(int newSpriteId) { spriteId = newSpriteId; }
 	public void SetSprite(string spriteName) { SetSprite(Collection, spriteName); }
 	public void SetSprite(tk2dSpriteCollectionData collection, int newSpriteId) { Collection = collection; spriteId = newSpriteId; }
@@ -53,7 +49,6 @@ public class tk2dSprite : tk2dBaseSprite { }
 public class tk2dSpriteAnimationFrame
 {
 	public tk2dSpriteCollectionData spriteCollection;
-	public int spriteId;
 }
 
 public class tk2dSpriteAnimationClip
@@ -88,7 +83,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	float startedAt;
 	public tk2dSpriteAnimation Library;
 	public int DefaultClipId;
-	public bool playAutomatically;
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
 	public tk2dSpriteAnimationClip DefaultClip { get { return Library != null && DefaultClipId < Library.clips.Length ? Library.clips[DefaultClipId] : null; } }
@@ -112,7 +106,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		playing = clip != null;
 		startedAt = Time.time;
 	}
-	public void PlayFromFrame(int frame) { Play(); }
 	public void Stop() { playing = false; }
 	public void Pause() { playing = false; }
 	public void Resume() { playing = current != null; }
@@ -140,7 +133,5 @@ public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = string.Empty;
 	public Color color = Color.white;
-	public int maxChars = 16;
 	public float scale = 1f;
-	public void Commit() { }
 }

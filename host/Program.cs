@@ -151,7 +151,8 @@ public static class Program
 
 	static void Describe(GameObject go, int depth, string filter, StringBuilder sb)
 	{
-		if (filter == null || go.name.Contains(filter))
+		bool shown = filter == null || go.name.Contains(filter);
+		if (shown)
 		{
 			List<string> parts = new List<string>();
 			foreach (Component c in go.GetComponents<Component>())
@@ -171,7 +172,6 @@ public static class Program
 				.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##},{1:0.##})", p.x, p.y))
 				.Append(parts.Count > 0 ? " [" + string.Join(", ", parts) + "]" : "").AppendLine();
 		}
-		bool shown = filter == null || go.name.Contains(filter);
 		foreach (Transform child in go.transform) Describe(child.gameObject, depth + 1, shown ? null : filter, sb);
 	}
 }

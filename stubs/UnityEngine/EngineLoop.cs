@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop, as a plain API for the host.
 // It loads scenes (through the host's SceneBuilder), calls the scripts' messages in Unity's order
 // (Awake, OnEnable, Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded),
-// steps coroutines and Invoke calls, destroys objects and clones them for Instantiate.
+// steps coroutines, destroys objects and clones them for Instantiate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -73,7 +73,7 @@ namespace UnityEngine
 			bool should = mb.go.activeInHierarchy && mb.enabled && mb.awoken && !mb.destroyed;
 			if (should && !mb.onEnableCalled) { mb.onEnableCalled = true; Invoke(mb, "OnEnable", null); }
 			else if (!should && mb.onEnableCalled) { mb.onEnableCalled = false; Invoke(mb, "OnDisable", null); }
-			if (!mb.go.activeInHierarchy) mb.StopAllCoroutines();
+			if (!mb.go.activeInHierarchy) StopCoroutines(mb);
 		}
 
 		// ---- messages ----
@@ -105,7 +105,7 @@ namespace UnityEngine
 		{
 			if (Find(mb.GetType(), name, 0) == null && Find(mb.GetType(), name, 1) == null) return false;
 			object r = Call(mb, name, value);
-			if (r is IEnumerator && mb.go != null) StartCoroutine(mb, (IEnumerator)r, name);
+			if (r is IEnumerator && mb.go != null) StartCoroutine(mb, (IEnumerator)r);
 			return true;
 		}
 
@@ -136,17 +136,16 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (owner.go == null) throw new NullReferenceException("StartCoroutine on a MonoBehaviour that is not on a GameObject");
 			if (routine == null) return null;
-			Coroutine c = new Coroutine(owner, routine, methodName);
+			Coroutine c = new Coroutine(owner, routine);
 			if (!owner.go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return c;
 			}
-			owner.coroutines.Add(c);
 			running.Add(c);
 			c.Resume();
 			return c;
@@ -160,8 +159,9 @@ namespace UnityEngine
 				if (!c.isDone && c.Ready()) c.Resume();
 			}
 			running.RemoveAll(c => c.isDone);
-			foreach (MonoBehaviour mb in Behaviours()) mb.coroutines.RemoveAll(c => c.isDone);
 		}
+
+		static void StopCoroutines(MonoBehaviour mb) { foreach (Coroutine c in running) if (c.owner == mb) c.Stop(); }
 
 		// ---- the frame ----
 
@@ -257,7 +257,7 @@ namespace UnityEngine
 				if (c is Transform) { DestroyNow(c.go); return; }
 				if (c.go != null) c.go.components.Remove(c);
 				c.destroyed = true;
-				if (mb != null) mb.StopAllCoroutines();
+				if (mb != null) StopCoroutines(mb);
 			}
 			else obj.destroyed = true;
 		}
@@ -268,7 +268,7 @@ namespace UnityEngine
 			foreach (Component c in go.components)
 			{
 				c.destroyed = true;
-				if (c is MonoBehaviour) ((MonoBehaviour)c).StopAllCoroutines();
+				if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 			}
 			go.destroyed = true;
 			objects.Remove(go);
@@ -414,7 +414,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waiting;
 		float resumeAt;
@@ -422,9 +421,9 @@ namespace UnityEngine
 		bool yieldedAtEnd;
 		internal bool isDone;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			this.owner = owner; this.methodName = methodName;
+			this.owner = owner;
 			stack.Push(routine);
 		}
 

@@ -67,10 +67,8 @@ namespace UnityEngine
 		public static void Tap(Vector2 p)
 		{
 			int f = queue.Count;
-			At(f).touches.Add(new Touch { position = p, phase = TouchPhase.Began, tapCount = 1 });
-			At(f).mouse = p; At(f).mouseDown = true;
-			At(f + 1).touches.Add(new Touch { position = p, phase = TouchPhase.Ended, tapCount = 1 });
-			At(f + 1).mouse = p; At(f + 1).mouseUp = true;
+			Finger(f, p, TouchPhase.Began);
+			Finger(f + 1, p, TouchPhase.Ended);
 		}
 
 		/// <summary>A one-finger swipe (or mouse drag) from a to b: down, moved, held a few frames
@@ -78,17 +76,19 @@ namespace UnityEngine
 		public static void Swipe(Vector2 a, Vector2 b)
 		{
 			int f = queue.Count;
-			At(f).touches.Add(new Touch { position = a, phase = TouchPhase.Began, tapCount = 1 });
-			At(f).mouse = a; At(f).mouseDown = true;
-			At(f + 1).touches.Add(new Touch { position = b, deltaPosition = b - a, phase = TouchPhase.Moved, tapCount = 1 });
-			At(f + 1).mouse = b;
-			for (int i = 2; i < 5; i++)
-			{
-				At(f + i).touches.Add(new Touch { position = b, phase = TouchPhase.Stationary, tapCount = 1 });
-				At(f + i).mouse = b;
-			}
-			At(f + 5).touches.Add(new Touch { position = b, phase = TouchPhase.Ended, tapCount = 1 });
-			At(f + 5).mouse = b; At(f + 5).mouseUp = true;
+			Finger(f, a, TouchPhase.Began);
+			Finger(f + 1, b, TouchPhase.Moved, b - a);
+			for (int i = 2; i < 5; i++) Finger(f + i, b, TouchPhase.Stationary);
+			Finger(f + 5, b, TouchPhase.Ended);
+		}
+
+		/// <summary>One finger in frame f; it also moves, presses or releases the mouse.</summary>
+		static void Finger(int f, Vector2 p, TouchPhase phase, Vector2 delta = default(Vector2))
+		{
+			At(f).touches.Add(new Touch { position = p, deltaPosition = delta, phase = phase, tapCount = 1 });
+			At(f).mouse = p;
+			if (phase == TouchPhase.Began) At(f).mouseDown = true;
+			if (phase == TouchPhase.Ended) At(f).mouseUp = true;
 		}
 
 		internal static void Reset()

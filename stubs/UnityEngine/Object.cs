@@ -235,15 +235,12 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, onEnableCalled;
-		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine(string methodName)
 		{
-			object r = EngineLoop.Call(this, methodName, value);
-			return r is IEnumerator ? EngineLoop.StartCoroutine(this, (IEnumerator)r, methodName) : null;
+			object r = EngineLoop.Call(this, methodName, null);
+			return r is IEnumerator ? EngineLoop.StartCoroutine(this, (IEnumerator)r) : null;
 		}
-		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.Stop(); }
 	}
 }

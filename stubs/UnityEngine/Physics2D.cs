@@ -56,7 +56,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public Vector2 velocity;
 		public void AddForce(Vector2 force) { if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime; }
-		public Vector2 position { get { return transform.position; } }
 	}
 
 	public struct Ray2D
@@ -79,11 +78,10 @@ namespace UnityEngine
 		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
 
 		/// <summary>The layer collision matrix of the project's settings: pairs that never meet.</summary>
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		public static void IgnoreLayerCollision(int layer1, int layer2)
 		{
-			if (ignore) { ignoredLayerPairs.Add(layer1 * 32 + layer2); ignoredLayerPairs.Add(layer2 * 32 + layer1); }
-			else { ignoredLayerPairs.Remove(layer1 * 32 + layer2); ignoredLayerPairs.Remove(layer2 * 32 + layer1); }
+			ignoredLayerPairs.Add(layer1 * 32 + layer2);
+			ignoredLayerPairs.Add(layer2 * 32 + layer1);
 		}
 		internal static HashSet<KeyValuePair<Collider2D, Collider2D>> touching = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 

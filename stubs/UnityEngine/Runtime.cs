@@ -184,13 +184,13 @@ namespace UnityEngine
 		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] data) { this.data = data; }
 		public byte[] bytes { get { return data; } }
-		public string text
+		public string text { get { return Decode(data); } }
+
+		/// <summary>UTF-8 text without its byte order mark, as Unity reads text.</summary>
+		internal static string Decode(byte[] data)
 		{
-			get
-			{
-				int bom = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(data, bom, data.Length - bom);
-			}
+			int bom = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
+			return Encoding.UTF8.GetString(data, bom, data.Length - bom);
 		}
 	}
 

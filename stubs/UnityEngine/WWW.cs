@@ -71,15 +71,7 @@ namespace UnityEngine
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? failure : null; } }
 		public byte[] bytes { get { return isDone ? body : new byte[0]; } }
-		public string text
-		{
-			get
-			{
-				byte[] b = bytes;
-				int bom = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(b, bom, b.Length - bom);
-			}
-		}
+		public string text { get { return TextAsset.Decode(bytes); } }
 		public void Dispose() { }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 	}

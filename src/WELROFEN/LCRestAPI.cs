@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -119,9 +118,7 @@ namespace WELROFEN
 
       SetConnected(true);
       string resultString = www.text;
-      Hashtable resultTable = null;
-      try { resultTable = JSON.JsonDecode(resultString) as Hashtable; }
-      catch(Exception) { resultTable = null; }
+      Hashtable resultTable = JSON.JsonDecode(resultString) as Hashtable;
 
       if(callback != null) callback(resultTable != null ? LCRestAPIResultType.Success : LCRestAPIResultType.ParseError, www, resultString, resultTable);
     }

@@ -163,6 +163,11 @@ public static class Program
 				else if (c is Image && ((Image)c).sprite != null) what += " " + ((Image)c).sprite.name;
 				else if (c is tk2dSpriteAnimator && ((tk2dSpriteAnimator)c).CurrentClip != null) what += " " + ((tk2dSpriteAnimator)c).CurrentClip.name;
 				else if (c is tk2dTextMesh) what += " \"" + ((tk2dTextMesh)c).text + "\"";
+				else if (c is AudioSource)
+				{
+					AudioSource a = (AudioSource)c;
+					what += string.Format(CultureInfo.InvariantCulture, " {0} volume {1:0.##}{2}", a.clip == null ? "(no clip)" : a.clip.name, a.volume, a.isPlaying ? " playing" : "");
+				}
 				else if (c is Button && !((Button)c).interactable) what += " (not interactable)";
 				else if (c is Behaviour && !((Behaviour)c).enabled) what += " (off)";
 				parts.Add(what);

@@ -71,6 +71,7 @@ public static partial class Scenes
 		// The music sources loop; all but the title theme start silent and fade in when asked.
 		BGMManager music = Get<BGMManager>();
 		Fill(music, false);
+		music.themeSource.clip = music.themeClip;
 		foreach (AudioSource source in new[] { music.themeSource, music.menuSource, music.episodeSource, music.detectSource })
 		{
 			source.loop = true;

@@ -159,13 +159,21 @@ public static partial class Scenes
 		FillScene();
 		foreach (TrackingSight sight in UnityEngine.Object.FindObjectsOfType<TrackingSight>()) sight.playerTr = player.transform;
 
+		// The tip and save-disc popups are the type that keeps the text their callers write.
+		stage.tipPopup.type = stage.saveDiscPopup.type = -1;
 		Hide(clear, pauseModal);
+		// The result's buttons grow in one after another, each by its own clip.
+		foreach (Animation button in clear.buttonAnimation) button.clip = new AnimationClip { name = "ButtonScaleUpSlow", length = 0.5f };
+		Hide(clear.buttonAnimation);
+		Hide(clear.everyplay);
 		Hide(stage.tipPopup, stage.saveDiscPopup);
 		Hide(stage.tutorial, stage.fadeObject, clear.collectionPopup, clear.hiddenStagePopup);
 	}
 
 	/// <summary>The player: its own cell's box, four probes on the neighbouring cells that tell
-	/// what blocks a move, and four markers on them that show where the player may step.</summary>
+	/// what blocks a move, and four markers on them that show where the player may step. A probe
+	/// reaches from the shared edge to the cell's middle: it meets what stands on the cell and a
+	/// wall on that edge, not a wall on the cell's other edges.</summary>
 	static GameObject Player(Transform camera)
 	{
 		GameObject player = Root("Player", typeof(PlayerManager));
@@ -182,7 +190,8 @@ public static partial class Scenes
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject probe = Part(areas[i], player.transform, offsets[i].x, offsets[i].y, "PlayerArea");
-			Box(probe, 1f, 1f);
+			BoxCollider2D box = Box(probe, offsets[i].x != 0 ? 0.5f : 0.2f, offsets[i].x != 0 ? 0.2f : 0.5f);
+			box.offset = -offsets[i] * 0.25f;
 			probe.AddComponent<PlayerCtrl>().direction = (PlayerCtrl.Direction)i;
 			GameObject marker = Part("movable" + i, movable.transform, offsets[i].x, offsets[i].y);
 			manager.movableManagers[i] = Script<MovableManager>(marker);

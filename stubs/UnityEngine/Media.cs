@@ -17,7 +17,9 @@ namespace UnityEngine
 		float startedAt = float.NegativeInfinity;
 		bool playing;
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
+		float vol = 1f;
+		public float pitch = 1f;
+		public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
 		public bool loop, mute, playOnAwake = true;
 
 		public bool isPlaying

@@ -121,6 +121,20 @@ public class PlayTests : EngineTest
 	}
 
 	[Fact]
+	public void AFenceBlocksOnlyTheStepAcrossItsOwnEdge()
+	{
+		Enter(2, Board("5,3", "0,1", "4,1", "<fenceData><fence><artKey>ep1_bg_fence</artKey><position>1,1</position><direction>up</direction></fence></fenceData>"));
+		Move("right");
+		Assert.Equal(new Vector2(1, 1), At(Player));
+
+		Move("up");
+		Assert.Equal(new Vector2(1, 1), At(Player));
+
+		Move("down", "up");
+		Assert.Equal(new Vector2(1, 1), At(Player));
+	}
+
+	[Fact]
 	public void StandingOnAFloorTrapWhenItSwitchesOnKills()
 	{
 		Enter(2, Board("6,3", "0,1", "5,1", "<trapData><trap><type>trap</type><position>2,1</position><direction>none</direction><turn>1,2</turn>" +

@@ -35,7 +35,13 @@ public static class Program
 	{
 		string content = args.SkipWhile(a => a != "--content").Skip(1).FirstOrDefault();
 		if (content != null) ContentServer.StartFor(content);
-		Boot(args.SkipWhile(a => a != "--scene").Skip(1).FirstOrDefault() ?? Scenes.First);
+		string scene = args.SkipWhile(a => a != "--scene").Skip(1).FirstOrDefault() ?? Scenes.First;
+		if (!Scenes.Openable.Contains(scene))
+		{
+			Console.WriteLine("--scene opens " + string.Join(" or ", Scenes.Openable.Skip(1)) + "; the game's scenes are reached from " + Scenes.First);
+			return 1;
+		}
+		Boot(scene);
 		Console.WriteLine("scene " + Application.loadedLevelName + "  (type help for commands)");
 		string line;
 		while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)

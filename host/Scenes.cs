@@ -13,6 +13,8 @@ public static partial class Scenes
 {
 	/// <summary>The first scene; the engine starts here, the code never names it.</summary>
 	public const string First = "Boot";
+	/// <summary>The scenes a start may open: the first, and those outside the game's own flow.</summary>
+	public static readonly string[] Openable = { First, "LevelAndScaleMaker", "Prototype" };
 
 	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
 	{
@@ -138,14 +140,24 @@ public static partial class Scenes
 		Hide(group.unRockAnimation.gameObject);
 		Hide(group.newImages);
 		Get<CollectionUIManager>().collectionGroupPrefab = group;
-		Get<CostumeUIManager>().costumePrefab = Prefab<Costume>("Costume", c =>
+		Costume costume = Get<CostumeUIManager>().costumePrefab = Prefab<Costume>("Costume", c =>
 		{
 			c.lockButtonAni = AnimatedButton(c, "lockButton", out c.lockButton);
 			c.selectButtonAni = AnimatedButton(c, "selectButton", out c.selectButton);
 			Hide(c.lockButtonAni, c.selectButtonAni);
 		});
+		Hide(costume.selected);
 		Fill(profile, false);
 		Fill(Get<CollectionUIManager>(), false);
+		Fill(Get<CostumeUIManager>(), false);
+		// The options' credits button opens the rolling credits; their close button shuts them.
+		Credit credit = Get<Credit>();
+		Button open = Child("creditButton", select.option.transform).AddComponent<Button>();
+		open.onClick.AddListener(Get<OptionUI>().OnCredit);
+		open.onClick.AddListener(() => credit.gameObject.SetActive(true));
+		Button close = Child("closeButton", credit.transform).AddComponent<Button>();
+		close.onClick.AddListener(credit.CloseCredit);
+		close.onClick.AddListener(() => credit.gameObject.SetActive(false));
 
 		Hide(Get<Ready>(), Get<CutScene>(), Get<ReviewUI>(), Get<CollectionUIManager>(), Get<CostumeUIManager>(), Get<OptionUI>(), Get<Credit>());
 		Fill(Get<EpisodeRockUI>(), false);
@@ -154,5 +166,8 @@ public static partial class Scenes
 		Hide(Get<EpisodeRockUI>().BG, Get<CutScene>().bextButton, Get<CutScene>().exit);
 		Hide(select.popup, select.episodeRockPopup, select.rockPopup, select.hiddenRockPopup, select.unRockPopup, select.collectionPopup,
 			select.hiddenNonClearPopup, select.thanksPopup, profile.clickBlocker, Get<CollectionUIManager>().clickBlocker);
+		CollectionUIManager collection = Get<CollectionUIManager>();
+		Hide(collection.popupRock, collection.popupHiddenRock, collection.popupHiddenNonClear, collection.popupUnRock,
+			Get<CostumeUIManager>().popupCostumeRock, buttons.requireLoginPopup);
 	}
 }

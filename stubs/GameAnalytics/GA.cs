@@ -1,5 +1,5 @@
-// Stand-in for the GameAnalytics SDK: an analytics service that records the events it is sent.
-using System.Collections.Generic;
+// Stand-in for the GameAnalytics SDK: an analytics service that logs the events it is sent.
+using UnityEngine;
 
 public static class GA_User
 {
@@ -8,17 +8,15 @@ public static class GA_User
 
 public static class GA
 {
-	public static readonly List<string> Events = new List<string>();
-
 	public static class API
 	{
 		public static class Design
 		{
-			public static void NewEvent(string eventName, float value) { Events.Add(eventName + "=" + value); }
+			public static void NewEvent(string eventName, float value) { Debug.Log("GA.NewEvent " + eventName + " " + value); }
 		}
 		public static class User
 		{
-			public static void NewUser(GA_User.Gender gender, int? birthYear, int? friendCount) { Events.Add("NewUser"); }
+			public static void NewUser(GA_User.Gender gender, int? birthYear, int? friendCount) { Debug.Log("GA.NewUser"); }
 		}
 	}
 

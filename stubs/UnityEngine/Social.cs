@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's social API (UnityEngine.Social, UnityEngine.SocialPlatforms):
-// a game service with no signed-in user. It records what it is asked; sign-in is refused unless
-// a test's own call allows it.
+// a game service with no signed-in user. It records and logs what it is asked; sign-in is refused
+// unless a test's own call allows it, and nobody signed in is shown no board.
 using System;
 using System.Collections.Generic;
 
@@ -46,8 +46,13 @@ namespace UnityEngine
 		public static readonly List<KeyValuePair<string, long>> ReportedScores = new List<KeyValuePair<string, long>>();
 
 		public static ILocalUser localUser { get { return user; } }
-		public static void ShowAchievementsUI() { Shown.Add("achievements"); }
-		public static void ShowLeaderboardUI() { Shown.Add("leaderboard"); }
+		public static void ShowAchievementsUI() { Show("achievements"); }
+		public static void ShowLeaderboardUI() { Show("leaderboard"); }
+		static void Show(string board)
+		{
+			Debug.Log("Social.Show " + board + (user.authenticated ? "" : ": nobody signed in, none shown"));
+			if (user.authenticated) Shown.Add(board);
+		}
 		public static void ReportProgress(string id, double progress, Action<bool> callback)
 		{
 			if (user.authenticated) ReportedProgress.Add(new KeyValuePair<string, double>(id, progress));
@@ -60,17 +65,22 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The Android plugin bridge: records each call; a call with a result answers the
-	/// type's default, as a plugin that is not there would leave it.</summary>
+	/// <summary>The Android plugin bridge: records and logs each call with its arguments; a call
+	/// with a result answers the type's default, as a plugin that is not there would leave it.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public static readonly List<string> Calls = new List<string>();
 		readonly string className;
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; Calls.Add(className + ".<init>"); }
-		public void Call(string method, params object[] args) { Calls.Add(className + "." + method); }
-		public T Call<T>(string method, params object[] args) { Calls.Add(className + "." + method); return default(T); }
-		public void CallStatic(string method, params object[] args) { Calls.Add(className + "." + method); }
-		public T CallStatic<T>(string method, params object[] args) { Calls.Add(className + "." + method); return default(T); }
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; Record("<init>", args); }
+		void Record(string method, object[] args)
+		{
+			Calls.Add(className + "." + method + "(" + string.Join(", ", args) + ")");
+			Debug.Log("AndroidJavaObject " + Calls[Calls.Count - 1]);
+		}
+		public void Call(string method, params object[] args) { Record(method, args); }
+		public T Call<T>(string method, params object[] args) { Record(method, args); return default(T); }
+		public void CallStatic(string method, params object[] args) { Record(method, args); }
+		public T CallStatic<T>(string method, params object[] args) { Record(method, args); return default(T); }
 		public void Dispose() { }
 	}
 }

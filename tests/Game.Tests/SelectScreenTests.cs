@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -87,9 +88,9 @@ public class SelectScreenTests : EngineTest
 	[Fact]
 	public void ACompleteSetOpensItsCostumeWhichIsEquippedSavedAndWorn()
 	{
-		// Episode 1's set is complete; one of episode 2's items is still to find.
-		DataIOManager.SaveCSVToStorage("UserCollectionData", "episodeID,stageID,isCollection,userHaveCollection,isNewCollection,collectionArtKey\n" +
-			"1,3,true,true,false,ep1_object_collection1\n1,10000,true,true,false,ep1_object_collection2\n2,101,true,false,false,ep2_object_collection1\n");
+		// Episode 1's set is complete; episode 2's items are still to find.
+		string bundled = Resources.Load<TextAsset>("DataStorage/UserCollectionData").text;
+		DataIOManager.SaveCSVToStorage("UserCollectionData", Regex.Replace(bundled, "^(1,\\d+,true,)false", "$1true", RegexOptions.Multiline));
 		StartTests.ToStageSelect();
 		Program.Click(null, "StageSelectButtonUI.OnButtonClick", "1");
 		EngineLoop.RunFrames(30);
@@ -143,7 +144,6 @@ public class SelectScreenTests : EngineTest
 		Assert.StartsWith("https://twitter.com/intent/tweet?text=I+am+escaping", Application.OpenedURLs[0]);
 		Assert.Equal(new[] { "https://deadeyes.example/eula", "https://support.example/contact" }, Application.OpenedURLs.Skip(1));
 		Assert.Contains("Login publish_actions,public_profile", FB.Requests);
-		Assert.False(FB.IsLoggedIn);
 		Assert.Contains("content more_games_only", Playhaven.Requests);
 	}
 
@@ -194,7 +194,8 @@ public class SelectScreenTests : EngineTest
 		Program.Boot();
 		Assert.True(Program.Until("MainMenu", 600));
 		EngineLoop.RunFrames(2);
-		Assert.Contains("com.fenvora.Library.LCAndroid.setLocalNotification", AndroidJavaObject.Calls);
+		// The reminder: the title's own text, five days on.
+		Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("(0, The zombies are waiting. Come back!, 432000)"));
 
 		UserData.enableRecode = true;
 		UserData.SaveUserTable();

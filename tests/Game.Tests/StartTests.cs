@@ -47,6 +47,6 @@ public class StartTests : EngineTest
 		Input.PressKey(KeyCode.Escape);
 		EngineLoop.RunFrames(2);
 
-		Assert.Contains("com.fenvora.Library.LCAndroid.alertQuitWithTitleAndBody", AndroidJavaObject.Calls);
+		Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("(Exit, Do you want to quit the game?)"));
 	}
 }

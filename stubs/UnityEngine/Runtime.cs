@@ -42,9 +42,10 @@ namespace UnityEngine
 	public static class Application
 	{
 		static readonly List<string> levels = new List<string>();
-		/// <summary>The device stand-in: an Android phone on a local network, in English.</summary>
+		/// <summary>The device stand-in: an Android phone on a local network, in the language the
+		/// SYSTEM_LANGUAGE variable names (English when unset).</summary>
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static SystemLanguage systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE") ?? "English", true);
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static readonly List<string> OpenedURLs = new List<string>();
 		public static string loadedLevelName { get; internal set; }

@@ -38,6 +38,18 @@ public class StartTests : EngineTest
 	}
 
 	[Fact]
+	public void ADeviceInKoreanBootsToATitleInKorean()
+	{
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Application.systemLanguage = SystemLanguage.Korean;
+		Program.Boot();
+		Assert.True(Program.Until("MainMenu", 600));
+		EngineLoop.RunFrames(2);
+
+		Assert.Equal("화면을 터치하세요", Object.FindObjectOfType<MainMenu>().tap.text);
+	}
+
+	[Fact]
 	public void EscapeOnTheTitleAsksTheDeviceForTheExitPopup()
 	{
 		Application.internetReachability = NetworkReachability.NotReachable;

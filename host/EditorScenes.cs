@@ -19,6 +19,9 @@ public static partial class Scenes
 			GameObject go = new GameObject("ep" + episode + "_" + kind);
 			tk2dSpriteCollection collection = go.AddComponent<tk2dSpriteCollection>();
 			collection.spriteCollection = go.AddComponent<tk2dSpriteCollectionData>();
+			// The start and end positions' sprites, by the names the editor looks them up by.
+			if (kind == "people")
+				collection.spriteCollection.spriteDefinitions = new[] { "player_jack_idle", "player_jack_attack" }.Select(n => new tk2dSpriteDefinition { name = n }).ToArray();
 			return collection;
 		})).ToArray();
 	}
@@ -65,11 +68,16 @@ public static partial class Scenes
 		container.spriteCollections_ep4 = Collections(4, spriteKinds);
 		Func<string, Zombie> hidden = name => EngineLoop.Asset(() =>
 		{
+			// One tile, under a body as the editor's other pieces are; the engine gives a prefab's
+			// unset strings as "".
 			GameObject z = new GameObject(name);
 			z.AddComponent<tk2dSprite>();
-			Box(z, 0.32f, 0.32f);
+			Box(z, 0.3f, 0.3f);
+			z.AddComponent<Rigidbody2D>().isKinematic = true;
 			z.AddComponent<tk2dTextMesh>();
-			return z.AddComponent<Zombie>();
+			Zombie zombie = z.AddComponent<Zombie>();
+			zombie.assetName = zombie.filename = zombie.artKey = zombie.collectionName = zombie.type = zombie.direction = "";
+			return zombie;
 		});
 		container.hiddenZombie = hidden("hiddenZombie");
 		container.hiddenZombieTrigger = hidden("hiddenZombieTrigger");

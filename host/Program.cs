@@ -25,7 +25,8 @@ public static class Program
                         (on the named object); a button that is not interactable refuses
   press NAME [N]        tap the N-th (from 0) active uGUI button on an object named NAME
   gui LABEL             press the on-screen (IMGUI) button, toggle or grid item with that text;
-                        gui @N presses the N-th control that show lists (for buttons without text)
+                        gui @N presses the N-th control that show lists (for buttons without text);
+                        a press that matches no control on the screen is dropped
   type N TEXT           type TEXT into the N-th on-screen text field (from 0)
   show [NAME]           the scene's objects (or those whose name contains NAME) and what they show
   scene                 the loaded scene
@@ -86,7 +87,11 @@ public static class Program
 				Console.WriteLine(Click(owner, rest[0], rest.Length > 1 ? string.Join(" ", rest.Skip(1)) : null));
 				break;
 			case "press": Console.WriteLine(Press(w[1], w.Length > 2 ? int.Parse(w[2]) : 0)); break;
-			case "gui": GUI.Press(string.Join(" ", w.Skip(1))); EngineLoop.Frame(); break;
+			case "gui":
+				GUI.Press(string.Join(" ", w.Skip(1)));
+				EngineLoop.Frame();
+				foreach (string label in GUI.Dropped) Console.WriteLine("no on-screen control \"" + label + "\" (show lists them)");
+				break;
 			case "type": GUI.Type(int.Parse(w[1]), string.Join(" ", w.Skip(2))); EngineLoop.Frame(); break;
 			case "show": Console.Write(Show(w.Length > 1 ? w[1] : null)); break;
 			case "scene": Console.WriteLine(Application.loadedLevelName); break;

@@ -296,9 +296,9 @@ public class StageManager : MonoBehaviour
 					(this.zombieData._direction == "left") ? "right" : this.zombieData._direction
 				}).ToString();
 
-                // A hidden_trigger entry is not a zombie. It spawns a trigger immediately, stores
-                // its set number in it, and is not added to any list.
-                if (this.zombieData._type.Equals("hidden_trigger"))
+                // A trigger entry (the map editor's "trigger") is not a zombie. It spawns a trigger
+                // immediately, stores its set number in it, and is not added to any list.
+                if (this.zombieData._type.Equals("trigger"))
                 {
                     this.tempStrings = this.zombieData._position.Split(new char[]
 					{

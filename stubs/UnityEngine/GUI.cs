@@ -31,6 +31,9 @@ namespace UnityEngine
 		static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
 		static int textFields;
 
+		/// <summary>The presses that matched no control in the last pass; they are dropped.</summary>
+		public static List<string> Dropped = new List<string>();
+
 		/// <summary>Press the button, toggle or grid item with this text in the next pass; "@N"
 		/// presses the N-th control drawn (from 0), for buttons that have no text.</summary>
 		public static void Press(string label) { presses.Add(label); }
@@ -38,7 +41,7 @@ namespace UnityEngine
 		public static void Type(int textField, string text) { typed[textField] = text; }
 
 		internal static void BeginPass() { pass = new List<Control>(); textFields = 0; enabled = true; }
-		internal static void EndPass() { Drawn = pass; }
+		internal static void EndPass() { Drawn = pass; Dropped = new List<string>(presses); presses.Clear(); }
 
 		static Control Add(string kind, Rect r, string label, string value)
 		{

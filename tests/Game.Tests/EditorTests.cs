@@ -35,29 +35,37 @@ public class EditorTests : EngineTest
 	{
 		Input.Swipe(OnScreen(piece.transform.position), OnScreen(TileAt(x, y)));
 		EngineLoop.RunFrames(Input.QueuedFrames + 2);
-		Assert.Contains(piece.positions, p => p.X == x && p.Y == y);
+		Assert.True(piece.positions != null && piece.positions.Any(p => p.X == x && p.Y == y), piece.GetType().Name + " not at " + x + "," + y);
 	}
 
 	[Fact]
 	public void AStageIsMadeSavedLoadedBackAndPlayed()
 	{
-		Type("6", "3", "2", "1");
+		Type("8", "4", "2", "1");
 		Gui("Go to Map Editor");
 		Gui("SETTING"); Gui("Make Start Position"); Drag(MapEditorManager.createdPlayer, 0, 1);
-		Gui("Make End Position"); Drag(MapEditorManager.createdTarget, 5, 1); Gui("SETTING");
+		Gui("Make End Position"); Drag(MapEditorManager.createdTarget, 7, 1); Gui("SETTING");
 		Gui("ZOMBIE"); Gui("Make Zombie"); Drag(Object.FindObjectsOfType<Zombie>().Last(), 0, 0); Gui("ZOMBIE");
 		Gui("OBSTACLE");
 		Gui("@" + (GUI.Drawn.FindIndex(c => c.label == "Flip") + 1));
 		Gui("@" + (GUI.Drawn.FindIndex(c => c.label == "ep1_bg_box") - 1));
 		Gui("Make MapObject"); Drag(MapEditorManager.justCreatedMapObject, 2, 2); Gui("OBSTACLE");
-		Gui("TRAP"); Gui("Make Trap"); Drag(Object.FindObjectsOfType<Trap>().Last(), 3, 0); Gui("TRAP");
+		Gui("TRAP"); Gui("Has Button"); Gui("Make Trap");
+		Drag(Object.FindObjectsOfType<Trap>().First(t => t.type == "trap"), 3, 0); Drag(Object.FindObjectsOfType<Trap>().First(t => t.type == "trap_button"), 6, 0); Gui("TRAP");
 		Gui("DOOR"); Gui("door"); Gui("Make Door And Key");
-		Drag(Object.FindObjectsOfType<Door>().Last(), 4, 1); Drag(Object.FindObjectsOfType<DoorKey>().Last(), 1, 2); Gui("DOOR");
+		Drag(Object.FindObjectsOfType<Door>().Last(), 5, 1); Drag(Object.FindObjectsOfType<DoorKey>().Last(), 1, 2); Gui("DOOR");
+		Gui("ITEM"); Gui("Make Item"); Drag(Object.FindObjectsOfType<Weapon>().Last(), 1, 0); Gui("ITEM");
+		Gui("SPECIAL"); Gui("twoway"); Gui("Make Special Tile");
+		Drag(Object.FindObjectsOfType<SpecialTile>().First(s => s.type == "twoway_exit"), 6, 3);
+		Drag(Object.FindObjectsOfType<SpecialTile>().First(s => s.type == "twoway_enter"), 1, 3); Gui("SPECIAL");
+		Gui("ZOMBIE"); Gui("HIDDEN ZOMBIE"); Gui("Make Trigger"); Drag(MapEditorManager.zombieList.Last(), 2, 3);
+		Gui("Make Hidden Zombie"); Drag(MapEditorManager.zombieList.Last(), 5, 3); Gui("ZOMBIE");
 		Gui("SAVE");
 
 		string xml = File.ReadAllText(Path.Combine(stageFolder, "StageData_2.xml"));
-		foreach (string part in new[] { "<stageSize>6,3</stageSize>", "<startPosition>0,1</startPosition>", "<endPosition>5,1</endPosition>",
-			"<artKey>ep1_bg_box</artKey>", "<type>trap</type>", "<type>door</type>", "<type>door_key</type>" })
+		foreach (string part in new[] { "<stageSize>8,4</stageSize>", "<startPosition>0,1</startPosition>", "<endPosition>7,1</endPosition>",
+			"<endPositionArtKey>ep1_people_target</endPositionArtKey>", "<artKey>ep1_bg_box</artKey>", "<type>trap</type>", "<type>trap_button</type>",
+			"<type>door</type>", "<type>door_key</type>", "<type>weapon</type>", "<type>twoway_enter</type>", "<type>trigger</type>", "<type>hidden_guard</type>" })
 			Assert.Contains(part, xml);
 
 		Gui("RESET");
@@ -68,12 +76,18 @@ public class EditorTests : EngineTest
 		Assert.Equal("MapEditor", Application.loadedLevelName);
 		Assert.Equal(new[] { 0, 1 }, new[] { MapEditorManager.createdPlayer.positions[0].X, MapEditorManager.createdPlayer.positions[0].Y });
 		Assert.Single(MapEditorManager.obstacleList);
+		Assert.Contains(MapEditorManager.trapList, t => t.type == "trap" && t.button != null);
+		Assert.Contains(MapEditorManager.zombieList, z => z.type == "hidden_guard" && z.trigger != null);
 
 		Gui("PLAY");
 		Assert.True(Program.Until("Stage", 60));
 		EngineLoop.RunFrames(30);
 		Assert.Equal(new Vector3(0, 1, 15), StageManager.instance.player.transform.position);
 		Assert.Equal(2, StageManager.instance.GetKeyChecks().Count + StageManager.instance.GetZombies().Count);
+		Assert.Equal(2, StageManager.instance.GetSpecialManagers().Count);
+		Assert.Single(StageManager.instance.stageData._hiddens);
+		Assert.Single(Object.FindObjectsOfType<TriggerManager>());
+		Assert.Empty(EngineLoop.Errors);
 	}
 
 	[Fact]

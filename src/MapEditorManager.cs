@@ -1802,6 +1802,9 @@ public class MapEditorManager : MonoBehaviour
             GameObject spotObj = new GameObject();
             spotObj.AddComponent<StageSpotData>();
             StageSpotData spotData = spotObj.GetComponent<StageSpotData>();
+            // The editor's spot carries only its data: the stage select's images, which its
+            // Update colours, are not made here.
+            spotData.enabled = false;
 
             tk2dTextMesh number = Instantiate(textMesh) as tk2dTextMesh;
             number.text = spotID;
@@ -3795,6 +3798,7 @@ public class MapEditorManager : MonoBehaviour
 			GameObject spotObj = new GameObject();
 			spotObj.AddComponent<StageSpotData>();
 			StageSpotData spotData = spotObj.GetComponent<StageSpotData>();
+			spotData.enabled = false;
 
 			spotData.spotID = tempNode["stageSpotID"].InnerText;
 

@@ -104,6 +104,7 @@ public class EditorTests : EngineTest
 		string xml = File.ReadAllText(Path.Combine(stageFolder, "StageSpotData_2.xml"));
 		Assert.Contains("<stageSpotID>1</stageSpotID><stagePosition>3,4</stagePosition>", xml.Replace("\n", "").Replace(" ", ""));
 		Assert.Contains("<stageID>101</stageID>", xml);
+		Assert.Empty(EngineLoop.Errors);
 	}
 }
 

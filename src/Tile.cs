@@ -81,7 +81,9 @@ public class Tile : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (this.mapObjectCollider != null) {
+		// Only the piece being dragged enters a tile; a piece placed earlier stays recorded on its
+		// tile but no longer counts.
+		if (this.mapObjectCollider != null && this.mapObject == MapEditorManager.SelectedMapObject) {
 			Collider2D collider = this.mapObjectCollider;
 			GameObject temp = collider.gameObject;
 			Vector2 objectCenter = temp.GetComponent<BoxCollider2D>().center;

@@ -35,7 +35,7 @@ public class EditorTests : EngineTest
 	{
 		Input.Swipe(OnScreen(piece.transform.position), OnScreen(TileAt(x, y)));
 		EngineLoop.RunFrames(Input.QueuedFrames + 2);
-		Assert.True(piece.positions != null && piece.positions.Any(p => p.X == x && p.Y == y), piece.GetType().Name + " not at " + x + "," + y);
+		Assert.True(piece.positions != null && piece.positions.Length == 1 && piece.positions[0].X == x && piece.positions[0].Y == y, piece.GetType().Name + " not at " + x + "," + y);
 	}
 
 	[Fact]

@@ -153,6 +153,9 @@ public static partial class Scenes
 		clear.inGameMissionUI = stage.missionInGame.gameObject;
 		clear.collectionPopup = Part("collectionPopup", clear.transform);
 		Script<CollectionGetPopup>(clear.collectionPopup);
+		// Its OK button closes it; the result's Menu and Retry wait for that.
+		Button ok = Part("okButton", clear.collectionPopup.transform).AddComponent<Button>();
+		ok.onClick.AddListener(() => clear.collectionPopup.SetActive(false));
 		foreach (MonoBehaviour mb in new MonoBehaviour[] { Get<CameraManager>(), Get<GlobalSightManager>(), Get<StuckManager>(), Get<TouchManager>() })
 			mb.GetType().GetField("playerTr").SetValue(mb, player.transform);
 		PauseModal pauseModal = Get<PauseModal>();
@@ -166,6 +169,11 @@ public static partial class Scenes
 		foreach (Animation button in clear.buttonAnimation) button.clip = new AnimationClip { name = "ButtonScaleUpSlow", length = 0.5f };
 		Hide(clear.buttonAnimation);
 		Hide(clear.everyplay);
+		// The perfect star starts hidden; the shake a three-star result plays shows it.
+		clear.perfectStar.transform.SetParent(clear.shakeClear.transform, false);
+		clear.shakeClear.clip = new AnimationClip { name = "ShakeClear2", length = 1f };
+		clear.shakeClear.clip.SetCurve("perfectStar", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 1)));
+		Hide(clear.perfectStar);
 		Hide(stage.tipPopup, stage.saveDiscPopup);
 		Hide(stage.tutorial, stage.fadeObject, clear.collectionPopup, clear.hiddenStagePopup);
 	}

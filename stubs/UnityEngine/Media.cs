@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): sound, animation and particles. Nothing is heard
 // or drawn: a source, an animation or a particle system keeps what is set on it and counts as
-// playing until it is stopped or its clip's length has passed.
+// playing until it is stopped or its clip's length has passed; a clip keyed to show a child
+// object shows it when it starts.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,6 +38,26 @@ namespace UnityEngine
 	{
 		public float length;
 		public WrapMode wrapMode;
+		internal readonly List<KeyValuePair<string, AnimationCurve>> activeCurves = new List<KeyValuePair<string, AnimationCurve>>();
+
+		/// <summary>Keys a property of an object under the clip's own; the one the stand-in plays is
+		/// a child's m_IsActive, set from its first key when the clip starts.</summary>
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			if (type == typeof(GameObject) && propertyName == "m_IsActive") activeCurves.Add(new KeyValuePair<string, AnimationCurve>(relativePath, curve));
+		}
+	}
+
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 	}
 
 	public class AnimationState
@@ -81,6 +102,11 @@ namespace UnityEngine
 			AnimationState s = this[name];
 			s.playing = true; s.startedAt = Time.time; s.time = 0;
 			lastPlayed = name;
+			foreach (KeyValuePair<string, AnimationCurve> c in s.clip.activeCurves)
+			{
+				Transform t = transform.Find(c.Key);
+				if (t != null) t.gameObject.SetActive(c.Value.keys[0].value > 0.5f);
+			}
 			return true;
 		}
 		public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }

@@ -107,6 +107,26 @@ public class PlayTests : EngineTest
 	}
 
 	[Fact]
+	public void ARecordedLossIsReportedAsAFailAndAThreeStarClearAsPerfect()
+	{
+		List<string> log = new List<string>();
+		UserData.enableRecode = true;
+		UserData.SaveUserTable();
+		Enter(2, Board("6,3", "0,1", "5,1", "<zombieData>" + Zombie("3,2", "watcher", "down") + "</zombieData>"));
+		Debug.Sink = log.Add;
+		Move("right", "right", "right");
+		Assert.True(RunUntil(() => log.Contains("Everyplay.SetMetadata clear Fail"), 600));
+		Assert.False(Result.perfectStar.activeSelf);
+		Assert.DoesNotContain("Everyplay.SetMetadata clear Clear", log);
+
+		Enter(1);
+		Move("right", "right", "right", "right");
+		Assert.True(RunUntil(() => log.Contains("Everyplay.SetMetadata clear Clear"), 600));
+		Assert.True(Result.perfectStar.activeSelf);
+		Assert.Equal("Everyplay.SetMetadata star 3", log[log.LastIndexOf("Everyplay.SetMetadata clear Clear") + 1]);
+	}
+
+	[Fact]
 	public void WalkingIntoAZombiesSightIsCaughtAndFails()
 	{
 		Enter(2, Board("6,3", "0,1", "5,1", "<zombieData>" + Zombie("3,2", "watcher", "down") + "</zombieData>"));

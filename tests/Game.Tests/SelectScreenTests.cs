@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -23,6 +22,18 @@ public class SelectScreenTests : EngineTest
 		DataIOManager.SaveCSVToStorage("StageClearData", ClearHeader + rows + "1,10000,false,false,false,false\n2,101," +
 			nextEpisodeOpen.ToString().ToLower() + ",false,false,false\n3,201,false,false,false,false\n4,301,false,false,false,false\n");
 		DataIOManager.SaveCSVToStorage("UserData", UserHeader + ",1," + last + ",1," + last + "," + last + ",False,True,True,False,True,0,25,0\n");
+	}
+
+	/// <summary>Plays a stage from the stage select, as a player starts it.</summary>
+	static void Play(string stage, params string[] moves)
+	{
+		StartTests.ToStageSelect();
+		Assert.True(RunUntil(() => Open(stage), 600));
+		Program.Click(stage, "StageSpotData.OnReady", null);
+		Program.Click(null, "Ready.StartGame", null);
+		Assert.True(Program.Until("Stage", 600));
+		PlayTests.WaitForFirstTurn();
+		PlayTests.Move(moves);
 	}
 
 	static bool Open(string stage) { GameObject spot = GameObject.Find(stage); return spot != null && spot.GetComponentInChildren<Button>().interactable; }
@@ -88,12 +99,20 @@ public class SelectScreenTests : EngineTest
 	[Fact]
 	public void ACompleteSetOpensItsCostumeWhichIsEquippedSavedAndWorn()
 	{
-		// Episode 1's set is complete; episode 2's items are still to find.
-		string bundled = Resources.Load<TextAsset>("DataStorage/UserCollectionData").text;
-		DataIOManager.SaveCSVToStorage("UserCollectionData", Regex.Replace(bundled, "^(1,\\d+,true,)false", "$1true", RegexOptions.Multiline));
+		// Episode 1's set: the items picked up on stages 1, 2, 3 and 10000, and the one that three
+		// stars on 10000 give (its knife lies on the way; the boss, drawn up the edge after the
+		// player, is hit from below).
+		Play("1", "down", "down", "right", "right", "up", "up", "right", "right");
+		Play("2", "down", "down", "up", "up", "up", "right", "up", "down", "right", "right", "down", "right", "left", "right", "right", "right", "right", "right");
+		Play("3", Enumerable.Repeat("right", 10).ToArray());
+		Play("10000", "right", "right", "right", "right", "right", "right", "up", "up", "up", "up", "up", "down", "up", "up");
+		Assert.True(RunUntil(() => StageManager.instance.clearModal.collectionPopup.activeSelf, 600));
 		StartTests.ToStageSelect();
 		Program.Click(null, "StageSelectButtonUI.OnButtonClick", "1");
 		EngineLoop.RunFrames(30);
+		// The newly complete set unlocks once the screen has faded in.
+		CollectionGroup episode1 = Object.FindObjectsOfType<CollectionGroup>().First(g => g.title.text.StartsWith("EP 1"));
+		Assert.True(RunUntil(() => episode1.unRockButton.gameObject.activeInHierarchy, 300));
 		Assert.Equal("pressed unRockButton", Program.Press("unRockButton", 0));
 		EngineLoop.RunFrames(30);
 

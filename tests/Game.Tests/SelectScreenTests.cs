@@ -25,7 +25,7 @@ public class SelectScreenTests : EngineTest
 	}
 
 	/// <summary>Plays a stage from the stage select, as a player starts it.</summary>
-	static void Play(string stage, params string[] moves)
+	public static void Play(string stage, params string[] moves)
 	{
 		StartTests.ToStageSelect();
 		Assert.True(RunUntil(() => Open(stage), 600));

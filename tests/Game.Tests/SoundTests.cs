@@ -11,11 +11,7 @@ public class SoundTests : EngineTest
 		Application.internetReachability = NetworkReachability.NotReachable;
 		DataIOManager.SaveXmlToStorage("StageData_1", PlayTests.Board("6,5", "0,1", "5,1",
 			"<zombieData>" + PlayTests.Zombie("3,4", "watcher", "down") + "</zombieData>", "", 1));
-		StartTests.ToStageSelect();
-		Program.Click("1", "StageSpotData.OnReady", null);
-		Program.Click(null, "Ready.StartGame", null);
-		Assert.True(Program.Until("Stage", 600));
-		PlayTests.WaitForFirstTurn();
+		SelectScreenTests.Play("1");
 		BGMManager music = BGMManager.instance;
 		Assert.Same(music.epClips[0], music.episodeSource.clip);
 

@@ -51,6 +51,17 @@ public static partial class Scenes
 	static void Hide(params Component[] parts) { foreach (Component c in parts) c.gameObject.SetActive(false); }
 	static void Hide(params GameObject[] parts) { foreach (GameObject go in parts) go.SetActive(false); }
 
+	/// <summary>A collected item's detail: the collection-info popup, hidden until the code opens it
+	/// on an item; its close button hides it with the closing sound a collection group gives.</summary>
+	static void CollectionDetail(PopupUI popup, CollectionGroup group)
+	{
+		popup.type = 4;
+		Button close = Child("closeButton", popup.transform).AddComponent<Button>();
+		close.onClick.AddListener(group.CollectionPopupClose);
+		close.onClick.AddListener(() => popup.gameObject.SetActive(false));
+		Hide(popup);
+	}
+
 	static void Boot()
 	{
 		Root("PlayMovie", typeof(PlayMovie));
@@ -169,5 +180,6 @@ public static partial class Scenes
 		CollectionUIManager collection = Get<CollectionUIManager>();
 		Hide(collection.popupRock, collection.popupHiddenRock, collection.popupHiddenNonClear, collection.popupUnRock,
 			Get<CostumeUIManager>().popupCostumeRock, buttons.requireLoginPopup);
+		CollectionDetail(collection.popupUI, group);
 	}
 }

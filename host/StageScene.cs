@@ -152,7 +152,8 @@ public static partial class Scenes
 		clear.pauseButton = stage.pauseButton;
 		clear.inGameMissionUI = stage.missionInGame.gameObject;
 		clear.collectionPopup = Part("collectionPopup", clear.transform);
-		Script<CollectionGetPopup>(clear.collectionPopup);
+		CollectionDetail(Script<CollectionGetPopup>(clear.collectionPopup).popup,
+			EngineLoop.Asset(() => Part("CollectionGroup", null).AddComponent<CollectionGroup>()));
 		// Its OK button closes it; the result's Menu and Retry wait for that.
 		Button ok = Part("okButton", clear.collectionPopup.transform).AddComponent<Button>();
 		ok.onClick.AddListener(() => clear.collectionPopup.SetActive(false));

@@ -91,6 +91,13 @@ public class SelectScreenTests : EngineTest
 		CollectionGroup episode1 = Object.FindObjectsOfType<CollectionGroup>().First(g => g.title.text.StartsWith("EP 1"));
 		Assert.True(episode1.collectionImages[0].gameObject.activeSelf);
 		Assert.False(episode1.collectionImages[1].gameObject.activeSelf);
+		// A collected item's detail shows only when the item is tapped, and its close button hides it.
+		Assert.False(episode1.popupUI.gameObject.activeSelf);
+		episode1.CollectionPopup(0);
+		Assert.Equal("Collection 1-1", episode1.popupUI.text[0].text);
+		Assert.Equal("Collected item 1 of episode 1.", episode1.popupUI.text[1].text);
+		Assert.Equal("pressed closeButton", Program.Press("closeButton", 0));
+		Assert.False(episode1.popupUI.gameObject.activeSelf);
 		Relaunch();
 		DataIOManager.LoadBaseAll();
 		Assert.Equal("false", DataContainer.userCollectionDataInfoTableList[0]["isNewCollection"]);

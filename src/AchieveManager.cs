@@ -237,9 +237,9 @@ public class AchieveManager : MonoBehaviour
 			// here.
 			citizenCount = int.Parse((string)achieveHashTableList[14]["Count"]);
 			citizenCount++;
-			// The new count is kept only in memory unless a tier clears, because SaveAchieveData
-			// runs only inside the cleared branches.
+			// The new count is saved right away, so progress between tiers survives a restart.
 			achieveHashTableList[14]["Count"] = string.Empty + citizenCount;
+			SaveAchieveData();
 
 			if (achieveHashTableList[14]["Clear"].Equals("FALSE")) // Bronze
 			{
@@ -274,10 +274,11 @@ public class AchieveManager : MonoBehaviour
 
 			case AchieveType.Article: // 0.0286, 0.0143
 			// Articles follow the citizen pattern: a running count in row 17, incremented per call
-			// and saved only when a tier clears.
+			// and saved on every call.
 			articleCount = int.Parse((string)achieveHashTableList[17]["Count"]);
 			articleCount++;
 			achieveHashTableList[17]["Count"] = string.Empty + articleCount;
+			SaveAchieveData();
 
 			if (achieveHashTableList[17]["Clear"].Equals("FALSE")) // Bronze
 			{

@@ -194,6 +194,12 @@ public class SelectScreenTests : EngineTest
 		Assert.Contains(new System.Collections.Generic.KeyValuePair<string, double>("Dead_1stage", 100), Social.ReportedProgress);
 		DataIOManager.LoadBaseAll();
 		Assert.Equal("TRUE", DataContainer.achieveDataInfoTableList[0]["Clear"]);
+
+		string article = "<item><type>article</type><realItemArtKey>ep1_object_article_bag</realItemArtKey><assetName></assetName><position>{0},1</position><artKey>ep1_object_article_bag</artKey></item>";
+		PlayTests.Enter(2, PlayTests.Board("5,2", "0,1", "4,1", "<itemData>" + string.Format(article, 1) + string.Format(article, 2) + "</itemData>"));
+		PlayTests.Move("right", "right");
+		DataIOManager.LoadBaseAll();
+		Assert.Equal("2", DataContainer.achieveDataInfoTableList[17]["Count"]);
 	}
 
 	[Fact]

@@ -32,6 +32,7 @@ public class BushCheck : MonoBehaviour
 			if(!isFlash)
 			{
 				isFlash = true;
+				StartCoroutine(FlashEffect());
 			}
 		}
 

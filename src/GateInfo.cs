@@ -6,33 +6,33 @@ using System;
 using WELROFEN;
 
 /// <summary>
-/// Every field is static, and XmlSerializer only handles instance members, so none of these
-/// attributes take effect during serialization.
+/// Every field is an instance member, so XmlSerializer reads and writes each of these
+/// attributes during serialization.
 /// </summary>
 [XmlRoot("GateInfo")]
 public class GateInfo
 {
 	// Gate position
 	[XmlAttribute]
-	public static int		positionX;
+	public int		positionX;
 	[XmlAttribute]
-	public static int		positionY;
+	public int		positionY;
 	// Gate Type
 	[XmlAttribute]
-	public static string	type;
+	public string	type;
 	
 	// Directions Gate,KeyGate and ButtonGate open to
 	[XmlElement]
-	public static string[]	directions;
+	public string[]	directions;
 	
 	// position of Key or Button
 	[XmlAttribute]
-	public static int		keyPositionX;
+	public int		keyPositionX;
 	[XmlAttribute]
-	public static int		keyPositionY;
+	public int		keyPositionY;
 	
 	[XmlAttribute]
-	public static int		buttonPositionX;
+	public int		buttonPositionX;
 	[XmlAttribute]
-	public static int		buttonPositionY;
+	public int		buttonPositionY;
 }

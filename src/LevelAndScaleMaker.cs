@@ -168,6 +168,7 @@ public class LevelAndScaleMaker : MonoBehaviour {
 			
 			if(textAsset == null)
 			{
+				episodeText = episodeText.Substring(2);
 				return null;
 			}
 			

@@ -70,6 +70,9 @@ public class EditorTests : EngineTest
 
 		Gui("RESET");
 		Assert.Equal("LevelAndScaleMaker", Application.loadedLevelName);
+		GUI.Type(4, "9");
+		Gui("LOAD");
+		Assert.Equal("LevelAndScaleMaker", Application.loadedLevelName);
 		GUI.Type(4, "2");
 		Gui("LOAD");
 		EngineLoop.RunFrames(30);

@@ -376,7 +376,10 @@ public class LoadCMS : MonoBehaviour
     {
         Debug.LogError("Unstable NETWORK");
         popupUnstableNetwork.SetActive(true);
-        WELROFEN.LCStorage.Remove("PZUserData.pzd");
+        if (UserData.IsFirstGameLaunched)
+        {
+            WELROFEN.LCStorage.Remove("PZUserData.pzd");
+        }
     }
 
 
@@ -463,7 +466,7 @@ public class LoadCMS : MonoBehaviour
                 // FILE SUCCESS
                 string text = GetTextFromWWW(www);
 
-                stageList = text.Split('\n');
+                stageList = text.Split(new char[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
 
                 nStageNum = stageList.Length;
                 nFileCount += nStageNum;

@@ -39,6 +39,24 @@ public class ContentUpdateTests : EngineTest
 	}
 
 	[Fact]
+	public void AListWithCrLfLinesLoadsItsStagesAndAFailedDownloadKeepsThePlayersSave()
+	{
+		string folder = Serve();
+		File.WriteAllText(Path.Combine(folder, "pzx", "PZStageData.pzx"), "7\r\n");
+		File.Delete(Path.Combine(folder, "pzd", "PZLocalText_Ger.pzd"));
+		using (ContentServer.StartFor(folder))
+		{
+			Program.Boot();
+			Assert.True(Program.Until("MainMenu", 600));
+			LoadCMS cms = Object.FindObjectOfType<LoadCMS>();
+			Assert.True(RunUntil(() => cms.popupUnstableNetwork.activeSelf, 3000));
+		}
+
+		Assert.Contains("<stageID>7</stageID>", DataIOManager.LoadXMLFromStorage("StageData_7"));
+		Assert.True(UserData.IsUserDataExist());
+	}
+
+	[Fact]
 	public void WithoutTheServerTheTitleGoesOnWithTheDataItHas()
 	{
 		using (ContentServer server = ContentServer.StartFor(Serve())) { }

@@ -911,6 +911,7 @@ public class MapEditorManager : MonoBehaviour
             if (preItemTypeNum != itemTypeNum)
             {
                 weaponIndexNumber = 0;
+                realIndexNumber = 0;
             }
 
             if (GUI.Button(new Rect(0, 40, 250, 30), "Make Item"))
@@ -1239,11 +1240,11 @@ public class MapEditorManager : MonoBehaviour
                             // other value is saved as -1.
                             int open = -1, close = -1;
 
-                            if (int.Parse(doorOpenNumText) > 0 && !string.IsNullOrEmpty(doorOpenNumText))
+                            if (!string.IsNullOrEmpty(doorOpenNumText) && int.Parse(doorOpenNumText) > 0)
                             {
                                 open = int.Parse(doorOpenNumText);
                             }
-                            if (int.Parse(doorCloseNumText) > 0 && !string.IsNullOrEmpty(doorCloseNumText))
+                            if (!string.IsNullOrEmpty(doorCloseNumText) && int.Parse(doorCloseNumText) > 0)
                             {
                                 close = int.Parse(doorCloseNumText);
                             }
@@ -1259,11 +1260,11 @@ public class MapEditorManager : MonoBehaviour
                         {
                             int open = -1, close = -1;
 
-                            if (int.Parse(doorOpenNumText) > 0 && !string.IsNullOrEmpty(doorOpenNumText))
+                            if (!string.IsNullOrEmpty(doorOpenNumText) && int.Parse(doorOpenNumText) > 0)
                             {
                                 open = int.Parse(doorOpenNumText);
                             }
-                            if (int.Parse(doorCloseNumText) > 0 && !string.IsNullOrEmpty(doorCloseNumText))
+                            if (!string.IsNullOrEmpty(doorCloseNumText) && int.Parse(doorCloseNumText) > 0)
                             {
                                 close = int.Parse(doorCloseNumText);
                             }
@@ -1279,11 +1280,11 @@ public class MapEditorManager : MonoBehaviour
                         {
                             int open = -1, close = -1;
 
-                            if (int.Parse(doorOpenNumText) > 0 && !string.IsNullOrEmpty(doorOpenNumText))
+                            if (!string.IsNullOrEmpty(doorOpenNumText) && int.Parse(doorOpenNumText) > 0)
                             {
                                 open = int.Parse(doorOpenNumText);
                             }
-                            if (int.Parse(doorCloseNumText) > 0 && !string.IsNullOrEmpty(doorCloseNumText))
+                            if (!string.IsNullOrEmpty(doorCloseNumText) && int.Parse(doorCloseNumText) > 0)
                             {
                                 close = int.Parse(doorCloseNumText);
                             }
@@ -1299,11 +1300,11 @@ public class MapEditorManager : MonoBehaviour
                         {
                             int open = -1, close = -1;
 
-                            if (int.Parse(doorOpenNumText) > 0 && !string.IsNullOrEmpty(doorOpenNumText))
+                            if (!string.IsNullOrEmpty(doorOpenNumText) && int.Parse(doorOpenNumText) > 0)
                             {
                                 open = int.Parse(doorOpenNumText);
                             }
-                            if (int.Parse(doorCloseNumText) > 0 && !string.IsNullOrEmpty(doorCloseNumText))
+                            if (!string.IsNullOrEmpty(doorCloseNumText) && int.Parse(doorCloseNumText) > 0)
                             {
                                 close = int.Parse(doorCloseNumText);
                             }
@@ -1840,7 +1841,7 @@ public class MapEditorManager : MonoBehaviour
             {
                 for (int j = 0; j < stageSpotDataList.Count; j++)
                 {
-                    if ((stageSpotDataList[i].spotID + 1 == stageSpotDataList[j].spotID) && stageSpotDataList[i].type == "normal" && stageSpotDataList[j].type == "normal")
+                    if (IsNextSpotID(stageSpotDataList[i].spotID, stageSpotDataList[j].spotID) && stageSpotDataList[i].type == "normal" && stageSpotDataList[j].type == "normal")
                     {
                         stageSpotDataList[i].nextText = stageSpotDataList[j].text;
                     }
@@ -1855,6 +1856,12 @@ public class MapEditorManager : MonoBehaviour
         stagePrerequisiteValue = GUI.TextField(new Rect(0, 160, 250, 30), stagePrerequisiteValue);
         GUI.enabled = true;
         GUI.EndGroup();
+    }
+
+    private static bool IsNextSpotID(string current, string next)
+    {
+        int currentID, nextID;
+        return int.TryParse(current, out currentID) && int.TryParse(next, out nextID) && currentID + 1 == nextID;
     }
 
 	void GUIStageSpotSave()
@@ -2425,7 +2432,7 @@ public class MapEditorManager : MonoBehaviour
                     bossSpot.InnerText += tile.X + "," + tile.Y + t;
                 }
 
-                if (bossSpot.InnerText[bossSpot.InnerText.Length - 1] == '|')
+                if (bossSpot.InnerText.Length > 0 && bossSpot.InnerText[bossSpot.InnerText.Length - 1] == '|')
                 {
                     bossSpot.InnerText = bossSpot.InnerText.Remove(bossSpot.InnerText.Length - 1);
                 }
@@ -3840,7 +3847,7 @@ public class MapEditorManager : MonoBehaviour
         {
             for (int j = 0; j < stageSpotDataList.Count; j++)
             {
-                if ((stageSpotDataList[i].spotID + 1 == stageSpotDataList[j].spotID) && stageSpotDataList[i].type == "normal" && stageSpotDataList[j].type == "normal")
+                if (IsNextSpotID(stageSpotDataList[i].spotID, stageSpotDataList[j].spotID) && stageSpotDataList[i].type == "normal" && stageSpotDataList[j].type == "normal")
                 {
                     stageSpotDataList[i].nextText = stageSpotDataList[j].text;
                 }

@@ -214,6 +214,12 @@ public class MapObject : MonoBehaviour {
 			return;
 		}
 
+		// The source of a fresh copy stays where it is; the copy is placed on its own release.
+		if(copiedMapObject != null && MapEditorManager.SelectedMapObject == copiedMapObject)
+		{
+			return;
+		}
+
 		// Releasing a copied piece ends the follow-cursor behaviour in Update.
 		if(isCopied)
 		{
@@ -246,11 +252,6 @@ public class MapObject : MonoBehaviour {
 			{
 				posX += tileList[i].transform.position.x;
 				posY += tileList[i].transform.position.y;
-				
-				if(tileList[0].transform.position.y > tileList[i].transform.position.y)
-				{
-					posX = tileList[i].transform.position.y;
-				}
 				
 				// positions is a fresh array, so every element is filled here.
 				this.positions[i].X = tileList[i].X;

@@ -1,13 +1,13 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// Every field is static, so all instances share one obstacle.
+/// Each instance describes one obstacle.
 /// </summary>
 [XmlRoot("ObstacleInfo")]
 public class ObstacleInfo
 {
-	[XmlAttribute] public static int positionX;
-	[XmlAttribute] public static int positionY;
-	[XmlAttribute] public static string type;
-	[XmlAttribute] public static string assetName;
+	[XmlAttribute] public int positionX;
+	[XmlAttribute] public int positionY;
+	[XmlAttribute] public string type;
+	[XmlAttribute] public string assetName;
 }

@@ -201,7 +201,7 @@ public class OptionUI : MonoBehaviour
 			}
 			else if(fBGMFade <= 0f)
 			{
-				BGMImage.color = new Vector4(1, 1, 1, 0);
+				BGMImage.color = new Vector4(0, 0, 0, 1);
 
 				bBGMFade = false;
 				fBGMFade = 0;
@@ -222,7 +222,7 @@ public class OptionUI : MonoBehaviour
 			}
 			else if(fSFXFade <= 0f)
 			{
-				SFXImage.color = new Vector4(1, 1, 1, 0);
+				SFXImage.color = new Vector4(0, 0, 0, 1);
 
 				bSFXFade = false;
 				fSFXFade = 0;
@@ -243,7 +243,7 @@ public class OptionUI : MonoBehaviour
 			}
 			else if(fRecodeFade <= 0f)
 			{
-				RecodeImage.color = new Vector4(1, 1, 1, 0);
+				RecodeImage.color = new Vector4(0, 0, 0, 1);
 
 				bRecedeFade = false;
 				fRecodeFade = 0;

@@ -147,6 +147,8 @@ public class SelectScreenTests : EngineTest
 		Program.Click(null, "OptionUI.OnSFX", null);
 		Program.Click(null, "OptionUI.OnMoveSpeed", "False");
 		Assert.False(BGMManager.instance.themeSource.isPlaying);
+		EngineLoop.RunFrames(15);
+		Assert.Equal(new Color(0, 0, 0, 1), Object.FindObjectOfType<OptionUI>().BGMImage.color);
 
 		EngineLoop.Reset();
 		Relaunch();

@@ -1980,9 +1980,9 @@ public class PlayerManager : MonoBehaviour
 						
 					if(!isCloseTracking)
 						TrackingManager.instance.SetTrackingSight(tempZombieManager, true, tempZombieManager.zombieState.trackX, tempZombieManager.zombieState.trackY);
-					// isTracking was set just above, so this condition does not hold at this
-					// point.
-					if(!tempZombieManager.zombieState.isTracking)
+					// Global sight is raised once per round; isEarlyTracking then makes
+					// ExitZombieTurn skip it.
+					if(!tempZombieManager.isEarlyTracking)
 					{
 						GlobalSightManager.instance.SetGlobalSight(tempZombieManager);
 					}
@@ -2079,7 +2079,7 @@ public class PlayerManager : MonoBehaviour
 						
 					if(!isCloseTracking)
 						TrackingManager.instance.SetTrackingSight(tempZombieManager, true, tempZombieManager.zombieState.trackX, tempZombieManager.zombieState.trackY);
-					if(!tempZombieManager.zombieState.isTracking)
+					if(!tempZombieManager.isEarlyTracking)
 					{
 						GlobalSightManager.instance.SetGlobalSight(tempZombieManager);
 					}
@@ -2176,7 +2176,7 @@ public class PlayerManager : MonoBehaviour
 						
 					if(!isCloseTracking)
 						TrackingManager.instance.SetTrackingSight(tempZombieManager, true, tempZombieManager.zombieState.trackX, tempZombieManager.zombieState.trackY);
-					if(!tempZombieManager.zombieState.isTracking)
+					if(!tempZombieManager.isEarlyTracking)
 					{
 						GlobalSightManager.instance.SetGlobalSight(tempZombieManager);
 					}
@@ -2273,7 +2273,7 @@ public class PlayerManager : MonoBehaviour
 						
 					if(!isCloseTracking)
 						TrackingManager.instance.SetTrackingSight(tempZombieManager, true, tempZombieManager.zombieState.trackX, tempZombieManager.zombieState.trackY);
-					if(!tempZombieManager.zombieState.isTracking)
+					if(!tempZombieManager.isEarlyTracking)
 					{
 						GlobalSightManager.instance.SetGlobalSight(tempZombieManager);
 					}

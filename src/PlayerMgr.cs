@@ -47,8 +47,8 @@ public class PlayerMgr : MonoBehaviour {
     void Start()
     {   
         GameObject[] zombies = GameObject.FindGameObjectsWithTag("Zombie");
-        // Counted once at start; ExitZombieTurn compares against this number, so adding or
-        // removing zombies later leaves the turn count wrong.
+        // Counted at start and again each time the turn passes to the zombies; ExitZombieTurn
+        // compares against this number.
         zombieCount = zombies.Length;
         
         traps = StageManager.instance.GetTraps();
@@ -77,6 +77,8 @@ public class PlayerMgr : MonoBehaviour {
         isPlayerTurn = false;
 
         GameObject[] zombies = GameObject.FindGameObjectsWithTag("Zombie");
+        flagCount = 0;
+        zombieCount = zombies.Length;
         
         for (int i = 0; i < zombies.Length; i++)
         {
@@ -174,6 +176,8 @@ public class PlayerMgr : MonoBehaviour {
         // After a loss or a win the zombies take no turn and the music is not changed.
         if (!flag)
         {
+            flagCount = 0;
+            zombieCount = zombies.Length;
             for (int i = 0; i < zombies.Length; i++)
             {
                 Transform[] childs = zombies[i].GetComponentsInChildren<Transform>();
@@ -266,10 +270,10 @@ public class PlayerMgr : MonoBehaviour {
         int level = PlayerPrefs.GetInt("curStage");
         level++;
 
-        // The value after stage 4 sends play to Stage2 and stores 1 as the current stage.
+        // The value after stage 4 sends play to Stage2 and stores 2 as the current stage.
         if (level == 5)
         {
-            PlayerPrefs.SetInt("curStage", 1);
+            PlayerPrefs.SetInt("curStage", 2);
             GameManager.loadedSceneList.Add(Application.loadedLevelName);
             Application.LoadLevel("Stage2");
         }

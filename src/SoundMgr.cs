@@ -23,8 +23,8 @@ public class SoundMgr : MonoBehaviour {
     {
         DontDestroyOnLoad(transform.gameObject);
 
-        // Zombies are found once in the boot scene, which loads Stage7 next, so this array holds
-        // only zombies that exist at that moment.
+        // Zombies are found here in the boot scene and again on each ChangeAudio call, since Stage7
+        // loads next and this array holds only zombies that exist when it is filled.
         zombies = GameObject.FindGameObjectsWithTag("Zombie");
 
         audioSource = gameObject.GetComponent<AudioSource>();
@@ -62,6 +62,7 @@ public class SoundMgr : MonoBehaviour {
     /// </summary>
     public void ChangeAudio()
     {
+        zombies = GameObject.FindGameObjectsWithTag("Zombie");
         for (int i = 0; i < zombies.Length; i++)
         {
             if (zombies[i].GetComponent<ZombieManager>().zombieState.isTracking)

@@ -178,7 +178,7 @@ public class StageMgr : MonoBehaviour
 		// The current scene is recorded before loading so GameManager keeps a history of left
 		// scenes.
 		GameManager.loadedSceneList.Add(Application.loadedLevelName);
-		Application.LoadLevel("Stage"+curStageId);
+		Application.LoadLevel("Stage"+(curStageId == 100 ? 7 : curStageId));
 	}
 
 	public void GameWin()

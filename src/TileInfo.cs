@@ -1,15 +1,15 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// Every field except isDestination is static, so only isDestination differs per instance.
+/// Every field is an instance field, so each tile keeps its own values.
 /// </summary>
 [XmlRoot("TileInfo")]
 public class TileInfo
 {
-	[XmlElement] public static int[] positionX;
-	[XmlElement] public static int[] positionY;
-	[XmlAttribute] public static string type;
-	[XmlAttribute] public static string assetName;
-	[XmlAttribute] public static string direction;
+	[XmlElement] public int[] positionX;
+	[XmlElement] public int[] positionY;
+	[XmlAttribute] public string type;
+	[XmlAttribute] public string assetName;
+	[XmlAttribute] public string direction;
 	[XmlAttribute] public bool isDestination;
 }

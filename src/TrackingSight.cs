@@ -29,13 +29,13 @@ public class TrackingSight : MonoBehaviour {
         trackingAnim.Play("warning");
 
         // Starting the flash while one is running would start a second chain, so a repeat call
-        // with isFlash clears isFlashing instead.
+        // with isFlash leaves the running one alone.
         if (isFlash && !isFlashing)
         {
             isFlashing = true;
             StartCoroutine(CoAlphaEffect());
         }
-        else
+        else if (!isFlash)
             isFlashing = false;
     }
 

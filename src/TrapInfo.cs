@@ -1,14 +1,14 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// Every field is static, so all instances share one trap.
+/// Each instance holds the data of one trap.
 /// </summary>
 [XmlRoot("TrapInfo")]
 public class TrapInfo
 {
-	[XmlAttribute] public static int positionX;
-	[XmlAttribute] public static int positionY;
-	[XmlAttribute] public static string type;
-	[XmlAttribute] public static int triggerPositionX;
-	[XmlAttribute] public static int triggerPositionY;
+	[XmlAttribute] public int positionX;
+	[XmlAttribute] public int positionY;
+	[XmlAttribute] public string type;
+	[XmlAttribute] public int triggerPositionX;
+	[XmlAttribute] public int triggerPositionY;
 }

@@ -12,6 +12,7 @@ public class TriggerManager : MonoBehaviour
     public GameObject brokenObject;
 
     int setNum;
+    bool isTriggered;
 
     string[] tempStrings;
     GameObject tempGameObject;
@@ -28,8 +29,9 @@ public class TriggerManager : MonoBehaviour
     }
     void OnTriggerEnter2D(Collider2D col)
     {
-        if (col.gameObject.CompareTag("Player"))
+        if (!isTriggered && col.gameObject.CompareTag("Player"))
         {
+            isTriggered = true;
             List<StageManager.ZombieData> zombiedata = StageManager.instance.stageData._hiddens;
 
             for (int i = 0; i < zombiedata.Count; i++)

@@ -537,6 +537,9 @@ namespace WELROFEN
       {
         if(onLoginCallback != null) onLoginCallback(true, fbResult);
         LCDebug.CoreLog("LCFacebook.OnLogin : AccessToken expires >> " + FB.AccessTokenExpiresAt);
+        GetMyInfo(delegate {
+          if(onGetUserInfoCallback != null) onGetUserInfoCallback();
+        });
       }
     }
 

@@ -97,12 +97,17 @@ namespace WELROFEN
 
     public override bool Equals(object obj)
     {
-      return base.Equals(obj);
+      if(!(obj is LCFloat))
+      {
+        return false;
+      }
+
+      return ((float)this).Equals((float)(LCFloat)obj);
     }
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return ((float)this).GetHashCode();
     }
 
     /// <summary>

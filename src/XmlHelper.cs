@@ -64,22 +64,21 @@ public static class XmlHelper
 
 }
 /// <summary>
-/// These members are static, and XmlSerializer skips static members, so instances serialize with no
-/// attributes.
+/// These members are instance fields, so XmlSerializer writes each of them as an attribute.
 /// </summary>
 [XmlRoot("ZombieInfo")]
 public class ZombieInfo
 {
 	[XmlAttribute]
-	public static int ID;
+	public int ID;
 	[XmlAttribute]
-	public static int positionX;
+	public int positionX;
 	[XmlAttribute]
-	public static int positionY;
+	public int positionY;
 	[XmlAttribute]
-	public static string type;
+	public string type;
 	[XmlAttribute]
-	public static string direction;
+	public string direction;
 	[XmlAttribute]
-	public static int rotateDirection;
+	public int rotateDirection;
 }

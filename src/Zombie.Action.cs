@@ -930,6 +930,8 @@ public partial class ZombieManager : MonoBehaviour
             {
 
                 bool isBlock = false;
+                startPos = 0f;
+                endPos = 0f;
 
                 /// bossTurn - 1  -  ///
 
@@ -1039,9 +1041,9 @@ public partial class ZombieManager : MonoBehaviour
                     }
                 }
 
-                // When blocked, the boss does not move but still rechecks sight from its current
-                // cell.
-                if (!isBlock)
+                // When blocked, or when no direction was chosen, the boss does not move but still
+                // rechecks sight from its current cell.
+                if (!isBlock && startPos != endPos)
                 {
                     SetAnim("move");
 

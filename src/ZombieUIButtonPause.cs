@@ -37,14 +37,14 @@ public class ZombieUIButtonPause : MonoBehaviour
         {
             bEscape = true;
         }
-        else if (!tip.activeSelf && !Input.GetKeyDown(KeyCode.Escape))
+        else if (!tip.activeSelf && !tutorial.activeSelf && !Input.GetKeyDown(KeyCode.Escape))
         {
             bEscape = false;
         }
 
 		if (saveDisc.activeSelf){
 			bEscape = true;
-		}else if (!saveDisc.activeSelf&&!Input.GetKeyDown (KeyCode.Escape)){
+		}else if (!saveDisc.activeSelf&&!tutorial.activeSelf&&!tip.activeSelf&&!Input.GetKeyDown (KeyCode.Escape)){
 			bEscape = false;
 		}
 

@@ -405,42 +405,42 @@ public class AchieveManager : MonoBehaviour
 		switch (achieveIndex)
 		{
 			case 8:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[8]["ID"], (float)(count / 10.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[9]["ID"], (float)(count / 100.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[10]["ID"], (float)(count / 200.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], (float)(count / 300.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[8]["ID"], count / 10.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[9]["ID"], count / 100.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[10]["ID"], count / 200.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], count / 300.0f);
 			break;
 			case 9:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[9]["ID"], (float)(count / 100.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[10]["ID"], (float)(count / 200.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], (float)(count / 300.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[9]["ID"], count / 100.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[10]["ID"], count / 200.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], count / 300.0f);
 			break;
 			case 10:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[10]["ID"], (float)(count / 200.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], (float)(count / 300.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[10]["ID"], count / 200.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], count / 300.0f);
 			break;
 			case 11:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], (float)(count / 300.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[11]["ID"], count / 300.0f);
 			break;
 
 			case 13:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[13]["ID"], (float)(count / 20.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[13]["ID"], count / 20.0f);
 			break;
 
 			case 15:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[15]["ID"], (float)(count / 15.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[16]["ID"], (float)(count / 30.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[15]["ID"], count / 15.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[16]["ID"], count / 30.0f);
 			break;
 			case 16:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[16]["ID"], (float)(count / 30.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[16]["ID"], count / 30.0f);
 			break;
 
 			case 18:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[18]["ID"], (float)(count / 35.0f));
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[19]["ID"], (float)(count / 70.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[18]["ID"], count / 35.0f);
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[19]["ID"], count / 70.0f);
 			break;
 			case 19:
-			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[19]["ID"], (float)(count / 70.0f));
+			LCGooglePlayGames.ReportProgressAchievement((string)achieveHashTableList[19]["ID"], count / 70.0f);
 			break;
 		}
 	}

@@ -115,7 +115,7 @@ public class CollectionGroup : MonoBehaviour
                 {
                     string fileName = "ui_collection_ep" + episodeID + "_" + (i + 1).ToString();
 
-                    Sprite sprite = (Sprite)Resources.Load<Sprite>("UI/" + fileName);
+                    Sprite sprite = Resources.Load<Sprite>("UI/" + fileName);
 
                     // A missing sprite skips this slot, leaving its lock and artwork objects as
                     // they were in the scene.

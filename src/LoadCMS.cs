@@ -133,7 +133,7 @@ public class LoadCMS : MonoBehaviour
         }
         else
         {
-            per = (float)((float)nLoadCount / (float)nFileCount);
+            per = (float)nLoadCount / nFileCount;
         }
 
         

@@ -3822,11 +3822,11 @@ public class MapEditorManager : MonoBehaviour
             tk2dTextMesh number = Instantiate(textMesh) as tk2dTextMesh;
             if (spotData.type == "normal")
             {
-                number.text = spotData.spotID.ToString();
+                number.text = spotData.spotID;
             }
             else if (spotData.type == "hidden")
             {
-                number.text = spotData.spotID.ToString();
+                number.text = spotData.spotID;
             }
 
             for (int j = 0; j < tileFactory.tiles.Count; j++)

@@ -132,7 +132,7 @@ public class MapObject : MonoBehaviour {
 			
 			if(mapObjectContainer != null)
 			{
-				Obstacle instantiatedObstacle = (Obstacle)mapObjectContainer.CreateGameObject<Obstacle>(LevelAndScaleMaker.instance.episodeText, this.collectionName, this.filename);
+				Obstacle instantiatedObstacle = mapObjectContainer.CreateGameObject<Obstacle>(LevelAndScaleMaker.instance.episodeText, this.collectionName, this.filename);
 				
 				if(instantiatedObstacle != null)
 				{

@@ -190,7 +190,7 @@ public class MapObjectContainer : MonoBehaviour {
 		Vector3 pos = tk2dCam.camera.ScreenToWorldPoint(new Vector3(initPosX, initPosY, initPosZ));
 		obstacle.transform.position = new Vector3(pos.x, pos.y, obstacle.transform.position.z);
 		
-		return (Obstacle)obstacle;
+		return obstacle;
 	}
 	
 	public Player CreatePlayer()
@@ -543,7 +543,7 @@ public class MapObjectContainer : MonoBehaviour {
 		
 		sprite.transform.position = new Vector3(sprite.transform.position.x, sprite.transform.position.y, initPosZ);
 		
-		return (T)sprite.gameObject.GetComponent<T>();
+		return sprite.gameObject.GetComponent<T>();
 	}
 	
 	/// <summary>

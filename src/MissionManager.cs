@@ -313,7 +313,7 @@ public class MissionManager : MonoBehaviour {
 
 			// A turn goal counts down from the limit. Example: a limit of 20 starts at 20 and is
 			// still clear while it stays at 0 or above.
-			mission1curValue = (int) missionInfo1._missionValue;
+			mission1curValue = missionInfo1._missionValue;
 			mission1Text = "turn - " + mission1curValue + " / " + missionInfo1._missionValue;
 
 		break;
@@ -347,7 +347,7 @@ public class MissionManager : MonoBehaviour {
 		
 		case (MissionManager.EnumMissionType.turn) :
 			
-			mission2curValue = (int) missionInfo2._missionValue;
+			mission2curValue = missionInfo2._missionValue;
 			mission2Text = "turn - " + mission2curValue + " / " + missionInfo2._missionValue;
 
 		break;
@@ -380,7 +380,7 @@ public class MissionManager : MonoBehaviour {
 		
 		case (MissionManager.EnumMissionType.turn) :
 			
-			mission3curValue = (int) missionInfo3._missionValue;
+			mission3curValue = missionInfo3._missionValue;
 			mission3Text = "turn - " + mission3curValue + " / " + missionInfo3._missionValue;
 
 		break;

@@ -349,8 +349,8 @@ public class StageSelectManager : MonoBehaviour {
 
 					newStageSpotData.transform.parent = Map.transform;
 
-					newStageSpotData.spotID = (string)node["stageSpotID"].InnerText;
-					string[] vec = ((string)node["stagePosition"].InnerText).Split(',');
+					newStageSpotData.spotID = node["stageSpotID"].InnerText;
+					string[] vec = node["stagePosition"].InnerText.Split(',');
 
 					newStageSpotData.X = int.Parse(vec[0]);
 					newStageSpotData.Y = int.Parse(vec[1]);
@@ -359,9 +359,9 @@ public class StageSelectManager : MonoBehaviour {
 					newStageSpotData.GetComponent<RectTransform>().localPosition = new Vector3(newStageSpotData.X * (float)64 + 31, newStageSpotData.Y * (float)64 + 33 + plusY, 0);
 					newStageSpotData.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-					newStageSpotData.type = (string)node["stageType"].InnerText;
-					newStageSpotData.stageID = (string)node["stageID"].InnerText;
-					newStageSpotData.prerequisiteType = (string)node["stagePrerequisiteType"].InnerText;
+					newStageSpotData.type = node["stageType"].InnerText;
+					newStageSpotData.stageID = node["stageID"].InnerText;
+					newStageSpotData.prerequisiteType = node["stagePrerequisiteType"].InnerText;
 					newStageSpotData.prerequisiteValue = int.Parse(node["stagePrerequisiteValue"].InnerText);
 
 					newStageSpotData.textStageID.text = newStageSpotData.spotID;

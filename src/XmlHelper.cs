@@ -17,10 +17,10 @@ public static class XmlHelper
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
 			using (MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
 			{
-				return (T)(xmlSerializer.Deserialize(memoryStream) as T);
+				return xmlSerializer.Deserialize(memoryStream) as T;
 			}
 		}
-		return (T)(object)null;
+		return null;
 	}
 
 	/// <summary>

@@ -661,7 +661,7 @@ public partial class ZombieManager : MonoBehaviour
 
                 }
 
-                rate = 1.0f / Mathf.Abs(startPos - endPos) * (moveSpeed * 1.0f);
+                rate = 1.0f / Mathf.Abs(startPos - endPos) * moveSpeed;
                 time = 0f;
 
                 while (time < 1.0f)
@@ -823,7 +823,7 @@ public partial class ZombieManager : MonoBehaviour
             SetDirectionMark();
             SetAnim("move");
 
-            rate = 1.0f / Mathf.Abs(startPos - endPos) * (moveSpeed * 1.0f);
+            rate = 1.0f / Mathf.Abs(startPos - endPos) * moveSpeed;
             time = 0f;
 
             while (time < 1.0f)

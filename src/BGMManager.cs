@@ -232,17 +232,14 @@ public class BGMManager : MonoBehaviour
 
 	public void SwitchBGM(bool isTurnOn)
 	{
-		bool isSwitchOn = isTurnOn;
-		bool possibleOn = true;
-
-		if (!isSwitchOn)
+		if (!isTurnOn)
 		{
 			themeSource.Stop();
 			menuSource.Stop();
 			isPlayTheme = false;
 			isPlayMenu = false;
 		}
-		else if (isSwitchOn == possibleOn)
+		else if (isTurnOn)
 		{
 			try
 			{

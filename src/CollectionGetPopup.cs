@@ -24,8 +24,7 @@ public class CollectionGetPopup : MonoBehaviour {
 		string idNumber = (UserData.currentStage % 10000 + 1).ToString();
 		string url = "ui_collection_ep" + UserData.currentEpisode + "_" + idNumber;
 
-		Sprite sprite = Resources.Load<Sprite>("UI/" + url);
-		collection.sprite = sprite;
+		collection.sprite = Resources.Load<Sprite>("UI/" + url);
 	}
 
 	void Update () {

@@ -319,8 +319,7 @@ public class Costume : MonoBehaviour {
 		}
 
 		string imagename = "ui_costume_character_" + index.ToString ();
-		Sprite spr = Resources.Load<Sprite> ("UI/" + imagename);
-		character.sprite = spr;
+		character.sprite = Resources.Load<Sprite> ("UI/" + imagename);
 
 		if (!unlock) {
 			// A locked costume shows as a black silhouette.

@@ -27,8 +27,7 @@ public class CrowManager : MonoBehaviour
 					sfxWing.Play();
 					// With Range(1, 101) the values run 1 to 100, so the caw plays on about a
 					// third of takeoffs.
-					int aa = Random.Range(1, 101);
-					if(aa <= 33)
+					if(Random.Range(1, 101) <= 33)
 					{
 						sfxCrying.Play();
 					}
@@ -83,9 +82,7 @@ public class CrowManager : MonoBehaviour
 		while(t < 1f)
 		{
 			t += Time.deltaTime * rate;
-			Vector3 pos = transform.position;
-			pos = Vector3.Lerp(transform.position, flyTarget, t);
-			transform.position = pos;
+			transform.position = Vector3.Lerp(transform.position, flyTarget, t);
 			
 			yield return null;
 		}

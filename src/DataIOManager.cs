@@ -480,9 +480,7 @@ public class DataIOManager
 				fileBytes = LCSecurity.DecryptBytesByLCAES(fileBytes);
 			}
 
-            string str = Encoding.UTF8.GetString(fileBytes);
-			
-			return str;
+			return Encoding.UTF8.GetString(fileBytes);
 		}
 		else
 		{

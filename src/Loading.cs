@@ -18,8 +18,7 @@ public class Loading : MonoBehaviour {
 	}
 	
 	IEnumerator NextScene () {
-		AsyncOperation ao = Resources.UnloadUnusedAssets ();
-		yield return ao;
+		yield return Resources.UnloadUnusedAssets ();
 		if (GameManager.nextScene != string.Empty) {
 			string nextScene = GameManager.nextScene;
 			// nextScene is cleared before loading, so a second Loading instance won't load the

@@ -161,11 +161,9 @@ public class SightMgr : MonoBehaviour {
         switch (lookDir)
         {
             case ZombieManager.EnumLookDirection.Up:
-                int z = order * 10 + 2; //2 : 타일 z-order + 2
-                return z;
+                return order * 10 + 2; //2 : 타일 z-order + 2
             case ZombieManager.EnumLookDirection.Down:
-                z = order * -10 + 2; //2 : 타일 z-order + 2
-                return z;
+                return order * -10 + 2; //2 : 타일 z-order + 2
             default: return 2;
         }
     }

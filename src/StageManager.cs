@@ -795,8 +795,7 @@ public class StageManager : MonoBehaviour
         this.tempVector = new Vector3(num * 5f, 1f, 1f);
         this.gradations[2].transform.localScale = this.tempVector;
         this.gradations[3].transform.localScale = this.tempVector;
-        int num3 = this.stageData._episodeID;
-        switch (num3)
+        switch (this.stageData._episodeID)
         {
             case 1:
                 {
@@ -926,8 +925,7 @@ public class StageManager : MonoBehaviour
 				});
             num = float.Parse(this.tempStrings[0]);
             num2 = float.Parse(this.tempStrings[1]);
-            string text = this.stageData._zombies[i]._type;
-            switch (text)
+            switch (this.stageData._zombies[i]._type)
             {
                 case "guard":
                     this.tempGameObject = (Instantiate(this.zombies[0], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
@@ -993,8 +991,7 @@ public class StageManager : MonoBehaviour
         this.isDiePlayer = true;
         if (this.playerManager.playerRoot.transform.localScale.x == 1f)
         {
-            string text = dir;
-            switch (text)
+            switch (dir)
             {
                 case "left":
                     this.playerManager.ArrowBack.enabled = true;
@@ -1020,8 +1017,7 @@ public class StageManager : MonoBehaviour
         }
         else
         {
-            string text = dir;
-            switch (text)
+            switch (dir)
             {
                 case "left":
                     this.playerManager.ArrowFront.enabled = true;
@@ -1111,8 +1107,7 @@ public class StageManager : MonoBehaviour
         TouchManager.instance.isPlaying = false;
         this.player.GetComponent<PlayerManager>().IsPlayerTurn = false;
         this.playerManager.StartCoroutine(this.playerManager.CoPlayOneShot(this.PlayerDieSound, 0f));
-        DieType dieType = dType;
-        switch (dieType)
+        switch (dType)
         {
             case DieType.Zombie:
                 this.playerManager.StartCoroutine(this.playerManager.CoPlayOneShot(this.zombieAttackSound, 0f));
@@ -1429,8 +1424,7 @@ public class StageManager : MonoBehaviour
 			});
         float num = float.Parse(this.tempStrings[0]);
         float num2 = float.Parse(this.tempStrings[1]);
-        string size = obsData._size;
-        switch (size)
+        switch (obsData._size)
         {
             case "1,1":
                 this.tempGameObject = (Instantiate(this.obstacles[0], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
@@ -1622,8 +1616,7 @@ public class StageManager : MonoBehaviour
         bool flag4 = false;
         for (int i = 0; i < count; i++)
         {
-            string text = fenceData._directions[i];
-            switch (text)
+            switch (fenceData._directions[i])
             {
                 case "left":
                     flag = true;
@@ -1764,8 +1757,7 @@ public class StageManager : MonoBehaviour
 			});
         float num = float.Parse(this.tempStrings[0]);
         float num2 = float.Parse(this.tempStrings[1]);
-        string type = tdata._type;
-        switch (type)
+        switch (tdata._type)
         {
             case "trap":
                 this.tempGameObject = (Instantiate(this.traps[0], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
@@ -1835,8 +1827,7 @@ public class StageManager : MonoBehaviour
             {
                 // door_fence prefab table: down uses doors[0], up uses doors[3], left uses
                 // doors[4], right uses doors[5]. Any other direction spawns nothing.
-                string direction = dData._direction;
-                switch (direction)
+                switch (dData._direction)
                 {
                     case "left":
                         this.tempGameObject = (Instantiate(this.doors[4], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
@@ -1882,8 +1873,7 @@ public class StageManager : MonoBehaviour
             {
                 // Locked doors exist only for sets 1–3, using doors[6..8]. Only set 1 assigns an
                 // animation library and clip here. Any other set places nothing.
-                int num3 = dData._set;
-                switch (num3)
+                switch (dData._set)
                 {
                     case 1:
                         this.tempGameObject = (Instantiate(this.doors[6], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);

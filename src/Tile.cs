@@ -84,8 +84,7 @@ public class Tile : MonoBehaviour {
 		// Only the piece being dragged enters a tile; a piece placed earlier stays recorded on its
 		// tile but no longer counts.
 		if (this.mapObjectCollider != null && this.mapObject == MapEditorManager.SelectedMapObject) {
-			Collider2D collider = this.mapObjectCollider;
-			GameObject temp = collider.gameObject;
+			GameObject temp = this.mapObjectCollider.gameObject;
 			Vector2 objectCenter = temp.GetComponent<BoxCollider2D>().center;
 			Vector2 objectPosition = new Vector2(temp.transform.position.x, temp.transform.position.y);
 			if (objectPosition.x >= this.transform.position.x - 0.16f && 

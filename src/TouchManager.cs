@@ -409,8 +409,7 @@ public class TouchManager : MonoBehaviour
 
 			if (dir == (int)PlayerManager.EnumMove.RESET)
 			{
-				float cameraSize = Mathf.Lerp(cameraStartSize, 4.1f, t);
-				Camera.main.orthographicSize = cameraSize;
+				Camera.main.orthographicSize = Mathf.Lerp(cameraStartSize, 4.1f, t);
 			}
 			yield return null;
 		}
@@ -451,8 +450,7 @@ public class TouchManager : MonoBehaviour
 		while (t < 1.0f)
 		{
 			t += Time.deltaTime * rate;
-			float cameraSize = Mathf.Lerp(cameraStartSize, 3.5f, t);
-			Camera.main.orthographicSize = cameraSize;
+			Camera.main.orthographicSize = Mathf.Lerp(cameraStartSize, 3.5f, t);
 			yield return null;
 		}
 	}
@@ -466,8 +464,7 @@ public class TouchManager : MonoBehaviour
 		while (t < 1.0f)
 		{
 			t += Time.deltaTime * rate;
-			float cameraSize = Mathf.Lerp(cameraStartSize, 7.0f, t);
-			Camera.main.orthographicSize = cameraSize;
+			Camera.main.orthographicSize = Mathf.Lerp(cameraStartSize, 7.0f, t);
 			yield return null;
 		}
 	}

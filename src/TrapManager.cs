@@ -152,7 +152,6 @@ public class TrapManager : MonoBehaviour
     /// </summary>
     void FireRange()
     {
-        bool open = true;
         // trapCount is read before it is decremented below, so the ready animation shows on the
         // turn the count is still 1, one turn before opening.
         if (trapCount > 0)
@@ -208,7 +207,7 @@ public class TrapManager : MonoBehaviour
             }
             PlayerManager.instance.PlayerMoveInRangeTrapStage();
         }
-        else if (trapState._isRangeOn == open)//열린상태
+        else if (trapState._isRangeOn)//열린상태
         {
             bulletClone = Instantiate(bullet, transform.position, transform.rotation) as GameObject;
             bulletChild = bulletClone.GetComponentInChildren<tk2dSprite>().gameObject;

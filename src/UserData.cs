@@ -103,8 +103,7 @@ public class UserData
 
     public static bool IsUserDataExist()
     {
-        bool isExist = LCStorage.IsExist("PZUserData.pzd");
-        return isExist;
+        return LCStorage.IsExist("PZUserData.pzd");
     }
 
     /// <summary>

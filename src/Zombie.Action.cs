@@ -2910,8 +2910,7 @@ public partial class ZombieManager : MonoBehaviour
 
     private void ResetConflictPos()
     {
-        Vector3 tempPos = new Vector3(0f, 0f, -1f);
-        zombieRoot.gameObject.transform.localPosition = tempPos;
+        zombieRoot.transform.localPosition = new Vector3(0f, 0f, -1f);
     }
     public void SetExMark(bool b)
     {

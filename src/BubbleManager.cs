@@ -173,7 +173,7 @@ public class BubbleManager : MonoBehaviour {
 
         // Text and colours are set before the animation starts so the first visible frame already
         // shows the new line.
-        StartCoroutine(CoBubbleFadeOut1());
+        StartCoroutine(CoBubbleIn1());
     }
 
     /// <summary>
@@ -234,7 +234,7 @@ public class BubbleManager : MonoBehaviour {
         tempString = (string)localTextHashTable[localTextId]["bubble"];
         bubbleText2.text = tempString;
 
-        StartCoroutine(CoBubbleFadeOut2());
+        StartCoroutine(CoBubbleIn2());
     }
 
     /// <summary>
@@ -296,10 +296,10 @@ public class BubbleManager : MonoBehaviour {
         tempString = (string)localTextHashTable[localTextId]["bubble"];
         bubbleText3.text = tempString;
 
-        StartCoroutine(CoBubbleFadeOut3());
+        StartCoroutine(CoBubbleIn3());
     }
 
-    IEnumerator CoBubbleFadeOut1()
+    IEnumerator CoBubbleIn1()
     {
         // Waits one frame before setting the animator flag, so the UI changes above are applied
         // before the bubble-in animation starts.
@@ -308,14 +308,14 @@ public class BubbleManager : MonoBehaviour {
         animator1.SetBool("IsBubbleIn", true);
     }
 
-    IEnumerator CoBubbleFadeOut2()
+    IEnumerator CoBubbleIn2()
     {
         yield return null;
         bubbleColor2 = new Color(1, 1, 1, 1);
         animator2.SetBool("IsBubbleIn", true);
     }
 
-    IEnumerator CoBubbleFadeOut3()
+    IEnumerator CoBubbleIn3()
     {
         yield return null;
         bubbleColor3 = new Color(1, 1, 1, 1);

@@ -22,9 +22,9 @@ public class CollectionGetPopup : MonoBehaviour {
 		// Sprite name is built from episode and hidden-stage offset plus one; e.g. episode 2,
 		// stage 10201 gives "ui_collection_ep2_202".
 		string idNumber = (UserData.currentStage % 10000 + 1).ToString();
-		string url = "ui_collection_ep" + UserData.currentEpisode + "_" + idNumber;
+		string spriteName = "ui_collection_ep" + UserData.currentEpisode + "_" + idNumber;
 
-		collection.sprite = Resources.Load<Sprite>("UI/" + url);
+		collection.sprite = Resources.Load<Sprite>("UI/" + spriteName);
 	}
 
 	void Update () {

@@ -5,7 +5,7 @@ public class CostumeSwipeUI : MonoBehaviour {
 	Vector3 posDown;
 	Vector3 posUP;
 	float startTime;
-	float endTime;
+	float pressDuration;
 
 	public CostumeUIManager costumeUIManager;
 
@@ -28,11 +28,11 @@ public class CostumeSwipeUI : MonoBehaviour {
 	void OnMouseUp()
 	{
 		posUP = Input.mousePosition;
-		endTime = Time.time - startTime;
+		pressDuration = Time.time - startTime;
 
 		float dist = Vector3.Distance(posUP, posDown);
 		// Presses held over 2 s, or moving under 150 pixels, do not count as swipes.
-		if (endTime > 2.0f) {
+		if (pressDuration > 2.0f) {
 			return;
 		}
 

@@ -54,20 +54,20 @@ public class CostumeUIManager : MonoBehaviour {
             costume.GetComponent<RectTransform>().localScale = new Vector3(1.0f, 1.0f, 1.0f);
             costume.manager = this;
 
-            // A card starts locked and is unlocked only when a row for its episode has
-            // userHaveCollection equal to "false"; no matching row leaves it locked.
-            bool bLock = true;
+            // A card starts unlocked and is locked when a row for its episode has
+            // userHaveCollection equal to "false"; no matching row leaves it unlocked.
+            bool bUnlock = true;
             for (int j = 0; j < userCollecstionDataInfo.Count; ++j) {
                 // Hashtable values are compared as strings, so the episodeID cell must hold the
                 // exact decimal text of i.
                 if (userCollecstionDataInfo[j]["episodeID"].Equals(i.ToString())) {
                     if (userCollecstionDataInfo[j]["userHaveCollection"].Equals("false")) {
-                        bLock = false;
+                        bUnlock = false;
                         break;
                     }
                 }
             }
-            costume.Init(i, bLock);
+            costume.Init(i, bUnlock);
 
             costume.lockButton.onClick.AddListener(OnPopupCostumeRock);
             costume.selectButton.onClick.AddListener(costume.OnClickChange);

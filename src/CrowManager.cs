@@ -73,10 +73,10 @@ public class CrowManager : MonoBehaviour
 		{
 			flyLeft = 0.5f;
 		}
-		float flyAngle = Random.Range(flyLeft, flyRight);
+		float flyOffsetX = Random.Range(flyLeft, flyRight);
 		Vector3 flyTarget = transform.position;
 		flyTarget.y += 8f;
-		flyTarget.x += flyAngle;
+		flyTarget.x += flyOffsetX;
 		// Lerp runs from the current position, so the flight eases out. At rate 0.08 t would need
 		// about 12 s to reach 1, so the destroy after about 1.5 s ends this coroutine first.
 		while(t < 1f)

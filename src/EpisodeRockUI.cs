@@ -110,8 +110,8 @@ public class EpisodeRockUI : MonoBehaviour {
                             bExist = true;
                             // stage_enable "false" means the unlock has not happened yet, so the
                             // animation runs once and the flag is saved as "true" before it plays.
-                            bool enable = stageRockDataList[j]["stage_enable"].Equals("false");                            
-                            if (enable) {
+                            bool bLocked = stageRockDataList[j]["stage_enable"].Equals("false");                            
+                            if (bLocked) {
                                 //락 에피소드 오픈 애니메이션 시작!
                                 StageSpotData _spot = GameObject.Find(((i + 1) * 100 + 1).ToString()).GetComponent<StageSpotData>();
                                 spot = _spot;

@@ -282,8 +282,8 @@ public class ItemManager : MonoBehaviour {
 	/// </summary>
 	public void SetCitizenDir()
 	{
-		int randCostume = Random.Range(1, 3);
-		switch(randCostume)
+		int randDir = Random.Range(1, 3);
+		switch(randDir)
 		{
 		case 1:
 			citizenRoot.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

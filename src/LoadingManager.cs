@@ -11,9 +11,9 @@ public class LoadingManager : MonoBehaviour {
 	/// true shows and spins the screen. false fades it out, and the spin keeps going until the fade
 	/// ends.
 	/// </summary>
-	public void PlayLoadingScreen(bool b)
+	public void PlayLoadingScreen(bool show)
 	{
-		switch(b)
+		switch(show)
 		{
 		case false:
 			StartCoroutine(CoFadeOutLoadingScreen());

@@ -263,17 +263,17 @@ public class OptionUI : MonoBehaviour
 			Debug.Log("BGMManager null exception");	
 		}
 		
-		bool muteOn = !UserData.enableBGM;
+		bool isTurnOn = !UserData.enableBGM;
 		
-		UserData.enableBGM = muteOn;
+		UserData.enableBGM = isTurnOn;
 		UserData.SaveUserTable();
-		BGMManager.instance.SwitchBGM(muteOn);
+		BGMManager.instance.SwitchBGM(isTurnOn);
 		
 		bBGMFade = true;
 		
 		// Makes the fade speed positive when turning on and negative when turning off, whatever
 		// direction the last fade used.
-		if(muteOn && fBGMFadeSpeed < 0 || !muteOn && fBGMFadeSpeed > 0)
+		if(isTurnOn && fBGMFadeSpeed < 0 || !isTurnOn && fBGMFadeSpeed > 0)
 		{
 			fBGMFadeSpeed = -fBGMFadeSpeed;
 		}
@@ -290,14 +290,14 @@ public class OptionUI : MonoBehaviour
 			Debug.Log("BGMManager null exception");	
 		}
 		
-		bool muteOn = !UserData.enableSFX;
+		bool isTurnOn = !UserData.enableSFX;
 		
-		UserData.enableSFX = muteOn;
+		UserData.enableSFX = isTurnOn;
 		UserData.SaveUserTable();
 		
 		bSFXFade = true;
 		
-		if(muteOn && fSFXFadeSpeed < 0 || !muteOn && fSFXFadeSpeed > 0)
+		if(isTurnOn && fSFXFadeSpeed < 0 || !isTurnOn && fSFXFadeSpeed > 0)
 		{
 			fSFXFadeSpeed = -fSFXFadeSpeed;
 		}
@@ -314,13 +314,13 @@ public class OptionUI : MonoBehaviour
 			Debug.Log("BGMManager null exception");	
 		}
 		
-		bool muteOn = !UserData.enableRecode;
-		UserData.enableRecode = muteOn;
+		bool isTurnOn = !UserData.enableRecode;
+		UserData.enableRecode = isTurnOn;
 		UserData.SaveUserTable();
 
 		bRecedeFade = true;
 		
-		if(muteOn && fRecodeFadeSpeed < 0 || !muteOn && fRecodeFadeSpeed > 0)
+		if(isTurnOn && fRecodeFadeSpeed < 0 || !isTurnOn && fRecodeFadeSpeed > 0)
 		{
 			fRecodeFadeSpeed = -fRecodeFadeSpeed;
 		}
@@ -434,8 +434,8 @@ public class OptionUI : MonoBehaviour
 
 		if(WELROFEN.LCFacebook.isLogin)
 		{
-			string pictureLink = "https://deadeyes.example/app";
-			WELROFEN.LCFacebook.Post(null, null, pictureLink, LocalTextData.GetLocalText(50, "system"), LocalTextData.GetLocalText(51, "system"), LocalTextData.GetLocalText(52, "system"), null, null);
+			string shareLink = "https://deadeyes.example/app";
+			WELROFEN.LCFacebook.Post(null, null, shareLink, LocalTextData.GetLocalText(50, "system"), LocalTextData.GetLocalText(51, "system"), LocalTextData.GetLocalText(52, "system"), null, null);
 		}
 		else
 		{

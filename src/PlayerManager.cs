@@ -1386,12 +1386,12 @@ public class PlayerManager : MonoBehaviour
 	/// </summary>
 	private void CheckForUI()
 	{
-		bool tmpTrue = true;
+		bool showEnterMesh = true;
 		for(int i = 0; i < specialManagerList.Count; i++)
 		{
 			if(specialManagerList[i].specialState._type == SpecialManager.EnumType.Exit) continue;
 			// Reset for each special so one key check's result does not carry over to the next.
-			tmpTrue = true;
+			showEnterMesh = true;
 			
 			if(specialManagerList[i].transform.position.x == transform.position.x - 1)
 			{
@@ -1405,17 +1405,17 @@ public class PlayerManager : MonoBehaviour
 							{
 								if(keyChecks[j].transform.position.y == transform.position.y)
 								{
-									tmpTrue = false;
+									showEnterMesh = false;
 									if((keyChecks[j].box.enabled && !KeyManager.instance.GetKeyInfo(keyChecks[j].SetNum))
 									   || !keyChecks[j].box.enabled)
 									{
-										tmpTrue = true;
+										showEnterMesh = true;
 										specialManagerList[i].enterMesh.enabled = true;
 									}
 								}
 							}
 						}
-						if(tmpTrue)
+						if(showEnterMesh)
 							specialManagerList[i].enterMesh.enabled = true;
 					}
 					else
@@ -1436,17 +1436,17 @@ public class PlayerManager : MonoBehaviour
 							{
 								if(keyChecks[j].transform.position.y == transform.position.y)
 								{
-									tmpTrue = false;
+									showEnterMesh = false;
 									if((keyChecks[j].box.enabled && !KeyManager.instance.GetKeyInfo(keyChecks[j].SetNum))
 									   || !keyChecks[j].box.enabled)
 									{
-										tmpTrue = true;
+										showEnterMesh = true;
 										specialManagerList[i].enterMesh.enabled = true;
 									}
 								}
 							}
 						}
-						if(tmpTrue)
+						if(showEnterMesh)
 							specialManagerList[i].enterMesh.enabled = true;
 					}
 					else
@@ -1467,17 +1467,17 @@ public class PlayerManager : MonoBehaviour
 							{
 								if(keyChecks[j].transform.position.y == transform.position.y + 1)
 								{
-									tmpTrue = false;
+									showEnterMesh = false;
 									if((keyChecks[j].box.enabled && !KeyManager.instance.GetKeyInfo(keyChecks[j].SetNum))
 									   || !keyChecks[j].box.enabled)
 									{
-										tmpTrue = true;
+										showEnterMesh = true;
 										specialManagerList[i].enterMesh.enabled = true;
 									}
 								}
 							}
 						}
-						if(tmpTrue)
+						if(showEnterMesh)
 							specialManagerList[i].enterMesh.enabled = true;
 					}
 					else
@@ -1498,17 +1498,17 @@ public class PlayerManager : MonoBehaviour
 							{
 								if(keyChecks[j].transform.position.y == transform.position.y - 1)
 								{
-									tmpTrue = false;
+									showEnterMesh = false;
 									if((keyChecks[j].box.enabled && !KeyManager.instance.GetKeyInfo(keyChecks[j].SetNum))
 									   || !keyChecks[j].box.enabled)
 									{
-										tmpTrue = true;
+										showEnterMesh = true;
 										specialManagerList[i].enterMesh.enabled = true;
 									}
 								}
 							}
 						}
-						if(tmpTrue)
+						if(showEnterMesh)
 							specialManagerList[i].enterMesh.enabled = true;
 					}
 					else

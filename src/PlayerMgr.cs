@@ -263,7 +263,7 @@ public class PlayerMgr : MonoBehaviour {
         get { return isBlockDown; }
     }
 
-    IEnumerator Re()
+    IEnumerator CoLoadNextStage()
     {
         yield return new WaitForSeconds(1);
         

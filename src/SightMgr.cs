@@ -156,7 +156,7 @@ public class SightMgr : MonoBehaviour {
 
     //방향에 따라 시야가 게임화면 위아래 타일들에 붙어보이는 문제를 방지하기 위해 z-order 변경
     
-    public float SetZ(ZombieManager.EnumLookDirection lookDir, int order)
+    public float GetSightZ(ZombieManager.EnumLookDirection lookDir, int order)
     {
         switch (lookDir)
         {

@@ -714,7 +714,7 @@ public class StageManager : MonoBehaviour
         MissionManager.instance.SetMission(this.stageData._stageID);
         KeyManager.instance.SetKeyStage(this.keyCount);
         this.missionInGame.Init();
-        base.StartCoroutine(this.ttt());
+        base.StartCoroutine(this.CoLoadCheckPoint());
         // Stages 1 and 101 show the tutorial until mission 1 of that stage is cleared. gameEnd is
         // set while the tutorial is open.
         if (GameManager.selectedStageNumber == 1)
@@ -752,7 +752,7 @@ public class StageManager : MonoBehaviour
     /// setup first. Progress is restored only when the saved checkpoint belongs to this episode and
     /// stage and has not been reset.
     /// </summary>
-    private IEnumerator ttt()
+    private IEnumerator CoLoadCheckPoint()
     {
         yield return new WaitForSeconds(1f);
         if (this.stageData._episodeID == CheckPointManager.CheckPointData.episode && this.stageData._stageID == CheckPointManager.CheckPointData.stage && !CheckPointManager.resetCheckPoint)

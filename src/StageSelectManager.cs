@@ -420,21 +420,21 @@ public class StageSelectManager : MonoBehaviour {
 									// plusValue counts stars: 1 for mission1 plus one for each of
 									// missions 2 and 3, against a maximum of three per spot.
 									++plusValue;
-									int rock = 1;
+									int starCount = 1;
 									if(bool.Parse(table["mission2_clear"].ToString())) {
-										++rock;
+										++starCount;
 										++plusValue;
 									}
 									if(bool.Parse(table["mission3_clear"].ToString())) {
-										++rock;
+										++starCount;
 										++plusValue;
 									}
-									if(rock == 1) {
+									if(starCount == 1) {
 										newStageSpotData.starsImage[0].gameObject.SetActive(true);
-									}else if(rock == 2) {
+									}else if(starCount == 2) {
 										newStageSpotData.starsImage[0].gameObject.SetActive(false);
 										newStageSpotData.starsImage[1].gameObject.SetActive(true);
-									}else if(rock == 3) {
+									}else if(starCount == 3) {
 										newStageSpotData.starsImage[0].gameObject.SetActive(false);
 										newStageSpotData.starsImage[1].gameObject.SetActive(false);
 										// Three stars uses index 3 of starsImage, not 2.

@@ -45,17 +45,17 @@ public class TrackingManager : MonoBehaviour
 	/// </summary>
 	public void SetTrackingSight(ZombieManager zombieManager, bool isShow, bool isFlash, float trackX, float trackY)
 	{
-		bool isUse = true;
+		bool needsSight = true;
 		for (int i = 0; i < groups.Count; i++)
 		{
 			if (groups[i].zombieManager == zombieManager)
 			{
-				isUse = false;
+				needsSight = false;
 				break;
 			}
 		}
 
-		if (isUse)
+		if (needsSight)
 		{
 			for (int i = 0; i < trackingSights.Length; i++)
 			{

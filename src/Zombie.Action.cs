@@ -2597,7 +2597,7 @@ public partial class ZombieManager : MonoBehaviour
             tempPos.y = temp[1];
             // The z value comes from sightMgr for each facing and index, and sets the cells' depth
             // order.
-            tempPos.z = sightMgr.SetZ(zombieState._lookDir, i);
+            tempPos.z = sightMgr.GetSightZ(zombieState._lookDir, i);
 
             sightManagers[i].transform.localPosition = tempPos;
         }
@@ -2638,7 +2638,7 @@ public partial class ZombieManager : MonoBehaviour
 
             tempPos.x = temp[0];
             tempPos.y = temp[1];
-            tempPos.z = sightMgr.SetZ(zombieState._lookDir, i);
+            tempPos.z = sightMgr.GetSightZ(zombieState._lookDir, i);
 
             sightManagers[i].transform.localPosition = tempPos;
         }

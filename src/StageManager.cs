@@ -203,12 +203,12 @@ public class StageManager : MonoBehaviour
             this.tempNode = xmlDocument.SelectSingleNode("/stageData/playerArtKey");
             this.stageData._playerArtKey = this.tempNode.InnerText;
             this.tempNode = xmlDocument.SelectSingleNode("/stageData/checkpoint");
-            string innerText = this.tempNode["artKey"].InnerText;
+            string checkPointArtKey = this.tempNode["artKey"].InnerText;
             // Linear search of the art table by key. If no row matches, tempHashTable still holds
             // the row found by the previous lookup, and the fields below are read from that row.
             for (int i = 0; i < this.artHashTableList.Count; i++)
             {
-                if (this.artHashTableList[i]["art_key"].Equals(innerText))
+                if (this.artHashTableList[i]["art_key"].Equals(checkPointArtKey))
                 {
                     this.tempHashTable = this.artHashTableList[i];
                     break;
@@ -237,7 +237,7 @@ public class StageManager : MonoBehaviour
                     this.checkPointData = default(CheckPointData);
 
                     this.checkPointData._position = this.tempStrings[i];
-                    this.checkPointData._artKey = innerText;
+                    this.checkPointData._artKey = checkPointArtKey;
                     this.checkPointData._ep = ep;
                     this.checkPointData._clip = clip;
                     this.stageData._checkpoints.Add(this.checkPointData);
@@ -248,7 +248,7 @@ public class StageManager : MonoBehaviour
                 this.checkPointData = default(CheckPointData);
 
                 this.checkPointData._position = this.tempNode["position"].InnerText;
-                this.checkPointData._artKey = innerText;
+                this.checkPointData._artKey = checkPointArtKey;
                 this.checkPointData._ep = ep;
                 this.checkPointData._clip = clip;
                 this.stageData._checkpoints.Add(this.checkPointData);
@@ -274,14 +274,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.zombieData._ep = (string)this.tempHashTable["art_episode"];
-                string text = (string)this.tempHashTable["art_ani"];
-                if (text != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.zombieData._isAnim = true;
                     }
-                    else if (text == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.zombieData._isAnim = false;
                     }
@@ -346,14 +346,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.obstacleData._ep = (string)this.tempHashTable["art_episode"];
-                string text2 = (string)this.tempHashTable["art_ani"];
-                if (text2 != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text2 == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.obstacleData._isAnim = true;
                     }
-                    else if (text2 == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.obstacleData._isAnim = false;
                     }
@@ -389,14 +389,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.fenceData._ep = (string)this.tempHashTable["art_episode"];
-                string text3 = (string)this.tempHashTable["art_ani"];
-                if (text3 != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text3 == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.fenceData._isAnim = true;
                     }
-                    else if (text3 == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.fenceData._isAnim = false;
                     }
@@ -427,14 +427,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.trapData._ep = (string)this.tempHashTable["art_episode"];
-                string text4 = (string)this.tempHashTable["art_ani"];
-                if (text4 != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text4 == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.trapData._isAnim = true;
                     }
-                    else if (text4 == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.trapData._isAnim = false;
                     }
@@ -468,14 +468,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.doorData._ep = (string)this.tempHashTable["art_episode"];
-                string text5 = (string)this.tempHashTable["art_ani"];
-                if (text5 != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text5 == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.doorData._isAnim = true;
                     }
-                    else if (text5 == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.doorData._isAnim = false;
                     }
@@ -518,14 +518,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.specialData._ep = (string)this.tempHashTable["art_episode"];
-                string text6 = (string)this.tempHashTable["art_ani"];
-                if (text6 != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text6 == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.specialData._isAnim = true;
                     }
-                    else if (text6 == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.specialData._isAnim = false;
                     }
@@ -557,14 +557,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.itemData._ep = (string)this.tempHashTable["art_episode"];
-                string text7 = (string)this.tempHashTable["art_ani"];
-                if (text7 != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text7 == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.itemData._isAnim = true;
                     }
-                    else if (text7 == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.itemData._isAnim = false;
                     }
@@ -622,14 +622,14 @@ public class StageManager : MonoBehaviour
                     }
                 }
                 this.tileData._ep = (string)this.tempHashTable["art_episode"];
-                string text8 = (string)this.tempHashTable["art_ani"];
-                if (text8 != null)
+                string artAni = (string)this.tempHashTable["art_ani"];
+                if (artAni != null)
                 {
-                    if (text8 == "TRUE")
+                    if (artAni == "TRUE")
                     {
                         this.tileData._isAnim = true;
                     }
-                    else if (text8 == "FALSE")
+                    else if (artAni == "FALSE")
                     {
                         this.tileData._isAnim = false;
                     }
@@ -646,16 +646,16 @@ public class StageManager : MonoBehaviour
             // Collectibles are placed only when the user-collection table has an unowned row for
             // this episode and stage. IDs are compared as strings, which is why string.Empty is
             // concatenated with the int.
-            bool flag = false;
+            bool hasUnownedCollection = false;
             for (int i = 0; i < this.collectionHashTableList.Count; i++)
             {
                 if (this.collectionHashTableList[i]["episodeID"].Equals(string.Empty + this.stageData._episodeID) && this.collectionHashTableList[i]["stageID"].Equals(string.Empty + this.stageData._stageID) && this.collectionHashTableList[i]["userHaveCollection"].Equals("false"))
                 {
-                    flag = true;
+                    hasUnownedCollection = true;
                     break;
                 }
             }
-            if (flag)
+            if (hasUnownedCollection)
             {
                 this.tempNodeList = xmlDocument.SelectNodes("/stageData/collectionData/collection");
                 for (int i = 0; i < this.tempNodeList.Count; i++)
@@ -676,14 +676,14 @@ public class StageManager : MonoBehaviour
                         }
                     }
                     this.collectionData._ep = (string)this.tempHashTable["art_episode"];
-                    string text9 = (string)this.tempHashTable["art_ani"];
-                    if (text9 != null)
+                    string artAni = (string)this.tempHashTable["art_ani"];
+                    if (artAni != null)
                     {
-                        if (text9 == "TRUE")
+                        if (artAni == "TRUE")
                         {
                             this.collectionData._isAnim = true;
                         }
-                        else if (text9 == "FALSE")
+                        else if (artAni == "FALSE")
                         {
                             this.collectionData._isAnim = false;
                         }
@@ -1610,25 +1610,25 @@ public class StageManager : MonoBehaviour
         // count is the number of direction nodes, duplicates included, while the flags record only
         // which directions appear.
         int count = fenceData._directions.Count;
-        bool flag = false;
-        bool flag2 = false;
-        bool flag3 = false;
-        bool flag4 = false;
+        bool hasLeft = false;
+        bool hasRight = false;
+        bool hasUp = false;
+        bool hasDown = false;
         for (int i = 0; i < count; i++)
         {
             switch (fenceData._directions[i])
             {
                 case "left":
-                    flag = true;
+                    hasLeft = true;
                     break;
                 case "right":
-                    flag2 = true;
+                    hasRight = true;
                     break;
                 case "up":
-                    flag3 = true;
+                    hasUp = true;
                     break;
                 case "down":
-                    flag4 = true;
+                    hasDown = true;
                     break;
             }
         }
@@ -1638,63 +1638,63 @@ public class StageManager : MonoBehaviour
         switch (count)
         {
             case 1:
-                if (flag)
+                if (hasLeft)
                 {
                     this.tempGameObject = (Instantiate(this.fences[0], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag2)
+                else if (hasRight)
                 {
                     this.tempGameObject = (Instantiate(this.fences[1], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag3)
+                else if (hasUp)
                 {
                     this.tempGameObject = (Instantiate(this.fences[2], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag4)
+                else if (hasDown)
                 {
                     this.tempGameObject = (Instantiate(this.fences[3], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
                 break;
             case 2:
-                if (flag && flag2)
+                if (hasLeft && hasRight)
                 {
                     this.tempGameObject = (Instantiate(this.fences[4], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag && flag3)
+                else if (hasLeft && hasUp)
                 {
                     this.tempGameObject = (Instantiate(this.fences[5], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag && flag4)
+                else if (hasLeft && hasDown)
                 {
                     this.tempGameObject = (Instantiate(this.fences[6], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag2 && flag3)
+                else if (hasRight && hasUp)
                 {
                     this.tempGameObject = (Instantiate(this.fences[7], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag2 && flag4)
+                else if (hasRight && hasDown)
                 {
                     this.tempGameObject = (Instantiate(this.fences[8], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag3 && flag4)
+                else if (hasUp && hasDown)
                 {
                     this.tempGameObject = (Instantiate(this.fences[9], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
                 break;
             case 3:
-                if (flag && flag2 && flag3)
+                if (hasLeft && hasRight && hasUp)
                 {
                     this.tempGameObject = (Instantiate(this.fences[10], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag && flag2 && flag4)
+                else if (hasLeft && hasRight && hasDown)
                 {
                     this.tempGameObject = (Instantiate(this.fences[11], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag && flag3 && flag4)
+                else if (hasLeft && hasUp && hasDown)
                 {
                     this.tempGameObject = (Instantiate(this.fences[12], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
-                else if (flag2 && flag3 && flag4)
+                else if (hasRight && hasUp && hasDown)
                 {
                     this.tempGameObject = (Instantiate(this.fences[13], new Vector3(num, num2, 0f), base.transform.rotation) as GameObject);
                 }
@@ -2272,37 +2272,37 @@ public class StageManager : MonoBehaviour
                 {
                     GA.API.Design.NewEvent("Stage:FirstClear:" + this.stageData._stageID.ToString(), 1);
                 }
-                int num = 0;
+                int storedStars = 0;
                 if (this.clearInfoHashTableList[i]["mission1_clear"].Equals("true"))
                 {
-                    num++;
+                    storedStars++;
                 }
                 if (this.clearInfoHashTableList[i]["mission2_clear"].Equals("true"))
                 {
-                    num++;
+                    storedStars++;
                 }
                 if (this.clearInfoHashTableList[i]["mission3_clear"].Equals("true"))
                 {
-                    num++;
+                    storedStars++;
                 }
-                int num2 = 0;
+                int earnedStars = 0;
                 if (m1)
                 {
-                    num2++;
+                    earnedStars++;
                 }
                 if (m2)
                 {
-                    num2++;
+                    earnedStars++;
                 }
                 if (m3)
                 {
-                    num2++;
+                    earnedStars++;
                 }
                 // The flags are written only when this run earns more stars than are stored, and a
                 // stored "true" is never set back to "false". Example: stored m1 only (1 star) and
                 // this run m2+m3 (2 stars) gives all three flags true. Stored m1+m2 (2 stars) and
                 // this run m3 only (1 star) changes nothing.
-                if (num < num2)
+                if (storedStars < earnedStars)
                 {
                     if (m1)
                     {
@@ -2318,7 +2318,7 @@ public class StageManager : MonoBehaviour
                     }
                     // FirstPerfect fires only on the run that first raises the stored count, and
                     // only when that run clears all three missions.
-                    if (num2 >= 3)
+                    if (earnedStars >= 3)
                     {
                         GA.API.Design.NewEvent("Stage:FirstPerfect:" + this.stageData._stageID.ToString(), 1);
                     }

@@ -517,15 +517,15 @@ public class CameraManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Reports whether the camera may scroll as the player moves in dir. Cases 0 and 3 use bounds
-    /// one tile above cases 1 and 2, so one pair of directions allows a scroll one tile further
+    /// Reports whether the camera may scroll as the player moves in dir. LEFT and DOWN use bounds
+    /// one tile above RIGHT and UP, so one pair of directions allows a scroll one tile further
     /// along its axis than the other. Any other dir returns false.
     /// </summary>
     public bool CheckCameraMove(int dir)
     {
         switch(dir)
         {
-            case 0:
+            case (int)PlayerManager.EnumMove.LEFT:
             if(stageInfo.x <= 15)
             {
                 return false;
@@ -540,7 +540,7 @@ public class CameraManager : MonoBehaviour {
             }
             return false;
 
-            case 1:
+            case (int)PlayerManager.EnumMove.RIGHT:
             if(stageInfo.x <= 15)
             {
                 return false;
@@ -555,7 +555,7 @@ public class CameraManager : MonoBehaviour {
             }
             return false;
 
-            case 2:
+            case (int)PlayerManager.EnumMove.UP:
             if(stageInfo.y <= 9)
             {
                 return false;
@@ -570,7 +570,7 @@ public class CameraManager : MonoBehaviour {
             }
             return false;
 
-            case 3:
+            case (int)PlayerManager.EnumMove.DOWN:
             if(stageInfo.y <= 9)
             {
                 return false;

@@ -12,7 +12,7 @@ public class CrowManager : MonoBehaviour
 		if(coll.gameObject.CompareTag("PlayerArea"))
 		{
 			// forCrowdir 4 removes the crow at once with no flight or sound.
-			if(PlayerManager.instance.forCrowdir == 4)
+			if(PlayerManager.instance.forCrowdir == (int)PlayerManager.EnumMove.RESET)
 			{
 				Destroy(gameObject);
 			}
@@ -65,11 +65,11 @@ public class CrowManager : MonoBehaviour
 		float flyRight = 3f;
 		// Direction 0 limits the sideways drift to between -3 and -0.5, and direction 1 limits it
 		// to between 0.5 and 3. Otherwise it can be anywhere from -3 to 3.
-		if(PlayerManager.instance.forCrowdir == 0)
+		if(PlayerManager.instance.forCrowdir == (int)PlayerManager.EnumMove.LEFT)
 		{
 			flyRight = -0.5f;
 		}
-		else if(PlayerManager.instance.forCrowdir == 1)
+		else if(PlayerManager.instance.forCrowdir == (int)PlayerManager.EnumMove.RIGHT)
 		{
 			flyLeft = 0.5f;
 		}

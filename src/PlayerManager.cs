@@ -198,7 +198,7 @@ public class PlayerManager : MonoBehaviour
 		// unchanged.
 		switch(dir)
 		{
-			case 0:
+			case (int)EnumMove.LEFT:
 				if(transform.position.x >= 0)
 				{
 					if(transform.position.x < 0.5f)
@@ -208,7 +208,7 @@ public class PlayerManager : MonoBehaviour
 					}
 				}
 				break;
-			case 1:
+			case (int)EnumMove.RIGHT:
 				// limitPos[0] is the grid width, so the last column sits at limitPos[0] - 1.
 				if(transform.position.x <= limitPos[0] - 1)
 				{
@@ -219,7 +219,7 @@ public class PlayerManager : MonoBehaviour
 					}
 				}
 				break;
-			case 2:
+			case (int)EnumMove.UP:
 				// limitPos[1] is the grid height; up increases y.
 				if(transform.position.y <= limitPos[1] - 1)
 				{
@@ -230,7 +230,7 @@ public class PlayerManager : MonoBehaviour
 					}
 				}
 				break;
-			case 3:
+			case (int)EnumMove.DOWN:
 				if(transform.position.y >= 0)
 				{
 					if(transform.position.y < 0.5f)
@@ -351,7 +351,7 @@ public class PlayerManager : MonoBehaviour
 			{
 				switch(dir)
 				{
-				case 0:
+				case (int)EnumMove.LEFT:
 					if(zombieManagers[i].transform.position.x == transform.position.x - weaponRange)
 					{
 						if(zombieManagers[i].transform.position.y == transform.position.y)
@@ -366,7 +366,7 @@ public class PlayerManager : MonoBehaviour
 								// The hit effects start 0.6 s into the Attack animation, and the
 								// move starts 0.6 s later still.
 								yield return new WaitForSeconds(0.6f);
-								if(UserData.costumeNum != 0)
+								if(UserData.costumeNum != (int)ShopManager.Costumes.NONE)
 								{
 									tempPos = zombieManagers[i].transform.position;
 									tempPos.z = 0;
@@ -415,7 +415,7 @@ public class PlayerManager : MonoBehaviour
 						}
 					}
 					break;
-				case 1:
+				case (int)EnumMove.RIGHT:
 					if(zombieManagers[i].transform.position.x == transform.position.x + weaponRange)
 					{
 						if(zombieManagers[i].transform.position.y == transform.position.y)
@@ -426,7 +426,7 @@ public class PlayerManager : MonoBehaviour
 								playerRoot.transform.localScale = new Vector3(-1, 1, 1);
 								anim.Play("Attack");
 								yield return new WaitForSeconds(0.6f);
-								if(UserData.costumeNum != 0)
+								if(UserData.costumeNum != (int)ShopManager.Costumes.NONE)
 								{
 									tempPos = zombieManagers[i].transform.position;
 									tempPos.z = 0;
@@ -471,7 +471,7 @@ public class PlayerManager : MonoBehaviour
 						}
 					}
 					break;
-				case 2:
+				case (int)EnumMove.UP:
 					if(zombieManagers[i].transform.position.x == transform.position.x)
 					{
 						if(zombieManagers[i].transform.position.y == transform.position.y + weaponRange)
@@ -481,7 +481,7 @@ public class PlayerManager : MonoBehaviour
 								UseWeapon();
 								anim.Play("Attack");
 								yield return new WaitForSeconds(0.6f);
-								if(UserData.costumeNum != 0)
+								if(UserData.costumeNum != (int)ShopManager.Costumes.NONE)
 								{
 									tempPos = zombieManagers[i].transform.position;
 									tempPos.z = 0;
@@ -526,7 +526,7 @@ public class PlayerManager : MonoBehaviour
 						}
 					}
 					break;
-				case 3:
+				case (int)EnumMove.DOWN:
 					if(zombieManagers[i].transform.position.x == transform.position.x)
 					{
 						if(zombieManagers[i].transform.position.y == transform.position.y - weaponRange)
@@ -536,7 +536,7 @@ public class PlayerManager : MonoBehaviour
 								UseWeapon();
 								anim.Play("Attack");
 								yield return new WaitForSeconds(0.6f);
-								if(UserData.costumeNum != 0)
+								if(UserData.costumeNum != (int)ShopManager.Costumes.NONE)
 								{
 									tempPos = zombieManagers[i].transform.position;
 									tempPos.z = 0;
@@ -589,7 +589,7 @@ public class PlayerManager : MonoBehaviour
 		// step.
 		TurnOffUI();
 	
-		if(dir == 0)
+		if(dir == (int)EnumMove.LEFT)
 		{
 			direction = EnumDirection.Left;
 			
@@ -602,7 +602,7 @@ public class PlayerManager : MonoBehaviour
 			playerRoot.transform.localScale = new Vector3(1, 1, 1);
 			leftOrRight = EnumDirection.Left;
 		}
-		else if(dir == 1)
+		else if(dir == (int)EnumMove.RIGHT)
 		{
 			direction = EnumDirection.Right;
 			startPos = playerTransform.position.x;
@@ -612,7 +612,7 @@ public class PlayerManager : MonoBehaviour
 			playerRoot.transform.localScale = new Vector3(-1, 1, 1);
 			leftOrRight = EnumDirection.Right;
 		}
-		else if(dir == 2)
+		else if(dir == (int)EnumMove.UP)
 		{
 			direction = EnumDirection.Up;
 			startPos = playerTransform.position.y;
@@ -620,7 +620,7 @@ public class PlayerManager : MonoBehaviour
 			endPos = startPos + moveDistance;
 			cameraEndPos = cameraStartPos + moveDistance;
 		}
-		else if(dir == 3)
+		else if(dir == (int)EnumMove.DOWN)
 		{
 			direction = EnumDirection.Down;
 			startPos = playerTransform.position.y;
@@ -683,12 +683,12 @@ public class PlayerManager : MonoBehaviour
 			Vector3 pos = playerTransform.position;
 			Vector3 cameraPos = cameraTr.position;
 			
-			if(dir == 0 || dir == 1)
+			if(dir == (int)EnumMove.LEFT || dir == (int)EnumMove.RIGHT)
             {
                 pos.x = Mathf.Lerp(startPos, endPos, t);
                 cameraPos.x = Mathf.Lerp(cameraStartPos, cameraEndPos, t);
             }
-            else if(dir == 2 || dir == 3)
+            else if(dir == (int)EnumMove.UP || dir == (int)EnumMove.DOWN)
             {
                 pos.y = Mathf.Lerp(startPos, endPos, t);
                 cameraPos.y = Mathf.Lerp(cameraStartPos, cameraEndPos, t);
@@ -1308,16 +1308,16 @@ public class PlayerManager : MonoBehaviour
 					switch(direction)
 					{
 						case EnumDirection.Left:
-							PlayerMove(0);
+							PlayerMove((int)EnumMove.LEFT);
 							break;
 						case EnumDirection.Right:
-							PlayerMove(1);
+							PlayerMove((int)EnumMove.RIGHT);
 							break;
 						case EnumDirection.Up:
-							PlayerMove(2);
+							PlayerMove((int)EnumMove.UP);
 							break;
 						case EnumDirection.Down:
-							PlayerMove(3);
+							PlayerMove((int)EnumMove.DOWN);
 							break;
 					}
 				}
@@ -1634,7 +1634,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 0:	// left
+						case (int)EnumMove.LEFT:	// left
 							if(zManager.zombieState.isTracking)
 							{
 								if(!InSwampBushCheck(transform.position.x - 0.5f, transform.position.y))
@@ -1678,7 +1678,7 @@ public class PlayerManager : MonoBehaviour
 								return true;
 							}
 							break;
-						case 1:	// right
+						case (int)EnumMove.RIGHT:	// right
 							zManager.zombieState.isTracking = true;
 							zManager.zombieState.curSpot = 0;
 								
@@ -1700,7 +1700,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 0:	// left
+						case (int)EnumMove.LEFT:	// left
 							zManager.zombieState.isTracking = true;
 							zManager.zombieState.curSpot = 0;
 							
@@ -1713,7 +1713,7 @@ public class PlayerManager : MonoBehaviour
 							GlobalSightManager.instance.SetGlobalSight(zManager);
 							zManager.isEarlyTracking = true;
 							return true;
-						case 1:	// right
+						case (int)EnumMove.RIGHT:	// right
 							if(zManager.zombieState.isTracking)
 							{
 								if(!InSwampBushCheck(transform.position.x + 0.5f, transform.position.y))
@@ -1761,7 +1761,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 2:	// up
+						case (int)EnumMove.UP:	// up
 							if(zManager.zombieState.isTracking)
 							{
 								if(!InSwampBushCheck(transform.position.x, transform.position.y + 0.5f))
@@ -1800,7 +1800,7 @@ public class PlayerManager : MonoBehaviour
 								return true;
 							}
 							break;
-						case 3:	// down
+						case (int)EnumMove.DOWN:	// down
 							zManager.zombieState.isTracking = true;
 							zManager.zombieState.curSpot = 0;
 								
@@ -1822,7 +1822,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 2:	// up
+						case (int)EnumMove.UP:	// up
 							zManager.zombieState.isTracking = true;
 							zManager.zombieState.curSpot = 0;
 							
@@ -1835,7 +1835,7 @@ public class PlayerManager : MonoBehaviour
 							GlobalSightManager.instance.SetGlobalSight(zManager);
 							zManager.isEarlyTracking = true;
 							return true;
-						case 3:	// down
+						case (int)EnumMove.DOWN:	// down
 							if(zManager.zombieState.isTracking)
 							{
 								if(!InSwampBushCheck(transform.position.x, transform.position.y - 0.5f))
@@ -1897,7 +1897,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 0:	// left
+						case (int)EnumMove.LEFT:	// left
 							if(transform.position.y == zombie.transform.position.y)
 							{
 								if(!InSwampBushCheck(transform.position.x - 0.5f, transform.position.y))
@@ -1917,7 +1917,7 @@ public class PlayerManager : MonoBehaviour
 								tempZombieManager.zombieState.trackY = sightManager.transform.position.y;
 							}
 							break;
-						case 1:	// right
+						case (int)EnumMove.RIGHT:	// right
 							if(transform.position.y == zombie.transform.position.y)
 							{
 								if(!InSwampBushCheck(transform.position.x + 0.5f, transform.position.y))
@@ -1996,7 +1996,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 0:	// left
+						case (int)EnumMove.LEFT:	// left
 							if(transform.position.y == zombie.transform.position.y)
 							{
 								if(!InSwampBushCheck(transform.position.x - 0.5f, transform.position.y))
@@ -2016,7 +2016,7 @@ public class PlayerManager : MonoBehaviour
 								tempZombieManager.zombieState.trackY = sightManager.transform.position.y;
 							}
 							break;
-						case 1:	// right
+						case (int)EnumMove.RIGHT:	// right
 							if(transform.position.y == zombie.transform.position.y)
 							{
 								if(!InSwampBushCheck(transform.position.x + 0.5f, transform.position.y))
@@ -2093,7 +2093,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 2:	// up
+						case (int)EnumMove.UP:	// up
 							if(transform.position.x == zombie.transform.position.x)
 							{
 								if(!InSwampBushCheck(transform.position.x, transform.position.y + 0.5f))
@@ -2113,7 +2113,7 @@ public class PlayerManager : MonoBehaviour
 								tempZombieManager.zombieState.trackY = sightManager.transform.position.y;
 							}
 							break;
-						case 3:	// down
+						case (int)EnumMove.DOWN:	// down
 							if(transform.position.x == zombie.transform.position.x)
 							{
 								if(!InSwampBushCheck(transform.position.x, transform.position.y - 0.5f))
@@ -2190,7 +2190,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					switch(inSwampPlayerDir)
 					{
-						case 2:	// up
+						case (int)EnumMove.UP:	// up
 							if(transform.position.x == zombie.transform.position.x)
 							{
 								if(!InSwampBushCheck(transform.position.x, transform.position.y + 0.5f))
@@ -2210,7 +2210,7 @@ public class PlayerManager : MonoBehaviour
 								tempZombieManager.zombieState.trackY = sightManager.transform.position.y;
 							}
 							break;
-						case 3:	// down
+						case (int)EnumMove.DOWN:	// down
 							if(transform.position.x == zombie.transform.position.x)
 							{
 								if(!InSwampBushCheck(transform.position.x, transform.position.y - 0.5f))
@@ -2429,44 +2429,44 @@ public class PlayerManager : MonoBehaviour
 			}
 		}
 		
-		if(TouchManager.instance.keepMove != 4)
+		if(TouchManager.instance.keepMove != (int)EnumMove.RESET)
 		{
 			switch(TouchManager.instance.keepMove)
 			{
-				case 0:
+				case (int)EnumMove.LEFT:
 					if(!isBlockLeft)
 					{
-						PlayerMove(0);
+						PlayerMove((int)EnumMove.LEFT);
 					}
 					else
 					{
 						isPlayerTurn = true;
 					}
 					break;
-				case 1:
+				case (int)EnumMove.RIGHT:
 					if(!isBlockRight)
 					{
-						PlayerMove(1);
+						PlayerMove((int)EnumMove.RIGHT);
 					}
 					else
 					{
 						isPlayerTurn = true;
 					}
 					break;
-				case 2:
+				case (int)EnumMove.UP:
 					if(!isBlockUp)
 					{
-						PlayerMove(2);
+						PlayerMove((int)EnumMove.UP);
 					}
 					else
 					{
 						isPlayerTurn = true;
 					}
 					break;
-				case 3:
+				case (int)EnumMove.DOWN:
 					if(!isBlockDown)
 					{
-						PlayerMove(3);
+						PlayerMove((int)EnumMove.DOWN);
 					}
 					else
 					{
@@ -2475,7 +2475,7 @@ public class PlayerManager : MonoBehaviour
 					break;
 			}
 			// The held move is used once and then cleared.
-			TouchManager.instance.keepMove = 4;
+			TouchManager.instance.keepMove = (int)EnumMove.RESET;
 		}
 		else
 		{
@@ -2501,7 +2501,7 @@ public class PlayerManager : MonoBehaviour
 			{
 				switch(UserData.costumeNum)
 				{
-				case 1:
+				case (int)ShopManager.Costumes.LEGEND:
 					StartCoroutine(CoPlayOneShot(citizenClips[0], 0));
 					break;
 				default:
@@ -2517,7 +2517,7 @@ public class PlayerManager : MonoBehaviour
 			{
 				switch(UserData.costumeNum)
 				{
-				case 3:
+				case (int)ShopManager.Costumes.CRIMINAL:
 					StartCoroutine(CoPlayOneShot(citizenClips[3], 0));
 					break;
 				default:

@@ -95,22 +95,22 @@ public class PlayerMgr : MonoBehaviour {
         bool flag = false;
 
         //한칸씩 이동하면서 계산한다
-        if (dir == 0)
+        if (dir == (int)PlayerCtrl.Direction.Left)
         {
             startPos = playerTransform.position.x;
             endPos = startPos - moveDistance;
         }
-        else if (dir == 1)
+        else if (dir == (int)PlayerCtrl.Direction.Right)
         {
             startPos = playerTransform.position.x;
             endPos = startPos + moveDistance;
         }
-        else if (dir == 2)
+        else if (dir == (int)PlayerCtrl.Direction.Up)
         {
             startPos = playerTransform.position.y;
             endPos = startPos + moveDistance;
         }
-        else if (dir == 3)
+        else if (dir == (int)PlayerCtrl.Direction.Down)
         {
             startPos = playerTransform.position.y;
             endPos = startPos - moveDistance;
@@ -132,11 +132,11 @@ public class PlayerMgr : MonoBehaviour {
             // endPos and the exact position compares below hold.
             t += Time.deltaTime * rate;
             Vector3 pos = playerTransform.position;
-            if (dir == 0 || dir == 1)
+            if (dir == (int)PlayerCtrl.Direction.Left || dir == (int)PlayerCtrl.Direction.Right)
             {
                 pos.x = Mathf.Lerp(startPos, endPos, t);
             }
-            else if (dir == 2 || dir == 3)
+            else if (dir == (int)PlayerCtrl.Direction.Up || dir == (int)PlayerCtrl.Direction.Down)
             {
                 pos.y = Mathf.Lerp(startPos, endPos, t);
             }

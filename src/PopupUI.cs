@@ -173,7 +173,7 @@ public class PopupUI : MonoBehaviour {
 		Vector3 pos;
 		// Marker shifts left by title length; e.g. 5 characters gives −50 with font type 0, −40
 		// otherwise.
-		if((int)GameManager.FONT_TYPE == 0)
+		if(GameManager.FONT_TYPE == GameManager.FontType.ETC)
 			pos = new Vector3(text[0].text.Length * -10, -15f, 0.0f);
 		else
 			pos = new Vector3(text[0].text.Length * -8, -15f, 0.0f);

@@ -960,7 +960,7 @@ public partial class ZombieManager : MonoBehaviour
                 {
                     // The door check uses the explicit direction codes 0 to 3 (left, right, up,
                     // down), because _lookDir has not turned yet.
-                    if (!CheckFrontDoor(0))
+                    if (!CheckFrontDoor((int)EnumLookDirection.Left))
                     {
                         startPos = transform.position.x;
                         endPos = startPos - zombieState.moveDistance;
@@ -980,7 +980,7 @@ public partial class ZombieManager : MonoBehaviour
                 }
                 else if (zombieState.moveTargetList[zombieState.curSpot].x > transform.position.x)
                 {
-                    if (!CheckFrontDoor(1))
+                    if (!CheckFrontDoor((int)EnumLookDirection.Right))
                     {
                         startPos = transform.position.x;
                         endPos = startPos + zombieState.moveDistance;
@@ -1000,7 +1000,7 @@ public partial class ZombieManager : MonoBehaviour
                 }
                 else if (zombieState.moveTargetList[zombieState.curSpot].y > transform.position.y)
                 {
-                    if (!CheckFrontDoor(2))
+                    if (!CheckFrontDoor((int)EnumLookDirection.Up))
                     {
                         startPos = transform.position.y;
                         endPos = startPos + zombieState.moveDistance;
@@ -1020,7 +1020,7 @@ public partial class ZombieManager : MonoBehaviour
                 }
                 else if (zombieState.moveTargetList[zombieState.curSpot].y < transform.position.y)
                 {
-                    if (!CheckFrontDoor(3))
+                    if (!CheckFrontDoor((int)EnumLookDirection.Down))
                     {
                         startPos = transform.position.y;
                         endPos = startPos - zombieState.moveDistance;
@@ -3157,7 +3157,7 @@ public partial class ZombieManager : MonoBehaviour
     {
         switch (dir)
         {
-            case 0:
+            case (int)EnumLookDirection.Left:
                 for (int i = 0; i < doorBoxs.Count; i++)
                 {
                     if (doorBoxs[i].transform.position.x == transform.position.x - 0.5f)
@@ -3172,7 +3172,7 @@ public partial class ZombieManager : MonoBehaviour
                     }
                 }
                 break;
-            case 1:
+            case (int)EnumLookDirection.Right:
                 for (int i = 0; i < doorBoxs.Count; i++)
                 {
                     if (doorBoxs[i].transform.position.x == transform.position.x + 0.5f)
@@ -3187,7 +3187,7 @@ public partial class ZombieManager : MonoBehaviour
                     }
                 }
                 break;
-            case 2:
+            case (int)EnumLookDirection.Up:
                 for (int i = 0; i < doorBoxs.Count; i++)
                 {
                     if (doorBoxs[i].transform.position.y == transform.position.y + 0.5f)
@@ -3202,7 +3202,7 @@ public partial class ZombieManager : MonoBehaviour
                     }
                 }
                 break;
-            case 3:
+            case (int)EnumLookDirection.Down:
                 for (int i = 0; i < doorBoxs.Count; i++)
                 {
                     if (doorBoxs[i].transform.position.y == transform.position.y - 0.5f)
@@ -3309,19 +3309,19 @@ public partial class ZombieManager : MonoBehaviour
                                 {
                                     switch (playerMgr.inSwampPlayerDir)
                                     {
-                                        case 0:
+                                        case (int)PlayerManager.EnumMove.LEFT:
                                             zombieState.trackX = playerTr.position.x - 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 1:
+                                        case (int)PlayerManager.EnumMove.RIGHT:
                                             zombieState.trackX = playerTr.position.x + 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 2:
+                                        case (int)PlayerManager.EnumMove.UP:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y + 0.5f;
                                             break;
-                                        case 3:
+                                        case (int)PlayerManager.EnumMove.DOWN:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y - 0.5f;
                                             break;
@@ -3340,19 +3340,19 @@ public partial class ZombieManager : MonoBehaviour
                                 {
                                     switch (playerMgr.inSwampPlayerDir)
                                     {
-                                        case 0:
+                                        case (int)PlayerManager.EnumMove.LEFT:
                                             zombieState.trackX = playerTr.position.x - 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 1:
+                                        case (int)PlayerManager.EnumMove.RIGHT:
                                             zombieState.trackX = playerTr.position.x + 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 2:
+                                        case (int)PlayerManager.EnumMove.UP:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y + 0.5f;
                                             break;
-                                        case 3:
+                                        case (int)PlayerManager.EnumMove.DOWN:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y - 0.5f;
                                             break;
@@ -3370,19 +3370,19 @@ public partial class ZombieManager : MonoBehaviour
                                 {
                                     switch (playerMgr.inSwampPlayerDir)
                                     {
-                                        case 0:
+                                        case (int)PlayerManager.EnumMove.LEFT:
                                             zombieState.trackX = playerTr.position.x - 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 1:
+                                        case (int)PlayerManager.EnumMove.RIGHT:
                                             zombieState.trackX = playerTr.position.x + 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 2:
+                                        case (int)PlayerManager.EnumMove.UP:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y + 0.5f;
                                             break;
-                                        case 3:
+                                        case (int)PlayerManager.EnumMove.DOWN:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y - 0.5f;
                                             break;
@@ -3399,19 +3399,19 @@ public partial class ZombieManager : MonoBehaviour
                                 {
                                     switch (playerMgr.inSwampPlayerDir)
                                     {
-                                        case 0:
+                                        case (int)PlayerManager.EnumMove.LEFT:
                                             zombieState.trackX = playerTr.position.x - 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 1:
+                                        case (int)PlayerManager.EnumMove.RIGHT:
                                             zombieState.trackX = playerTr.position.x + 0.5f;
                                             zombieState.trackY = playerTr.position.y;
                                             break;
-                                        case 2:
+                                        case (int)PlayerManager.EnumMove.UP:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y + 0.5f;
                                             break;
-                                        case 3:
+                                        case (int)PlayerManager.EnumMove.DOWN:
                                             zombieState.trackX = playerTr.position.x;
                                             zombieState.trackY = playerTr.position.y - 0.5f;
                                             break;

@@ -101,8 +101,7 @@ public static partial class Scenes
 		StageMgr stage = Get<StageMgr>();
 		stage.player = player;
 		Part("body", stage.player.transform).AddComponent<SpriteRenderer>().gameObject.AddComponent<Animator>();
-		GameObject conflicts = Root("ConflictMgr", typeof(ConflictMgr));
-		stage.player.GetComponent<PlayerMgr>().conflictMgr = conflicts;
+		stage.player.GetComponent<PlayerMgr>().conflictMgr = Root("ConflictMgr", typeof(ConflictMgr));
 		stage.girlFriend = Part("GirlFriend", null);
 		Part("body", stage.girlFriend.transform).AddComponent<SpriteRenderer>().gameObject.AddComponent<Animator>();
 		GameObject[] zombies = new GameObject[3];

@@ -78,8 +78,7 @@ public static partial class Scenes
 	{
 		StageLengths();
 		GameObject camera = Part("Main Camera", null, 0, 0, "MainCamera");
-		Camera cam = camera.AddComponent<Camera>();
-		cam.orthographicSize = 8.5f;
+		camera.AddComponent<Camera>().orthographicSize = 8.5f;
 		camera.transform.position = new Vector3(0, 0, -500);
 		camera.AddComponent<Rigidbody2D>().isKinematic = true;
 
@@ -119,7 +118,7 @@ public static partial class Scenes
 		TutorialButtonUI tutorial = stage.tutorial.AddComponent<TutorialButtonUI>();
 		tutorial.tutorial = stage.tutorial;
 		Fill(tutorial, false);
-		stage.zombies = new[] { "guard", "watcher", "runner", "boss" }.Select(Zombie).ToArray();
+		stage.zombies = new[] { "guard", "watcher", "runner", "boss" }.Select(ZombiePrefab).ToArray();
 		stage.obstacles = Enumerable.Range(0, 9).Select(i => Obstacle(i / 3 + 1, i % 3 + 1)).ToArray();
 		stage.tile = Asset(() => { GameObject t = Part("tile", null); Sprite(t.transform); return t; });
 		stage.fences = Fences();
@@ -155,8 +154,7 @@ public static partial class Scenes
 		CollectionDetail(Script<CollectionGetPopup>(clear.collectionPopup).popup,
 			EngineLoop.Asset(() => Part("CollectionGroup", null).AddComponent<CollectionGroup>()));
 		// Its OK button closes it; the result's Menu and Retry wait for that.
-		Button ok = Part("okButton", clear.collectionPopup.transform).AddComponent<Button>();
-		ok.onClick.AddListener(() => clear.collectionPopup.SetActive(false));
+		Part("okButton", clear.collectionPopup.transform).AddComponent<Button>().onClick.AddListener(() => clear.collectionPopup.SetActive(false));
 		foreach (MonoBehaviour mb in new MonoBehaviour[] { Get<CameraManager>(), Get<GlobalSightManager>(), Get<StuckManager>(), Get<TouchManager>() })
 			mb.GetType().GetField("playerTr").SetValue(mb, player.transform);
 		PauseModal pauseModal = Get<PauseModal>();
@@ -212,7 +210,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>A zombie: its box on its cell, and a line of sight cells authored facing down.</summary>
-	static GameObject Zombie(string type)
+	static GameObject ZombiePrefab(string type)
 	{
 		return Asset(() =>
 		{
@@ -296,10 +294,8 @@ public static partial class Scenes
 			GameObject t = Part(name, null);
 			t.AddComponent<AudioSource>();
 			if (button) Box(t, 0.8f, 0.8f);
-			GameObject sprite = Sprite(t.transform);
-			sprite.AddComponent<SpriteRenderer>();
-			TrapManager manager = Script<TrapManager>(t);
-			manager.bullet = arrow;
+			Sprite(t.transform).AddComponent<SpriteRenderer>();
+			Script<TrapManager>(t).bullet = arrow;
 			return t;
 		});
 		GameObject range = trap("range", false);

@@ -139,10 +139,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 		static readonly string[] textExtensions = { ".txt", ".xml", ".csv", ".bytes", ".json", ".pzd", ".pzx" };
-
-		/// <summary>The host's prefabs and assets that no file holds, by their Resources path.</summary>
 
 		static string FindFile(string path)
 		{
@@ -160,8 +157,6 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, null); }
 		public static Object Load(string path, Type type)
 		{
-			Object asset;
-			if (registered.TryGetValue(path, out asset) && (type == null || type.IsInstanceOfType(asset))) return asset;
 			string file = FindFile(path);
 			if (file != null && textExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()) && (type == null || type == typeof(TextAsset) || type == typeof(Object)))
 			{

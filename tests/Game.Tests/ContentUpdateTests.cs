@@ -59,7 +59,7 @@ public class ContentUpdateTests : EngineTest
 	[Fact]
 	public void WithoutTheServerTheTitleGoesOnWithTheDataItHas()
 	{
-		using (ContentServer server = ContentServer.StartFor(Serve())) { }
+		using (ContentServer.StartFor(Serve())) { }
 		Program.Boot();
 		Assert.True(Program.Until("MainMenu", 600));
 		LoadCMS cms = Object.FindObjectOfType<LoadCMS>();

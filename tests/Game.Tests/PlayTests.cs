@@ -24,10 +24,10 @@ public class PlayTests : EngineTest
 	public static void WaitForFirstTurn()
 	{
 		EngineLoop.RunFrames(2);
-		Assert.True(RunUntil(Ready, 600));
+		Assert.True(RunUntil(PlayerMayMove, 600));
 	}
 
-	static bool Ready()
+	static bool PlayerMayMove()
 	{
 		if (StageManager.instance != null && StageManager.instance.tutorial.activeSelf)
 			Program.Click(null, "TutorialButtonUI.OnNextPage", null);

@@ -10,7 +10,7 @@ using Xunit;
 // The engine stand-in and the game keep static state: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>A fresh process for each test: the game's and the stand-ins' statics as at launch,
+/// <summary>As at a fresh launch for each test: the game's and the stand-ins' statics as at launch,
 /// a fresh engine and an empty storage folder.</summary>
 public abstract class EngineTest : IDisposable
 {

@@ -793,17 +793,17 @@ public class MapEditorManager : MonoBehaviour
                     trapDirectionString = "_attack_down";
                 }
 
-                string carveString = string.Empty;
+                string stateSuffix = string.Empty;
                 if (trapTypes[trapTypeNum] == "trap")
                 {
-                    carveString = "_idle";
+                    stateSuffix = "_idle";
                 }
                 else
                 {
-                    carveString = string.Empty;
+                    stateSuffix = string.Empty;
                 }
 
-                Trap trap = mapObjectContainer.CreateGameObject<Trap>(LevelAndScaleMaker.instance.episodeText, "object", trapTypes[trapTypeNum] + carveString + trapDirectionString);
+                Trap trap = mapObjectContainer.CreateGameObject<Trap>(LevelAndScaleMaker.instance.episodeText, "object", trapTypes[trapTypeNum] + stateSuffix + trapDirectionString);
                 trap = mapObjectContainer.SetTrap(trap);
 
                 if (trapDirectionText == "right")
@@ -3552,8 +3552,8 @@ public class MapEditorManager : MonoBehaviour
         // halves of a pair when they are made.
         List<SpecialTile> onewayEnterList = new List<SpecialTile>();
         List<SpecialTile> onewayExitList = new List<SpecialTile>();
-        List<SpecialTile> roundtripOneList = new List<SpecialTile>();
-        List<SpecialTile> roundtripTwoList = new List<SpecialTile>();
+        List<SpecialTile> twowayEnterList = new List<SpecialTile>();
+        List<SpecialTile> twowayExitList = new List<SpecialTile>();
 
         for (int i = 0; i < specialTileList.Count; i++)
         {
@@ -3567,11 +3567,11 @@ public class MapEditorManager : MonoBehaviour
             }
             else if (specialTileList[i].type == "twoway_enter")
             {
-                roundtripOneList.Add(specialTileList[i]);
+                twowayEnterList.Add(specialTileList[i]);
             }
             else if (specialTileList[i].type == "twoway_exit")
             {
-                roundtripTwoList.Add(specialTileList[i]);
+                twowayExitList.Add(specialTileList[i]);
             }
         }
 
@@ -3586,13 +3586,13 @@ public class MapEditorManager : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < roundtripOneList.Count; i++)
+        for (int i = 0; i < twowayEnterList.Count; i++)
         {
-            for (int j = 0; j < roundtripTwoList.Count; j++)
+            for (int j = 0; j < twowayExitList.Count; j++)
             {
-                if (roundtripOneList[i].setCount == roundtripTwoList[j].setCount)
+                if (twowayEnterList[i].setCount == twowayExitList[j].setCount)
                 {
-                    roundtripOneList[i].pairTile = roundtripTwoList[j];
+                    twowayEnterList[i].pairTile = twowayExitList[j];
                 }
             }
         }

@@ -126,7 +126,7 @@ public class TrapManager : MonoBehaviour
                 StartCoroutine(CoTrapWork());
                 break;
             case EnumType.TrapSet:
-                CoTrapButtonCheck();
+                TrapButtonCheck();
                 break;
             case EnumType.TrapFence:
                 break;
@@ -339,7 +339,7 @@ public class TrapManager : MonoBehaviour
     /// Button-linked floor trap: its on state simply mirrors the linked button each turn, then a
     /// live trap kills the player or stuns every zombie standing on it.
     /// </summary>
-    void CoTrapButtonCheck()
+    void TrapButtonCheck()
     {
         if (buttonTrapManager.GetTrapState()._isButtonOn)
         {

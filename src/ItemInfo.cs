@@ -5,18 +5,18 @@ using System.Xml.Serialization;
 using WELROFEN;
 
 /// <summary>
-/// Static fields are not serialized by XmlSerializer, so the attributes here have no effect.
+/// Each instance holds the data of one item.
 /// </summary>
 [XmlRoot("ItemInfo")]
 public class ItemInfo
 {
 	// Item position
 	[XmlAttribute]
-	public static int positionX;
+	public int positionX;
 	[XmlAttribute]
-	public static int positionY;
+	public int positionY;
 	
 	// Item type
 	[XmlAttribute]
-	public static string type;
+	public string type;
 }

@@ -2,14 +2,14 @@ using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
-/// Every field is static, so all instances share one set of map values.
+/// Every field is an instance field, so each map keeps its own values.
 /// </summary>
 [XmlRoot("MapInfo")]
-public class MapDataInfo : MonoBehaviour
+public class MapDataInfo
 {
-	[XmlAttribute] public static int stageLevel;
-	[XmlAttribute] public static int mapScaleX;
-	[XmlAttribute] public static int mapScaleY;
-	[XmlElement] public static TileInfo[] tiles;
-	[XmlElement] public static ZombieInfo[] zombies;
+	[XmlAttribute] public int stageLevel;
+	[XmlAttribute] public int mapScaleX;
+	[XmlAttribute] public int mapScaleY;
+	[XmlElement] public TileInfo[] tiles;
+	[XmlElement] public ZombieInfo[] zombies;
 }

@@ -1,12 +1,12 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// Every field is static, so all instances share one player position and direction.
+/// Every field is an instance field, so each player info keeps its own position and direction.
 /// </summary>
 [XmlRoot("PlayerInfo")]
 public class PlayerInfo
 {
-	[XmlAttribute] public static int positionX;
-	[XmlAttribute] public static int positionY;
-	[XmlAttribute] public static string direction;
+	[XmlAttribute] public int positionX;
+	[XmlAttribute] public int positionY;
+	[XmlAttribute] public string direction;
 }

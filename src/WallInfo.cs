@@ -1,12 +1,12 @@
 using System.Xml.Serialization;
 
 /// <summary>
-/// Every field is static, so all instances share one wall.
+/// Each instance describes one wall.
 /// </summary>
 [XmlRoot("WallInfo")]
 public class WallInfo
 {
-	[XmlAttribute] public static int positionX;
-	[XmlAttribute] public static int positionY;
-	[XmlElement] public static string[] directions;
+	[XmlAttribute] public int positionX;
+	[XmlAttribute] public int positionY;
+	[XmlElement] public string[] directions;
 }

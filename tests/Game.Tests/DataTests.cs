@@ -136,4 +136,17 @@ public class DataTests : EngineTest
 			Assert.Empty(EngineLoop.Errors);
 		}
 	}
+
+	[Fact]
+	public void MapRecordsKeepTheirValuesThroughXml()
+	{
+		WallInfo wall = new WallInfo { positionX = 2, positionY = 3, directions = new[] { "up" } }.SerializeXml().DeserializeXml<WallInfo>();
+		PlayerInfo player = new PlayerInfo { positionX = 1, positionY = 4, direction = "left" }.SerializeXml().DeserializeXml<PlayerInfo>();
+		ItemInfo item = new ItemInfo { positionX = 5, positionY = 6, type = "weapon" }.SerializeXml().DeserializeXml<ItemInfo>();
+		MapDataInfo map = "<MapInfo stageLevel=\"2\" mapScaleX=\"8\" mapScaleY=\"4\"><zombies positionX=\"3\" /></MapInfo>".DeserializeXml<MapDataInfo>();
+
+		Assert.Equal(new object[] { 2, 3, "up", 1, 4, "left", 5, 6, "weapon" }, new object[] { wall.positionX, wall.positionY, wall.directions[0],
+			player.positionX, player.positionY, player.direction, item.positionX, item.positionY, item.type });
+		Assert.Equal(new[] { 2, 8, 4, 3 }, new[] { map.stageLevel, map.mapScaleX, map.mapScaleY, map.zombies[0].positionX });
+	}
 }

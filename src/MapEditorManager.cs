@@ -90,6 +90,7 @@ public class MapEditorManager : MonoBehaviour
     private bool isfenceDirectionRight = false;
     private bool isfenceDirectionUp = false;
     private bool isfenceDirectionDown = false;
+    private Tile fenceDirectionTile = null;
     private bool fenceShow = false;
     private int fenceIndexNumber = 0;
     private string fenceNameString = string.Empty;
@@ -100,6 +101,7 @@ public class MapEditorManager : MonoBehaviour
     private bool isDoorDirectionRight = false;
     private bool isDoorDirectionUp = false;
     private bool isDoorDirectionDown = false;
+    private Tile doorDirectionTile = null;
     private int doorTypeNum = 0;
     private string doorOpenNumText = "0";
     private string doorCloseNumText = "0";
@@ -1035,6 +1037,15 @@ public class MapEditorManager : MonoBehaviour
             GUI.enabled = IsThereSelectedTile();
             GUI.Box(new Rect(0, 0, 250, 110), string.Empty);
             GUI.Label(new Rect(0, 10, 200, 30), "SELECT FENCE DIRECTIONS");
+            // A newly selected tile sets the toggles from its own fences, so they mirror the tile.
+            if (selectedTile != null && selectedTile != fenceDirectionTile)
+            {
+                isfenceDirectionLeft = selectedTile.fences.Exists(fence => fence.fenceDirection == FENCE_DIRECTION.Left);
+                isfenceDirectionRight = selectedTile.fences.Exists(fence => fence.fenceDirection == FENCE_DIRECTION.Right);
+                isfenceDirectionUp = selectedTile.fences.Exists(fence => fence.fenceDirection == FENCE_DIRECTION.Up);
+                isfenceDirectionDown = selectedTile.fences.Exists(fence => fence.fenceDirection == FENCE_DIRECTION.Down);
+            }
+            fenceDirectionTile = selectedTile;
             isfenceDirectionLeft = GUI.Toggle(new Rect(0, 40, 62.5f, 30), isfenceDirectionLeft, "Left");
             isfenceDirectionRight = GUI.Toggle(new Rect(62.5f, 40, 62.5f, 30), isfenceDirectionRight, "Right");
             isfenceDirectionUp = GUI.Toggle(new Rect(125, 40, 62.5f, 30), isfenceDirectionUp, "Up");
@@ -1057,8 +1068,8 @@ public class MapEditorManager : MonoBehaviour
                 isfenceDirectionDown = !isfenceDirectionDown;
             }
 
-            // Runs every GUI pass while a tile is selected, so the toggles always mirror the tile.
-            // Checked directions are added, and unchecked ones are removed below.
+            // Runs every GUI pass while a tile is selected: checked directions are added, and
+            // unchecked ones are removed below.
             if (selectedTile != null)
             {
                 // Fences are stored by base name. A direction part in the picked sprite name is
@@ -1171,6 +1182,7 @@ public class MapEditorManager : MonoBehaviour
                 isDoorDirectionRight = false;
                 isDoorDirectionUp = false;
                 isDoorDirectionDown = false;
+                doorDirectionTile = null;
 
                 doorDirectionNum = GUI.SelectionGrid(new Rect(0, 100, 250, 30), doorDirectionNum, new string[] { "right", "up" }, 2);
 
@@ -1218,6 +1230,15 @@ public class MapEditorManager : MonoBehaviour
             else if (Door.doorTypes[doorTypeNum] == "door_fence")
             {
                 GUI.enabled = IsThereSelectedTile();
+                // As with fences, a newly selected tile sets the toggles from its own doors.
+                if (selectedTile != null && selectedTile != doorDirectionTile)
+                {
+                    isDoorDirectionLeft = selectedTile.doors.Exists(door => door.doorDirection == DOOR_DIRECTION.Left);
+                    isDoorDirectionRight = selectedTile.doors.Exists(door => door.doorDirection == DOOR_DIRECTION.Right);
+                    isDoorDirectionUp = selectedTile.doors.Exists(door => door.doorDirection == DOOR_DIRECTION.Up);
+                    isDoorDirectionDown = selectedTile.doors.Exists(door => door.doorDirection == DOOR_DIRECTION.Down);
+                }
+                doorDirectionTile = selectedTile;
 
                 doorOpenNumText = GUI.TextField(new Rect(0, 100, 250, 30), doorOpenNumText);
                 doorCloseNumText = GUI.TextField(new Rect(0, 130, 250, 30), doorCloseNumText);

@@ -94,6 +94,27 @@ public class EditorTests : EngineTest
 	}
 
 	[Fact]
+	public void SelectingATileKeepsItsFencesAndDoorFences()
+	{
+		Type("", "", "", "1", "2");
+		Gui("LOAD");
+		EngineLoop.RunFrames(30);
+		Tile fenced = MapEditorManager.tileFactory.GetTileFromPosition(3, 4), doorFenced = MapEditorManager.tileFactory.GetTileFromPosition(5, 2);
+		Gui("FENCE");
+		Input.Tap(OnScreen(TileAt(3, 4)) + new Vector2(0, 8));
+		EngineLoop.RunFrames(Input.QueuedFrames + 2);
+		Assert.True(fenced.isSelected);
+		Assert.Single(fenced.fences);
+
+		Gui("FENCE"); Gui("DOOR"); Gui("door_fence");
+		Input.Tap(OnScreen(TileAt(5, 2)) + new Vector2(8, 0));
+		EngineLoop.RunFrames(Input.QueuedFrames + 2);
+
+		Assert.True(doorFenced.isSelected);
+		Assert.Single(doorFenced.doors);
+	}
+
+	[Fact]
 	public void StageSpotModeSavesTheEpisodesSpots()
 	{
 		Type("8", "8", "0", "2");

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using UnityEngine;
 
 /// <summary>
 /// Every field is an instance field, so each map keeps its own values.
